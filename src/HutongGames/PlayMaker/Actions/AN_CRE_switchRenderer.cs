@@ -1,0 +1,129 @@
+using UnityEngine;
+using System;
+
+namespace HutongGames.PlayMaker.Actions
+{
+	/// <summary>
+	/// Hides renderers of the owner's children that sit below minYPos and re-enables them one by
+	/// one as the list moves, tracking a single boundary child.
+	/// </summary>
+	public class AN_CRE_switchRenderer : FsmStateAction
+	{
+        public FsmOwnerDefault[] objs;
+        public FsmBool recursive;
+        public FsmBool enable;
+        public FsmEvent finishEvent;
+        public FsmFloat minYPos;
+        private GameObject _go;
+        private Transform child;
+        private float prevPos;
+        private int prevIndex = -100;
+
+        /// <summary>
+        /// Only objs[0] is used; children are scanned from the last index down until one is at or
+        /// above minYPos, which becomes the boundary.
+        /// </summary>
+        public override void OnEnter()
+		{
+            _go = Fsm.GetOwnerDefaultTarget(objs[0]);
+            prevIndex = _go.transform.childCount-1;
+            for (int index = prevIndex; index >= 0; index--)
+            {
+                child = _go.transform.GetChild(index);
+                if (child.transform.position.y < minYPos.Value)
+                {
+                    if (recursive.Value == true)
+                    {
+                        ResetRendRecurs(child, false);                        
+                    }
+                    else
+                    {
+                        ResetRend(child, false);
+                    }
+                }
+                else
+                {
+                    // The first child found above minYPos becomes the tracked boundary; children
+                    // with lower indices are left as they are.
+                    prevIndex = index;
+                    prevPos = child.transform.position.y;
+                    break;
+                }
+            }            
+        }
+
+        /// <summary>
+        /// Movement is judged by the boundary child's y alone, so an unchanged y means no child
+        /// crossed minYPos this frame.
+        /// </summary>
+        public override void OnUpdate()
+        {
+            if (child.transform.position.y == prevPos)
+            {
+                return;
+            }
+            if (child.transform.position.y > prevPos)
+            {
+                // GetChild throws when prevIndex+1 is past the last child; the catch then
+                // re-checks the current boundary child instead.
+                try
+                {
+                    if (_go.transform.GetChild(prevIndex+1).transform.position.y > minYPos.Value)
+                    {
+                        prevIndex++;
+                        child = _go.transform.GetChild(prevIndex);
+                        prevPos = child.transform.position.y;
+                        ResetRendRecurs(child, true);
+                    }
+                }
+                catch (Exception e)
+                {
+                    if (_go.transform.GetChild(prevIndex).transform.position.y > minYPos.Value)
+                    {
+                        ResetRendRecurs(_go.transform.GetChild(prevIndex), true);    
+                        prevPos = child.transform.position.y;                   
+                    }
+                }
+            }
+            else
+            {
+                // Moving down: the boundary child is hidden once below minYPos and the previous
+                // child becomes the boundary and is shown.
+                if (_go.transform.GetChild(prevIndex).transform.position.y < minYPos.Value)
+                {
+                    ResetRendRecurs(_go.transform.GetChild(prevIndex), false);
+                    prevIndex--;
+                    child = _go.transform.GetChild(prevIndex);
+                    prevPos = child.transform.position.y;
+                    ResetRendRecurs(child, true);
+                }
+            }
+        }
+        
+        /// <summary>
+        /// Sets the MeshRenderer of the object and of every descendant; children are visited twice,
+        /// once here and again at the top of their own recursive call.
+        /// </summary>
+        public void ResetRendRecurs(Transform gameObj, bool enabled)
+        {
+            ResetRend(gameObj, enabled);
+            for (int index = 0; index < gameObj.transform.childCount; index++)
+            {
+                ResetRend(gameObj.transform.GetChild(index), enabled);
+                ResetRendRecurs(gameObj.transform.GetChild(index), enabled);
+            }
+        }
+
+        /// <summary>
+        /// Only MeshRenderer is looked up, so other renderer types are left untouched.
+        /// </summary>
+        private void ResetRend(Transform GameObj, bool enabled)
+        {
+            Renderer tmpRend = GameObj.GetComponent<MeshRenderer>();
+            if (tmpRend != null)
+            {
+                tmpRend.enabled = enabled;
+            }
+        }
+	}
+}

@@ -1,0 +1,70 @@
+using HutongGames.PlayMaker;
+using UnityEngine;
+
+namespace HutongGames.PlayMaker.Actions {
+	/// <summary>
+	/// Clamps alpha to 0..1 and writes it into the _Color of the owner's mesh material, and
+	/// optionally every descendant's.
+	/// </summary>
+	public class RM_SetAlpha : FsmStateAction {
+		public FsmOwnerDefault owner;
+
+		public FsmFloat alpha;
+
+		public FsmBool isRecursive = true;
+
+		public FsmBool everyFrame;
+
+		private Transform tr;
+
+		public override void OnEnter() {
+			tr = base.Fsm.GetOwnerDefaultTarget(owner).transform;
+			if (!tr) {
+				Finish();
+			}
+			// The clamped value is written back into the FSM variable.
+			if (alpha.Value > 1f) {
+				alpha.Value = 1f;
+			}
+			if (alpha.Value < 0f) {
+				alpha.Value = 0f;
+			}
+			if (isRecursive.Value) {
+				RecursiveSetAlpha(tr);
+			} else {
+				SetAlpha(tr);
+			}
+			if (!everyFrame.Value) {
+				Finish();
+			}
+		}
+
+		public override void OnUpdate() {
+			if (isRecursive.Value) {
+				RecursiveSetAlpha(tr);
+			} else {
+				SetAlpha(tr);
+			}
+		}
+
+		private void SetAlpha(Transform trans) {
+			MeshRenderer component = trans.GetComponent<MeshRenderer>();
+			if (component != null && component.material.HasProperty("_Color")) {
+				Color color = component.material.color;
+				color.a = alpha.Value;
+				component.material.color = color;
+			}
+		}
+
+		/// <summary>
+		/// Each child is set twice, once here and once as the root of its own recursion.
+		/// </summary>
+		public void RecursiveSetAlpha(Transform trans) {
+			SetAlpha(trans);
+			for (int i = 0; i < trans.childCount; i++) {
+				SetAlpha(trans.GetChild(i));
+				RecursiveSetAlpha(trans.GetChild(i));
+			}
+		}
+	}
+}

@@ -1,0 +1,63 @@
+using UnityEngine;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using RZ;
+using Beldero.Utils;
+
+namespace HutongGames.PlayMaker.Actions
+{
+	[ActionCategory("FF2_Velverel")]
+	public class RZ_PlayClipByName : FsmStateAction
+	{
+		public FsmString clipName;
+		public FsmEvent finishEvent;
+		public FsmFloat volume = 1f;
+		public FsmFloat speed = 1f;
+		public FsmBool dontDestroy;
+		
+		GameObject s;
+		
+		float length;
+		
+		float time;
+		
+		public override void OnEnter()
+		{
+			// The clip must sit under a Resources "Sounds" folder. If it is missing, the action
+			// finishes immediately and finishEvent is never sent.
+			AudioClip clip = Resources.Load("Sounds/" + clipName.Value) as AudioClip;
+			if (clip == null) { Finish(); return; }
+			length = clip.length;
+			time = 0f;
+			Beldero.Utils.Audio.PlaySound(clip, volume.Value, speed.Value);
+			
+			if (dontDestroy.Value)
+			{
+				// This assigns inside the condition. The found audio object is moved under
+				// FF2/MigrationObjects to keep it across scenes.
+				if (s = Camera.main.gameObject.GetChildByName("Audio:" + clip.name))
+				{
+					s.transform.parent = FsmVariables.GlobalVariables.GetFsmGameObject("FF2/MigrationObjects").Value.transform;
+				}
+			}
+			
+			if (finishEvent == null) { Finish(); }
+		}
+		
+		public override void OnUpdate()
+		{
+			time += Time.deltaTime;
+			
+			if (time > length)
+			{
+				if (finishEvent != null)
+				{
+					Fsm.Event(finishEvent);
+				}
+				
+				Finish();
+			}
+		}
+
+	}
+}

@@ -1,0 +1,66 @@
+using UnityEngine;
+
+namespace HutongGames.PlayMaker.Actions
+{
+    /// <summary>
+    /// Sends an event to an ancestor a given number of levels up, optionally to every ancestor
+    /// passed.
+    /// </summary>
+    public class RZ_SendEventToParent : FsmStateAction {
+        public FsmOwnerDefault gameObject;
+        public FsmEvent sendEvent;
+        public FsmInt parentLevel;
+        public FsmBool recursive;
+        GameObject GO; GameObject parentGO;
+        
+        public override void OnEnter()
+        {
+            GO = Fsm.GetOwnerDefaultTarget(gameObject); 
+            
+            // Levels of 1 or less go to the direct parent only, and only if the start object
+            // itself has an FSM.
+            if (parentLevel.Value > 1)
+            {
+                for (int i = 0; i < parentLevel.Value; i++)
+                {
+                    // At the root the walk stays on the same object, so it may receive the event
+                    // more than once.
+                    if(GO.transform.parent)
+                    {
+                        parentGO = GO.transform.parent.gameObject;
+                        GO = parentGO;
+                    }
+
+                    if (recursive.Value)
+                    {
+                        if(GO.GetComponent<PlayMakerFSM>())
+                        { 
+                                GO.GetComponent<PlayMakerFSM>().SendEvent(sendEvent.Name);
+                        }
+                    }
+                } 
+            }
+            else
+            {
+                if (GO.GetComponent<PlayMakerFSM>())
+                {
+                    GO.transform.parent.GetComponent<PlayMakerFSM>().SendEvent(sendEvent.Name);
+                }
+                Finish();
+            }
+            
+            // Without recursive only the final ancestor receives the event; with level 1 or less
+            // the start object also gets it here.
+            if (!recursive.Value)
+            {
+                if(GO.GetComponent<PlayMakerFSM>())
+                { 
+                    GO.GetComponent<PlayMakerFSM>().SendEvent(sendEvent.Name); 
+                } 
+            } 
+
+            Finish();
+        }
+
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The class has no members.
+/// </summary>
+public class Mesh_Handler : MonoBehaviour
+{
+}
