@@ -1,6 +1,4 @@
 using ZalteRex.Services.DynamicLinks;
-using MageUtils;
-using MgPlaymaker;
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;

@@ -164,7 +164,7 @@ public class AppState : GlobalSingletonBehaviour<AppState>
 		
 		yield return null;
 
-		if(AppSettings.instance.appInfo.activeAppType != MageAppType.FullVersion)
+		if(AppSettings.instance.appInfo.activeAppType != MageAppType.Full)
 		{
 			if(AppSettings.instance.iap.enabled)
 			{
@@ -251,7 +251,7 @@ public class AppState : GlobalSingletonBehaviour<AppState>
 	{
 		_loadingSceneIndex = _appSettings.scene.mainIndex;
 		lockWidgets = false;
-		_uiViewMode = MageAppUIViewMode.EmptyView;
+		_uiViewMode = MageAppUIViewMode.None;
 		ButtonWidget.ResetTouchInProcess();
 		ResetAspect();
 		InitInputMT();
@@ -343,7 +343,7 @@ public class AppState : GlobalSingletonBehaviour<AppState>
 			{	// only show dummy view
 				return _uiViewMode != MageAppUIViewMode.DummyView;
 			}
-			return _uiViewMode != MageAppUIViewMode.EmptyView;
+			return _uiViewMode != MageAppUIViewMode.None;
 		}
 	}
 
@@ -498,6 +498,6 @@ public class AppState : GlobalSingletonBehaviour<AppState>
 
 	public	string currentLangStr {
 		get { return MgUnityExtension.ConvertToString(currentLang); }
-		set { currentLang = (MageAppUILang)Enum.Parse(typeof(MageAppUILang), value); }
+		set { currentLang = (MageAppUILang)Enum.Parse(typeof(MageAppUILang), value, true); }
 	}
 }

@@ -351,3 +351,19 @@ namespace UnityEngine.Analytics
 		}
 	}
 }
+
+namespace UnityEngine
+{
+	public static class JsonUtility
+	{
+		public static T FromJson<T>(string json)
+		{
+			try { return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(json, SerializedFields.Settings); }
+			catch (Newtonsoft.Json.JsonException e) { throw new ArgumentException(e.Message); }
+		}
+		public static string ToJson(object obj, bool prettyPrint = false)
+		{
+			return Newtonsoft.Json.JsonConvert.SerializeObject(obj, prettyPrint ? Newtonsoft.Json.Formatting.Indented : Newtonsoft.Json.Formatting.None, SerializedFields.Settings);
+		}
+	}
+}

@@ -1,6 +1,5 @@
 using HutongGames.PlayMaker;
 using UnityEngine;
-using DG.Tweening;
 
 namespace HutongGames.PlayMaker.Actions
 {

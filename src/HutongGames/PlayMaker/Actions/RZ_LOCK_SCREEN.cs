@@ -1,9 +1,7 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
-using RZ;
 using Beldero.Utils;
-using DarkTonic.MasterAudio;
 
 namespace HutongGames.PlayMaker.Actions
 {

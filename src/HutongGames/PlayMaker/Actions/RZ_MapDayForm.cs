@@ -2,7 +2,6 @@ using UnityEngine;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using Beldero.Utils;
-using DarkTonic.MasterAudio;
 
 namespace HutongGames.PlayMaker.Actions {
 		/// <summary>

@@ -3,7 +3,6 @@ using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using System;
 using Beldero.Utils;
-using DarkTonic.MasterAudio;
 
 namespace HutongGames.PlayMaker.Actions
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
-using RZ;
 using Beldero.Utils;
 
 namespace HutongGames.PlayMaker.Actions

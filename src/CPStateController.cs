@@ -1,0 +1,4 @@
+/// <summary>Started by AppState.Start; its service is not part of this code.</summary>
+public class CPStateController : GlobalSingletonBehaviour<CPStateController>
+{
+}
