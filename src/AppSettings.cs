@@ -1073,8 +1073,8 @@ public class AppSettings : FullInspector.BaseScriptableObject<FullInspector.Full
         [FullInspector.ShowInInspector]
         public Dictionary<MageAppUILang, bool> supportedLang
         {
-            // Write-only. A null map or one of the wrong size is ignored silently and the old map
-            // is kept.
+            get { return _supportedLang; }
+            // A null map or one of the wrong size is ignored silently and the old map is kept.
             set
             {
                 if (value != null && value.Count == langCount) {

@@ -114,6 +114,7 @@ namespace UnityEngine
 		public void SetTexture(string n, Texture v) { props[n] = v; }
 		public Texture GetTexture(string n) { return Get<Texture>(n, null); }
 		public void SetTextureScale(string n, Vector2 v) { props[n + "_ST_scale"] = v; }
+		public Vector2 GetTextureScale(string n) { return Get(n + "_ST_scale", Vector2.one); }
 		public void SetTextureOffset(string n, Vector2 v) { props[n + "_ST_offset"] = v; }
 		public void SetOverrideTag(string tag, string val) { _tags[tag] = val; }
 		public string GetTag(string tag, bool searchFallbacks, string defaultValue = "") { return _tags.TryGetValue(tag, out string v) ? v : defaultValue; }
@@ -466,6 +467,7 @@ namespace UnityEngine
 		public float volume = 1f, pitch = 1f, time, spatialBlend, panStereo, minDistance = 1f, maxDistance = 500f;
 		public bool loop, mute, playOnAwake = true, ignoreListenerPause, bypassEffects;
 		public int priority = 128;
+		public AudioRolloffMode rolloffMode;
 		bool _playing;
 		public readonly List<AudioClip> oneShots = new List<AudioClip>();
 		public bool isPlaying { get { return _playing && enabled && gameObject.activeInHierarchy; } }
@@ -485,6 +487,7 @@ namespace UnityEngine
 			if (clip != null && time >= clip.length) { if (loop && clip.length > 0f) time %= clip.length; else Stop(); }
 		}
 	}
+	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
 	public class AudioListener : Behaviour
 	{
 		public static float volume = 1f;

@@ -40,6 +40,7 @@ namespace UnityEngine
 			if (IsNull(obj)) return;
 			Host.destroyQueue.Add(new KeyValuePair<float, Object>(Time.time + t, obj));
 		}
+		public static void DestroyObject(Object obj, float t = 0f) { Destroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) obj.DestroyNow(); }
 		internal virtual void DestroyNow() { _destroyed = true; Host.objects.Remove(this); }
 		public static void DontDestroyOnLoad(Object target)
