@@ -17,8 +17,7 @@ namespace HutongGames.PlayMaker.Actions
         {
             GO = Fsm.GetOwnerDefaultTarget(gameObject); 
             
-            // Levels of 1 or less go to the direct parent only, and only if the start object
-            // itself has an FSM.
+            // Levels of 1 or less go to the direct parent only.
             if (parentLevel.Value > 1)
             {
                 for (int i = 0; i < parentLevel.Value; i++)
@@ -42,15 +41,15 @@ namespace HutongGames.PlayMaker.Actions
             }
             else
             {
-                if (GO.GetComponent<PlayMakerFSM>())
+                if (GO.transform.parent.GetComponent<PlayMakerFSM>())
                 {
                     GO.transform.parent.GetComponent<PlayMakerFSM>().SendEvent(sendEvent.Name);
                 }
                 Finish();
+                return;
             }
             
-            // Without recursive only the final ancestor receives the event; with level 1 or less
-            // the start object also gets it here.
+            // Without recursive only the final ancestor receives the event.
             if (!recursive.Value)
             {
                 if(GO.GetComponent<PlayMakerFSM>())
