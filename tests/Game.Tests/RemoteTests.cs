@@ -127,6 +127,14 @@ public class RemoteTests : IDisposable
 	}
 
 	[Fact]
+	public void JSONParseGivesNullOnTextThatIsNotJson()
+	{
+		Play.Reset();
+		Assert.Null(RZ_JSONParser.JSONParse("<html>502</html>"));
+		Assert.Equal(7, RZ_JSONParser.JSONParse("{\"loopCount\": 7}").loopCount);
+	}
+
+	[Fact]
 	public void CheckRateWindowModeActivatesOnlyTheStoredModesChild()
 	{
 		Play.Reset();
