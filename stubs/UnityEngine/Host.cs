@@ -23,9 +23,10 @@ namespace UnityEngine
 		/// <summary>AssetBundles in the stand-in cache, as "url#hash".</summary>
 		public static readonly HashSet<string> cachedBundles = new HashSet<string>();
 
-		/// <summary>Empty scene, fresh PlayerPrefs / persistentDataPath under a new folder, time 0.</summary>
+		/// <summary>Destroys every object (OnDestroy runs), then: empty scene, fresh PlayerPrefs / persistentDataPath under a new folder, time 0.</summary>
 		public static void Reset(string folder = null, string resources = null)
 		{
+			foreach (GameObject g in objects.OfType<GameObject>().Where(g => !g._destroyed && g.transform.parent == null).ToList()) g.DestroyNow();
 			foreach (Object o in objects.ToList()) o._destroyed = true;
 			objects.Clear();
 			destroyQueue.Clear();
