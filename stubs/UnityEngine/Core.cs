@@ -88,7 +88,11 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			return Host.objects.Where(o => type.IsInstanceOfType(o) && !o._destroyed && Host.IsInScene(o) && Host.IsActive(o)).ToArray();
+			Object[] found = Host.objects.Where(o => type.IsInstanceOfType(o) && !o._destroyed && Host.IsInScene(o) && Host.IsActive(o)).ToArray();
+			// As in Unity, the array is of the type asked for, so `as Animation[]` works.
+			Array typed = Array.CreateInstance(type, found.Length);
+			Array.Copy(found, typed, found.Length);
+			return (Object[])typed;
 		}
 	}
 

@@ -1,7 +1,10 @@
+using UnityEngine;
+
 namespace Beldero.Utils
 {
 	public static class PlatformUtils
 	{
-		public static float PixelsPerCm { get { return 0f; } }
+		/// <summary>Screen pixels in one centimetre, from the screen's dots per inch.</summary>
+		public static float PixelsPerCm { get { return Screen.dpi / 2.54f; } }
 	}
 }
