@@ -117,18 +117,6 @@ public class InputMT : MonoBehaviour
 			_pointers[id] = p;
 		}
 		GameObject target = HitTest(screenPos);
-		if (target != p.over)
-		{
-			if (p.over != null)
-			{
-				p.over.SendMessage("OnMouseExitMT", SendMessageOptions.DontRequireReceiver);
-			}
-			p.over = target;
-			if (target != null)
-			{
-				target.SendMessage("OnMouseEnterMT", SendMessageOptions.DontRequireReceiver);
-			}
-		}
 		if (down && target != null)
 		{
 			p.pressed = target;
@@ -147,8 +135,30 @@ public class InputMT : MonoBehaviour
 				pressed.SendMessage("OnMouseUpMT", SendMessageOptions.DontRequireReceiver);
 			}
 		}
-		if (!held && !up && id >= 0)
+		if (down || up)
 		{
+			// the receivers may have moved or removed their colliders: hover follows what is under the pointer now
+			target = HitTest(screenPos);
+		}
+		if (target != p.over)
+		{
+			if (p.over != null)
+			{
+				p.over.SendMessage("OnMouseExitMT", SendMessageOptions.DontRequireReceiver);
+			}
+			p.over = target;
+			if (target != null)
+			{
+				target.SendMessage("OnMouseEnterMT", SendMessageOptions.DontRequireReceiver);
+			}
+		}
+		if (!held && id >= 0)
+		{
+			// a lifted finger hovers nothing
+			if (p.over != null)
+			{
+				p.over.SendMessage("OnMouseExitMT", SendMessageOptions.DontRequireReceiver);
+			}
 			_pointers.Remove(id);
 		}
 	}
