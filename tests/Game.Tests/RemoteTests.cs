@@ -28,6 +28,8 @@ public class RemoteTests : IDisposable
 	static void NoLocalFile()
 	{
 		if (File.Exists(AppsIdState.defaultLocalUri)) File.Delete(AppsIdState.defaultLocalUri);
+		// The path is kept from the first test's data folder, where SaveToFile does not make the folder.
+		Directory.CreateDirectory(Path.GetDirectoryName(AppsIdState.defaultLocalUri));
 	}
 
 	public void Dispose()
