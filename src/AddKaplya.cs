@@ -56,8 +56,8 @@ public class AddKaplya : MonoBehaviour
                 {
                     gryaz = coll.gameObject.transform.GetChild(0).GetChild(0).GetChild(0).gameObject;
                     Color col1 = gryaz.GetComponent<Renderer>().material.color;
-                    // One step per frame with hits, so from alpha 1 it takes 80 such frames to
-                    // reach 0.2.
+                    // One step per frame with hits, so from alpha 1 it takes 81 such frames to
+                    // reach 0.2 (80 float steps leave it just above).
                     col1.a -= 0.01f;
                     if (col1.a <= 0.2f)
                     {
