@@ -76,7 +76,8 @@ namespace HutongGames.PlayMaker
 	public class Fsm
 	{
 		readonly List<DelayedEvent> _delayed = new List<DelayedEvent>();
-		int _entries;
+		int _entries, _running;
+		FsmState _switchTo;
 
 		public MonoBehaviour Owner { get; set; }
 		public GameObject GameObject { get { return Owner == null ? null : Owner.gameObject; } }
@@ -128,7 +129,7 @@ namespace HutongGames.PlayMaker
 			foreach (FsmStateAction a in state.Actions)
 			{
 				if (!a.Enabled || a.Finished) continue;
-				call(a);
+				Run(() => call(a));
 				if (entry != _entries) return;
 			}
 			CheckFinished(state, entry);
@@ -151,10 +152,19 @@ namespace HutongGames.PlayMaker
 			foreach (FsmStateAction a in state.Actions)
 			{
 				if (!a.Enabled) continue;
-				a.OnEnter();
+				Run(a.OnEnter);
 				if (entry != _entries) return;
 			}
 			CheckFinished(state, entry);
+		}
+
+		// As PlayMaker does, an event an action sends to its own FSM switches the state once that action has returned.
+		void Run(Action call)
+		{
+			_running++;
+			try { call(); }
+			finally { _running--; }
+			if (_running == 0 && _switchTo != null) { FsmState to = _switchTo; _switchTo = null; SwitchState(to); }
 		}
 
 		void SwitchState(FsmState to)
@@ -176,7 +186,8 @@ namespace HutongGames.PlayMaker
 			FsmTransition t = ActiveState.Transitions.FirstOrDefault(x => x.EventName == fsmEvent.Name)
 				?? GlobalTransitions.FirstOrDefault(x => x.EventName == fsmEvent.Name);
 			FsmState to = t == null ? null : GetState(t.ToState);
-			if (to != null) SwitchState(to);
+			if (to != null && _running > 0) _switchTo = to;
+			else if (to != null) SwitchState(to);
 		}
 		public void Event(string fsmEventName) { if (!string.IsNullOrEmpty(fsmEventName)) Event(FsmEvent.GetFsmEvent(fsmEventName)); }
 

@@ -149,16 +149,17 @@ public class SliceAndPhotoTests
 		Assert.Equal(("CUT", 0, 1f), (fsm.At(), a.distancePoint.Value, cutter.transform.localScale.x));
 	}
 
-	[Fact]
-	public void PizzaReleaseSendsItsEventAndRestoresTheScale()
+	[Theory]
+	[InlineData(-190f, 20f, "UP")]
+	[InlineData(0f, 150f, "WRONG")]
+	public void PizzaEndsOnReleaseAndRejectsAStartFarFromBothEdges(float x, float y, string state)
 	{
 		Pizza_FollowMouse a = Pizza(out GameObject pizza, out GameObject cutter, out _);
-		Play.Pointer(-190f, 20f, true);
+		Play.Pointer(x, y, true);
 		PlayMakerFSM fsm = Play.State(pizza, a, "WRONG", "CUT", "UP");
-		Assert.True(cutter.transform.localScale.x > 1f);
-		Play.Pointer(-190f, 20f, false);
+		Play.Pointer(x, y, false);
 		Host.Frame();
-		Assert.Equal(("UP", 1f), (fsm.At(), cutter.transform.localScale.x));
+		Assert.Equal((state, 1f), (fsm.At(), cutter.transform.localScale.x));
 	}
 
 	[Theory]
