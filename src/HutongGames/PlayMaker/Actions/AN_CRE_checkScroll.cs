@@ -15,8 +15,8 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnEnter()
         {
             _go = Fsm.GetOwnerDefaultTarget(owner);
-            // Starts at zero, so the first check only counts as settled if the owner is at Y zero.
-            prevPos = UnityEngine.Vector3.zero;
+            // prevPos is kept across entries, so each re-entry compares with the last check (zero
+            // before the first).
         }
 
         // Code that runs every frame...

@@ -70,8 +70,8 @@ namespace HutongGames.PlayMaker.Actions
             {
                 foreach(var par in listOfPolkas)
                 {
-                    // Shelves with fewer than two children are skipped.
-                    if (par.transform.childCount < 2)
+                    // Shelves without a third child are skipped.
+                    if (par.transform.childCount < 3)
                         continue;
 
                     Vector3 pos = par.transform.GetChild(2).localPosition;

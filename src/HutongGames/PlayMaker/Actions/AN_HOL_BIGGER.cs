@@ -22,6 +22,8 @@ namespace HutongGames.PlayMaker.Actions
             // Caches the starting scale so growth continues from the object's current size rather
             // than from one.
             _scale = go.transform.localScale;
+            // Grows by the gap to the target size per second, so X reaches size in about a second.
+            _delta = size.Value - _scale.x;
         }
 
         public override void OnUpdate()
