@@ -150,6 +150,9 @@ public class ShelfAndPlateTests
 		finger.transform.GetChild(0).GetChild(0).name = "boot_7";
 		fsm.Fsm.SetState("Run");
 		Assert.Equal("OBUV_slot", a.dressParent.Value.name);
+		finger.transform.GetChild(0).GetChild(0).name = "HAT_1";
+		fsm.Fsm.SetState("Run");
+		Assert.Equal("Run", fsm.At());
 		a.underFG = Play.Go("empty");
 		fsm.Fsm.SetState("Run");
 		Assert.Equal("none", fsm.At());
@@ -250,7 +253,8 @@ public class ShelfAndPlateTests
 		MeshRenderer[] r = new[] { 3f, 1f, -1f, -3f }.Select(y => Play.Go("c", list, 0f, y).AddComponent<MeshRenderer>()).ToArray();
 		r = r.Append(Play.Go("deep", r[3].gameObject).AddComponent<MeshRenderer>()).ToArray();
 		bool[] On() { return r.Select(x => x.enabled).ToArray(); }
-		Play.State(list, new AN_CRE_switchRenderer { objs = new[] { Play.Owner() }, recursive = false, minYPos = 0f });
+		AN_CRE_switchRenderer a = new AN_CRE_switchRenderer { objs = new[] { Play.Owner() }, recursive = false, minYPos = 0f };
+		PlayMakerFSM fsm = Play.State(list, a);
 		Assert.Equal(new[] { true, true, false, false, true }, On());
 		list.transform.position = new Vector3(0f, 1.5f, 0f);
 		Host.Frame();
@@ -258,6 +262,9 @@ public class ShelfAndPlateTests
 		list.transform.position = new Vector3(0f, -0.5f, 0f);
 		Host.Frame();
 		Assert.Equal(new[] { true, true, false, false, true }, On());
+		a.recursive = true;
+		fsm.Fsm.SetState("Run");
+		Assert.False(r[4].enabled);
 	}
 
 	[Fact]
