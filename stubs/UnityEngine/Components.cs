@@ -130,12 +130,14 @@ namespace UnityEngine
 		public Vector2[] uv = new Vector2[0], uv2 = new Vector2[0];
 		public Color[] colors = new Color[0];
 		public Color32[] colors32 = new Color32[0];
-		public int[] triangles = new int[0];
+		int[] _triangles = new int[0];
+		/// <summary>As in Unity, setting the triangles recalculates the bounds.</summary>
+		public int[] triangles { get { return _triangles; } set { _triangles = value; RecalculateBounds(); } }
 		public Bounds bounds;
 		public int subMeshCount = 1;
 		public int vertexCount { get { return vertices.Length; } }
 		public void Clear() { Clear(true); }
-		public void Clear(bool keepVertexLayout) { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; uv2 = new Vector2[0]; colors = new Color[0]; colors32 = new Color32[0]; triangles = new int[0]; }
+		public void Clear(bool keepVertexLayout) { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; uv2 = new Vector2[0]; colors = new Color[0]; colors32 = new Color32[0]; _triangles = new int[0]; }
 		public void RecalculateBounds()
 		{
 			if (vertices.Length == 0) { bounds = new Bounds(); return; }
@@ -156,7 +158,7 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class MeshFilter : Component
+	public sealed class MeshFilter : Component, ICloneFields
 	{
 		Mesh _mesh;
 		bool _instanced;
@@ -166,6 +168,7 @@ namespace UnityEngine
 			get { if (_mesh != null && !_instanced) { _mesh = _mesh.Copy(); _instanced = true; } else if (_mesh == null) { _mesh = new Mesh(); _instanced = true; } return _mesh; }
 			set { _mesh = value; _instanced = true; }
 		}
+		void ICloneFields.CloneFields() { _instanced = false; }
 	}
 
 	internal static class BoundsUtil
@@ -203,7 +206,7 @@ namespace UnityEngine
 			_materials = _materials.Select(m => m == null ? null : new Material(m) { name = m.name + " (Instance)" }).ToArray();
 			_instanced = true;
 		}
-		void ICloneFields.CloneFields() { _materials = (Material[])_materials.Clone(); }
+		void ICloneFields.CloneFields() { _materials = (Material[])_materials.Clone(); _instanced = false; }
 		public Bounds bounds
 		{
 			get
