@@ -84,11 +84,12 @@ namespace HutongGames.PlayMaker.Actions
 
         void RecursiveGetStartColor(GameObject go)
         {
-            GetStartColor(go);
             for (int i = 0; i < go.transform.childCount; i++)
             {
                 RecursiveGetStartColor(go.transform.GetChild(i).gameObject);
             }
+            // Read after the children, so a renderer on the object itself gives the start colour.
+            GetStartColor(go);
         }
 
         void SetColorByTime(GameObject go)
@@ -120,7 +121,7 @@ namespace HutongGames.PlayMaker.Actions
                         B = Mathf.Lerp(fromB, ToColor.Value.b, lerpTime);
                         A = Mathf.Lerp(fromA, ToColor.Value.a, lerpTime);
                         material.color = new Color(R, G, B, A);
-                        if (lerpTime >= 1f)
+                        if (lerpTime >= 1f && !Finished)
                         {
                             CustomFinish();
                         }
