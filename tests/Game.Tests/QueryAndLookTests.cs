@@ -31,7 +31,9 @@ public class QueryAndLookTests
 	{
 		Play.Reset();
 		GameObject root = Play.Go("root");
-		Play.Go("apple", Play.Go("off", root)).transform.parent.gameObject.SetActive(false);
+		GameObject off = Play.Go("off", root);
+		Play.Go("apple", off);
+		off.SetActive(false);
 		GameObject box = Play.Go("box", root);
 		GameObject tagged = Play.Go("apple", box), plain = Play.Go("apple", box);
 		tagged.tag = "HE";
@@ -91,7 +93,10 @@ public class QueryAndLookTests
 		Assert.Equal(0.25f, time.Value);
 		Play.State(go, new GetAnimTime { gameObject = Play.Owner(), animName = "Jump", time = missing });
 		Assert.Equal(7f, missing.Value);
+		Play.State(Play.Go("bare"), new GetAnimTime { gameObject = Play.Owner(), animName = "Run", time = missing });
+		Assert.Equal(7f, missing.Value);
 		Assert.Contains(Host.log, l => l.StartsWith("Warning: ") && l.EndsWith("Missing animation: Jump"));
+		Assert.Contains(Host.log, l => l.StartsWith("Warning: ") && l.EndsWith("Missing animation component: bare"));
 		PlayMakerFSM fsm = Play.State(go, new AnimationIsPlaing { gameObject = Play.Owner(), isPlaying = playing, EveryFrame = true });
 		Assert.True(playing.Value);
 		a.Stop();
@@ -166,8 +171,8 @@ public class QueryAndLookTests
 	public void SetAlphaOwnOrRecursiveClamped()
 	{
 		Play.Reset();
-		GameObject root = Play.Go("root"), child = Play.Go("child", root);
-		Material m = Mat(root, Red), c = Mat(child, Blue);
+		GameObject root = Play.Go("root");
+		Material m = Mat(root, Red), c = Mat(Play.Go("child", Play.Go("bare", root)), Blue);
 		Play.State(root, new RM_SetAlpha { owner = Play.Owner(), alpha = 0.4f, isRecursive = false, everyFrame = false });
 		Assert.Equal(new[] { 0.4f, 1f }, new[] { m.color.a, c.color.a });
 		FsmFloat alpha = -0.5f;
@@ -292,5 +297,77 @@ public class QueryAndLookTests
 		RZ_ConvertColorToFloat action = new RZ_ConvertColorToFloat { Color = new Color(0.1f, 0.2f, 0.3f, 0.4f) };
 		Play.State(Play.Go("a"), action);
 		Assert.Equal(new[] { 0.1f, 0.2f, 0.3f, 0.4f }, new[] { action.R.Value, action.G.Value, action.B.Value, action.A.Value });
+	}
+
+	[Fact]
+	public void ShadowObjectTurnsRenderersToSilhouettesNamedShadow()
+	{
+		Play.Reset();
+		GameObject apple = Play.Go("apple"), leaf = Play.Go("leaf", apple), price = Play.Go("price", apple);
+		Texture2D tex = new Texture2D(2, 2), alpha = new Texture2D(2, 2);
+		Material m = Mat(apple, Red);
+		m.mainTexture = tex;
+		m.SetTexture("_MainTex_Alpha", alpha);
+		Mat(leaf, Red);
+		Color shade = new Color(0f, 0f, 0f, 0.5f);
+		Play.State(apple, new RZ_CreateShadowObject { obj = Play.Owner(), color = shade, namesForDestroy = new FsmArray { Values = new object[] { "price" } }, isRecursive = true, everyFrame = false });
+		Material a = MatOf(apple), l = MatOf(leaf);
+		Assert.True(price == null);
+		Assert.Equal(new[] { "SHADOW", "SHADOW" }, new[] { apple.name, leaf.name });
+		Assert.Equal(new[] { "BelderoUber/RGB+A/TC/Color: Silhouette Alpha", "BelderoUber/RGBA/TC/Color: Silhouette Alpha" }, new[] { a.shader.name, l.shader.name });
+		Assert.Equal(new[] { shade, shade }, new[] { a.color, l.color });
+		Assert.True(a.GetTexture("_MainTex_Alpha") == alpha && a.mainTexture == tex);
+		GameObject pear = Play.Go("pear"), stem = Play.Go("stem", pear);
+		Mat(pear, Red);
+		Mat(stem, Red);
+		Play.State(pear, new RZ_CreateShadowObject { obj = Play.Owner(), color = shade, namesForDestroy = new FsmArray(), isRecursive = false, everyFrame = false });
+		Assert.Equal(new[] { "SHADOW", "stem" }, new[] { pear.name, stem.name });
+		Assert.Equal(Red, MatOf(stem).color);
+	}
+
+	[Fact]
+	public void RenderTextureSizedFromRecursiveBoundsShownOnAQuad()
+	{
+		Camera main = Play.Reset();
+		GameObject cake = Play.Go("cake", null, 10f, 0f), shots = Play.Go("shots");
+		Box(cake, 4f, 2f);
+		Box(Play.Go("cherry", cake, 3f, 0f), 2f, 2f);
+		Material mat = new Material(Shader.Find("Unlit"));
+		Play.State(cake, new RZ_RenderTexture { gameObject = Play.Owner(), TexParent = shots, mat = new FsmMaterial { Value = mat } });
+		Camera cam = main.transform.GetChild(0).GetComponent<Camera>();
+		RenderTexture rt = cam.targetTexture;
+		Assert.Equal(new Vector3(11f, 0f, -500f), cam.transform.position);
+		Assert.Equal(new[] { 1f, 3f, 6f, 2f, 1f }, new[] { cam.orthographicSize, cam.aspect, rt.width, rt.height, cam.renderCount });
+		Assert.True(rt.IsCreated() && !cam.gameObject.activeSelf && cam.gameObject.layer == 10 && cam.cullingMask == 1024);
+		Transform quad = shots.transform.GetChild(0);
+		Assert.Equal("cake_REND", quad.name);
+		Assert.Equal(new Vector3(10f, 0f, -50f), quad.position);
+		Assert.True(MatOf(quad.gameObject).mainTexture == rt && MatOf(quad.gameObject).shader == mat.shader);
+		Vector3[] v = quad.GetComponent<MeshFilter>().sharedMesh.vertices;
+		Assert.Equal(new[] { new Vector3(-2f, -1f, 0f), new Vector3(4f, 1f, 0f) }, new[] { v[0], v[2] });
+	}
+
+	[Fact]
+	public void SauceCountSplitsPiecesAndHighlights()
+	{
+		Play.Reset();
+		GameObject sauce = Play.Go("sauce");
+		GameObject[] pieces = new[] { "p0", "p1" }.Select(n => Play.Go(n, sauce)).ToArray();
+		foreach (GameObject p in pieces)
+		{
+			Box(p, 2f, 2f);
+			Play.Go("blick", p).AddComponent<MeshFilter>();
+		}
+		Assert.Equal("Run", Play.State(sauce, new RZ_SetSousCount { ColorCount = 1, Parent = sauce }).At());
+		Assert.Equal(Vector3.zero, pieces[0].transform.position);
+		PlayMakerFSM fsm = Play.State(sauce, new RZ_SetSousCount { ColorCount = 2, Parent = sauce });
+		Mesh m0 = pieces[0].GetComponent<MeshFilter>().sharedMesh, b0 = pieces[0].transform.GetChild(0).GetComponent<MeshFilter>().sharedMesh;
+		Assert.Equal(new[] { 0, 1, 2 }, m0.triangles);
+		Assert.Equal(new[] { 3, 0, 2 }, pieces[1].GetComponent<MeshFilter>().sharedMesh.triangles);
+		Assert.True(new Vector3(-4f / 3f, 2f / 3f, 0f) == m0.vertices[0]);
+		Assert.Equal(m0.vertices, b0.vertices);
+		Assert.Equal(m0.triangles, b0.triangles);
+		Assert.True(new Vector3(1f / 3f, 1f / 3f, 0f) == pieces[0].transform.position && new Vector3(-1f / 3f, -1f / 3f, 0f) == pieces[1].transform.position);
+		Assert.Equal("FINISHED", fsm.At());
 	}
 }
