@@ -5,14 +5,6 @@ using Xunit;
 public class EffectsTests
 {
 	// An FSM idling until one of the events takes it to the state of that name.
-	static PlayMakerFSM Listen(GameObject go, params string[] events)
-	{
-		PlayMakerFSM f = go.AddComponent<PlayMakerFSM>();
-		f.Fsm.AddState("Idle");
-		foreach (string e in events) { f.Fsm.AddState(e); f.Fsm.AddGlobalTransition(e, e); }
-		return f;
-	}
-
 	static MeshFilter Mesh(GameObject go, Vector3 center, Vector3 size)
 	{
 		go.AddComponent<MeshRenderer>();
@@ -106,11 +98,11 @@ public class EffectsTests
 	public void AddKaplyaHitsSwitchWaterSoundAndFadeDirtOneStepPerFrame()
 	{
 		Play.Reset();
-		PlayMakerFSM water = Listen(Play.Go("Water"), "AN/WSH/playWaterMoet", "AN/WSH/playOnlyWater");
+		PlayMakerFSM water = Play.Listen(Play.Go("Water"), "AN/WSH/playWaterMoet", "AN/WSH/playOnlyWater");
 		AddKaplya stream = Play.Go("Stream").AddComponent<AddKaplya>();
 		stream.water = water.gameObject;
 		GameObject plate = Play.Go("Plate");
-		Listen(Play.Go("Wash", plate), "AN/WSH/POMIVKAFINISH");
+		Play.Listen(Play.Go("Wash", plate), "AN/WSH/POMIVKAFINISH");
 		Material dirt = Mesh(Play.Go("Dirt", Play.Go("a", plate.transform.GetChild(0).gameObject)), Vector3.zero, Vector3.one).GetComponent<Renderer>().material;
 		stream.SendMessage("OnParticleCollision", plate);
 		stream.SendMessage("OnParticleCollision", plate);
@@ -132,8 +124,8 @@ public class EffectsTests
 		Play.Reset();
 		AddKaplya stream = Play.Go("Stream").AddComponent<AddKaplya>();
 		GameObject plate = Play.Go("Plate");
-		PlayMakerFSM wash = Listen(Play.Go("Wash", plate), "AN/WSH/POMIVKAFINISH");
-		PlayMakerFSM scene = Listen(Play.Go("Scene"), "AN/WSH/CLEAN");
+		PlayMakerFSM wash = Play.Listen(Play.Go("Wash", plate), "AN/WSH/POMIVKAFINISH");
+		PlayMakerFSM scene = Play.Listen(Play.Go("Scene"), "AN/WSH/CLEAN");
 		GameObject dirt = Mesh(Play.Go("Dirt", Play.Go("a", wash.gameObject)), Vector3.zero, Vector3.one).gameObject;
 		int frames = 0;
 		while (dirt != null && frames < 100)
@@ -168,7 +160,7 @@ public class EffectsTests
 	public void MoveToBySpeedPassesItsPointsArrivesBroadcastsAndLeaves()
 	{
 		Play.Reset();
-		PlayMakerFSM listener = Listen(Play.Go("Listener"), "Arrived");
+		PlayMakerFSM listener = Play.Listen(Play.Go("Listener"), "Arrived");
 		GameObject go = Play.Go("Mover");
 		RM_MoveToBySpeed m = go.AddComponent<RM_MoveToBySpeed>();
 		m.useIntermediatePositions = true;
@@ -196,7 +188,7 @@ public class EffectsTests
 	public void MoveToBySpeedWithoutPointsGoesStraightAndStaysSilentWithoutEvent()
 	{
 		Play.Reset();
-		PlayMakerFSM listener = Listen(Play.Go("Listener"), "Arrived");
+		PlayMakerFSM listener = Play.Listen(Play.Go("Listener"), "Arrived");
 		GameObject go = Play.Go("Mover");
 		RM_MoveToBySpeed m = go.AddComponent<RM_MoveToBySpeed>();
 		m.destinationPosition = new Vector3(3f, 4f, 0f);
@@ -213,7 +205,7 @@ public class EffectsTests
 	public void LocalMoveToBySpeedMovesInItsParentsSpace()
 	{
 		Play.Reset();
-		PlayMakerFSM listener = Listen(Play.Go("Listener"), "Arrived");
+		PlayMakerFSM listener = Play.Listen(Play.Go("Listener"), "Arrived");
 		GameObject go = Play.Go("Mover", Play.Go("Parent", null, 100f, 0f));
 		RN_MoveToBySpeed m = go.AddComponent<RN_MoveToBySpeed>();
 		m.destinationPosition = new Vector3(0f, 3f, 0f);

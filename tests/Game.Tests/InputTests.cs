@@ -49,18 +49,6 @@ public class InputTests
 	}
 
 	/// <summary>An FSM idling until one of the events moves it to the state of that name.</summary>
-	static PlayMakerFSM Fsm(GameObject go, params string[] events)
-	{
-		PlayMakerFSM fsm = go.AddComponent<PlayMakerFSM>();
-		FsmState idle = fsm.Fsm.AddState("Idle");
-		foreach (string e in events)
-		{
-			idle.AddTransition(e, e);
-			fsm.Fsm.AddState(e);
-		}
-		return fsm;
-	}
-
 	static IEnumerable<string> Events(string name, string key = "action")
 	{
 		return Analytics.events.Where(e => e.Key == name).Select(e => (string)e.Value[key]);
@@ -70,7 +58,7 @@ public class InputTests
 	public void GfvViewCreatedThenBuyTapOpensStoreAndCloses()
 	{
 		AppState app = App();
-		PlayMakerFSM pm = Fsm(Play.Go("Listener"), "MG_GFV_CLOSE_UIVIEW");
+		PlayMakerFSM pm = Play.Listen(Play.Go("Listener"), "MG_GFV_CLOSE_UIVIEW");
 		bool shown = false;
 		Messenger.AddListener<bool>("mg_gfvShowUIView", ok => shown = ok);
 		Messenger.Broadcast<GameObject, GameObject>("mg_gfvCreateUIView", null, Play.Go("Menu"));
@@ -150,8 +138,8 @@ public class InputTests
 		FsmBool block = FsmVariables.GlobalVariables.Add(new FsmBool("FF2/BlockButtons"));
 		FsmVariables.GlobalVariables.Add(new FsmBool("FF2/CrossOpened"));
 		Play.Go("Escape").AddComponent<EscapeButton>();
-		PlayMakerFSM form = Fsm(Play.Go("IAP_FORM"), "FunnyFoods/CloseSett");
-		PlayMakerFSM game = Fsm(Play.Go("Game"), "FF2/Escape");
+		PlayMakerFSM form = Play.Listen(Play.Go("IAP_FORM"), "FunnyFoods/CloseSett");
+		PlayMakerFSM game = Play.Listen(Play.Go("Game"), "FF2/Escape");
 		SceneManager.SetActiveScene("Start", 2);
 		Key(KeyCode.Escape);
 		Assert.Equal("FunnyFoods/CloseSett", form.At());
@@ -173,7 +161,7 @@ public class InputTests
 		GameObject root = Play.Go("Map");
 		Play.Go("Soup", Play.Go("Kitchen", Play.Go("Menu", root)));
 		Button("Back", 0f).AddComponent<RZ_BackButton>().root = root;
-		PlayMakerFSM loader = Fsm(Play.Go("Loader"), "FF2/StartLoadScene");
+		PlayMakerFSM loader = Play.Listen(Play.Go("Loader"), "FF2/StartLoadScene");
 		SceneManager.SetActiveScene("Soup", 5);
 		Time.timeScale = 0f;
 		Tap(0f, 3f);
@@ -191,7 +179,7 @@ public class InputTests
 		InputMT mt = InputMT.Instance;
 		GameObject pers = Button("Pers", 0f);
 		pers.AddComponent<GetMouseDown>();
-		PlayMakerFSM golova = Fsm(Play.Go("GOLOVA", Play.Go("Body", pers)), "MOUSE DOWN");
+		PlayMakerFSM golova = Play.Listen(Play.Go("GOLOVA", Play.Go("Body", pers)), "MOUSE DOWN");
 		Play.Pointer(0f, 0f, true);
 		Host.Frame();
 		Assert.Equal("MOUSE DOWN", golova.At());

@@ -10,15 +10,6 @@ public class MotionAndFlowTests
 {
 	static FsmFloat None() { return new FsmFloat { UseVariable = true }; }
 
-	// An FSM that moves from "Idle" to "Got" on PING.
-	static PlayMakerFSM Listener(GameObject go)
-	{
-		PlayMakerFSM fsm = go.AddComponent<PlayMakerFSM>();
-		fsm.Fsm.AddState("Idle").AddTransition("PING", "Got");
-		fsm.Fsm.AddState("Got");
-		return fsm;
-	}
-
 	static Animation Anim(GameObject go, params string[] clips)
 	{
 		Animation a = go.AddComponent<Animation>();
@@ -153,13 +144,13 @@ public class MotionAndFlowTests
 		GameObject root = Play.Go("root");
 		GameObject a = Play.Go("a", root), b = Play.Go("b", root);
 		GameObject b0 = Play.Go("b0", b), b1 = Play.Go("b1", b);
-		PlayMakerFSM lb = Listener(b), lb1 = Listener(b1), la = Listener(a);
+		PlayMakerFSM lb = Play.Listen(b, "PING"), lb1 = Play.Listen(b1, "PING"), la = Play.Listen(a, "PING");
 		Play.State(root, new RZ_SendEventToChild { gameObject = Play.Owner(), sendEvent = Play.Ev("PING"), childLevel = new FsmInt[] { 1, 1 }, recursive = false });
-		Assert.Equal(new[] { "Idle", "Got", "Idle" }, new[] { lb.At(), lb1.At(), la.At() });
+		Assert.Equal(new[] { "Idle", "PING", "Idle" }, new[] { lb.At(), lb1.At(), la.At() });
 		Play.State(root, new RZ_SendEventToChild { gameObject = Play.Owner(), sendEvent = Play.Ev("PING"), childLevel = new FsmInt[] { 1, 1 }, recursive = true });
-		Assert.Equal("Got", lb.At());
+		Assert.Equal("PING", lb.At());
 		Play.State(root, new RZ_SendEventToChild { gameObject = Play.Owner(), sendEvent = Play.Ev("PING"), childLevel = new FsmInt[] { 0 }, recursive = false });
-		Assert.Equal("Got", la.At());
+		Assert.Equal("PING", la.At());
 	}
 
 	[Fact]
@@ -167,15 +158,15 @@ public class MotionAndFlowTests
 	{
 		Play.Reset();
 		GameObject top = Play.Go("top"), mid = Play.Go("mid", top), start = Play.Go("start", mid);
-		PlayMakerFSM lTop = Listener(top), lMid = Listener(mid), lStart = Listener(start);
+		PlayMakerFSM lTop = Play.Listen(top, "PING"), lMid = Play.Listen(mid, "PING"), lStart = Play.Listen(start, "PING");
 		Play.State(start, new RZ_SendEventToParent { gameObject = Play.Owner(), sendEvent = Play.Ev("PING"), parentLevel = 1, recursive = false });
-		Assert.Equal(new[] { "Idle", "Got", "Idle" }, new[] { lTop.At(), lMid.At(), lStart.At() });
+		Assert.Equal(new[] { "Idle", "PING", "Idle" }, new[] { lTop.At(), lMid.At(), lStart.At() });
 		lMid.Fsm.SetState("Idle");
 		Play.State(start, new RZ_SendEventToParent { gameObject = Play.Owner(), sendEvent = Play.Ev("PING"), parentLevel = 2, recursive = false });
-		Assert.Equal(new[] { "Got", "Idle" }, new[] { lTop.At(), lMid.At() });
+		Assert.Equal(new[] { "PING", "Idle" }, new[] { lTop.At(), lMid.At() });
 		lTop.Fsm.SetState("Idle");
 		Play.State(start, new RZ_SendEventToParent { gameObject = Play.Owner(), sendEvent = Play.Ev("PING"), parentLevel = 2, recursive = true });
-		Assert.Equal(new[] { "Got", "Got", "Idle" }, new[] { lTop.At(), lMid.At(), lStart.At() });
+		Assert.Equal(new[] { "PING", "PING", "Idle" }, new[] { lTop.At(), lMid.At(), lStart.At() });
 	}
 
 	[Fact]
@@ -183,16 +174,16 @@ public class MotionAndFlowTests
 	{
 		Play.Reset();
 		GameObject a = Play.Go("a"), b = Play.Go("b");
-		PlayMakerFSM la = Listener(a), lb = Listener(b);
+		PlayMakerFSM la = Play.Listen(a, "PING"), lb = Play.Listen(b, "PING");
 		FsmEventTarget[] targets = new[] { a, b }.Select(g => new FsmEventTarget { target = FsmEventTarget.EventTarget.GameObject, gameObject = Play.Of(g) }).ToArray();
 		PlayMakerFSM sender = Play.State(Play.Go("sender"), new RZ_SendEventToManyGOs { eventTarget = targets, sendEvent = Play.Ev("PING"), delay = 0.5f });
 		Assert.Equal(new[] { "Idle", "Idle", "Run" }, new[] { la.At(), lb.At(), sender.At() });
 		Host.Frame(40);
-		Assert.Equal(new[] { "Got", "Got", "FINISHED" }, new[] { la.At(), lb.At(), sender.At() });
-		PlayMakerFSM lc = Listener(Play.Go("c"));
+		Assert.Equal(new[] { "PING", "PING", "FINISHED" }, new[] { la.At(), lb.At(), sender.At() });
+		PlayMakerFSM lc = Play.Listen(Play.Go("c"), "PING");
 		Host.Frame();
 		Play.State(Play.Go("now"), new RZ_SendEventToManyGOs { eventTarget = new[] { new FsmEventTarget { target = FsmEventTarget.EventTarget.GameObject, gameObject = Play.Of(lc.gameObject) } }, sendEvent = Play.Ev("PING"), delay = 0f });
-		Assert.Equal("Got", lc.At());
+		Assert.Equal("PING", lc.At());
 	}
 
 	[Fact]
@@ -338,7 +329,7 @@ public class MotionAndFlowTests
 	{
 		Play.Reset();
 		GameObject target = Play.Go("target");
-		PlayMakerFSM targetFsm = Listener(target);
+		PlayMakerFSM targetFsm = Play.Listen(target, "PING");
 		FsmTemplate template = ScriptableObject.CreateInstance<FsmTemplate>();
 		template.fsm.AddState("FromTemplate");
 		Play.State(Play.Go("setter"), new RZ_SetGOTemplate { GameObject = Play.Of(target), template = template });

@@ -60,5 +60,18 @@ static class Play
 		Input.SetMouseButton(0, pressed);
 	}
 
+	/// <summary>An FSM in "Idle" that moves to the state named after each of these events when it gets one.</summary>
+	public static PlayMakerFSM Listen(GameObject go, params string[] events)
+	{
+		PlayMakerFSM fsm = go.AddComponent<PlayMakerFSM>();
+		fsm.Fsm.AddState("Idle");
+		foreach (string e in events)
+		{
+			fsm.Fsm.AddState(e);
+			fsm.Fsm.AddGlobalTransition(e, e);
+		}
+		return fsm;
+	}
+
 	static System.Collections.Generic.IEnumerable<string> Concat(this string[] a, string[] b) { return System.Linq.Enumerable.Concat(a, b); }
 }

@@ -17,18 +17,6 @@ public class ShelfAndPlateTests
 	static string[] Names(GameObject go) { return Enumerable.Range(0, go.transform.childCount).Select(i => go.transform.GetChild(i).name).ToArray(); }
 
 	// An FSM that only listens: a global transition per event to a state of that name.
-	static PlayMakerFSM Listener(GameObject go, params string[] events)
-	{
-		PlayMakerFSM fsm = go.AddComponent<PlayMakerFSM>();
-		fsm.Fsm.AddState("Idle");
-		foreach (string e in events)
-		{
-			fsm.Fsm.AddState(e);
-			fsm.Fsm.AddGlobalTransition(e, e);
-		}
-		return fsm;
-	}
-
 	[Fact]
 	public void Distance2dIgnoresDepth()
 	{
@@ -89,7 +77,7 @@ public class ShelfAndPlateTests
 	public void DistanceComparTellsTheHandWhenTheItemMovesAndStops()
 	{
 		Play.Reset();
-		PlayMakerFSM hand = Listener(Play.Go("hand"), "moved", "still");
+		PlayMakerFSM hand = Play.Listen(Play.Go("hand"), "moved", "still");
 		GameObject item = Play.Go("item");
 		Play.State(item, new AN_CRE_distanceCompar
 		{
@@ -181,7 +169,7 @@ public class ShelfAndPlateTests
 		Kids("B", polki, "b0", "b1").transform.localPosition = new Vector3(0f, -200f, 0f);
 		GameObject c = Kids("C", polki, "c0", "c1", "c2");
 		c.transform.localPosition = new Vector3(0f, -400f, 0f);
-		PlayMakerFSM other = Listener(Play.Go("other"), "released");
+		PlayMakerFSM other = Play.Listen(Play.Go("other"), "released");
 		AN_CRE_scroller s = new AN_CRE_scroller { owner = Play.Owner(), LastElement = new FsmGameObject(), SendEvent = Play.Ev("released") };
 		Play.Pointer(0f, 0f, true);
 		PlayMakerFSM fsm = Play.State(polki, s, "released");
