@@ -10,6 +10,8 @@ static class Play
 	public static Camera Reset()
 	{
 		Host.Reset();
+		// No test reaches the hosts the code names: their requests go to a closed local port unless a test serves them.
+		WWW.redirectTo = "http://127.0.0.1:9";
 		GameObject cam = new GameObject("Main Camera", typeof(Camera));
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3(0f, 0f, -10f);
