@@ -15,7 +15,6 @@ namespace HutongGames.PlayMaker
 
 		public FsmEvent(string name) { Name = name; }
 		public string Name { get; set; }
-		public bool IsGlobal { get { return IsEventGlobal(Name); } }
 
 		public static bool IsEventGlobal(string eventName) { return GlobalsComponent.Events.Contains(eventName); }
 		public static FsmEvent GetFsmEvent(string eventName)

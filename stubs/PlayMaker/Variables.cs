@@ -163,13 +163,6 @@ namespace HutongGames.PlayMaker
 		public FsmInt GetFsmInt(string name) { return Find<FsmInt>(name); }
 		public FsmFloat GetFsmFloat(string name) { return Find<FsmFloat>(name); }
 		public FsmString GetFsmString(string name) { return Find<FsmString>(name); }
-		public FsmVector2 GetFsmVector2(string name) { return Find<FsmVector2>(name); }
-		public FsmVector3 GetFsmVector3(string name) { return Find<FsmVector3>(name); }
-		public FsmColor GetFsmColor(string name) { return Find<FsmColor>(name); }
 		public FsmGameObject GetFsmGameObject(string name) { return Find<FsmGameObject>(name); }
-		public FsmObject GetFsmObject(string name) { return Find<FsmObject>(name); }
-		public FsmMaterial GetFsmMaterial(string name) { return Find<FsmMaterial>(name); }
-		public FsmTexture GetFsmTexture(string name) { return Find<FsmTexture>(name); }
-		public FsmArray GetFsmArray(string name) { return Find<FsmArray>(name); }
 	}
 }

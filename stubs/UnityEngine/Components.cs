@@ -21,7 +21,6 @@ namespace UnityEngine
 		public Color backgroundColor;
 		public int cullingMask = -1;
 		public RenderTexture targetTexture;
-		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		float _aspect = -1f;
 		public int renderCount;
 		public float aspect { get { return _aspect > 0f ? _aspect : (float)pixelWidth / pixelHeight; } set { _aspect = value; } }
@@ -35,7 +34,6 @@ namespace UnityEngine
 				return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
 			}
 		}
-		public static Camera[] allCameras { get { return Object.FindObjectsOfType<Camera>(); } }
 		public void Render() { renderCount++; }
 
 		Vector2 HalfSize(float distance)
@@ -61,7 +59,6 @@ namespace UnityEngine
 			Vector3 v = WorldToViewportPoint(w);
 			return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
 		}
-		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z); }
 		public Ray ScreenPointToRay(Vector3 p)
 		{
 			Vector3 origin = ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane));
@@ -79,7 +76,6 @@ namespace UnityEngine
 	public class Shader : Object
 	{
 		public static Shader Find(string name) { return new Shader { name = name }; }
-		public static int PropertyToID(string name) { return name.GetHashCode(); }
 	}
 
 	public class Material : Object
@@ -101,8 +97,6 @@ namespace UnityEngine
 		public bool HasProperty(string n) { return props.ContainsKey(n) || n == "_Color" || n == "_MainTex"; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return Get("_MainTex_ST_scale", Vector2.one); } set { props["_MainTex_ST_scale"] = value; } }
-		public Vector2 mainTextureOffset { get { return Get("_MainTex_ST_offset", Vector2.zero); } set { props["_MainTex_ST_offset"] = value; } }
 		public void SetColor(string n, Color v) { props[n] = v; }
 		public Color GetColor(string n) { return Get(n, Color.white); }
 		public void SetFloat(string n, float v) { props[n] = v; }
@@ -115,12 +109,8 @@ namespace UnityEngine
 		public Texture GetTexture(string n) { return Get<Texture>(n, null); }
 		public void SetTextureScale(string n, Vector2 v) { props[n + "_ST_scale"] = v; }
 		public Vector2 GetTextureScale(string n) { return Get(n + "_ST_scale", Vector2.one); }
-		public void SetTextureOffset(string n, Vector2 v) { props[n + "_ST_offset"] = v; }
 		public void SetOverrideTag(string tag, string val) { _tags[tag] = val; }
 		public string GetTag(string tag, bool searchFallbacks, string defaultValue = "") { return _tags.TryGetValue(tag, out string v) ? v : defaultValue; }
-		public void CopyPropertiesFromMaterial(Material m) { foreach (var kv in m.props) props[kv.Key] = kv.Value; }
-		public void EnableKeyword(string k) { props["keyword:" + k] = true; }
-		public void DisableKeyword(string k) { props.Remove("keyword:" + k); }
 	}
 
 	public sealed class Mesh : Object
@@ -134,7 +124,6 @@ namespace UnityEngine
 		/// <summary>As in Unity, setting the triangles recalculates the bounds.</summary>
 		public int[] triangles { get { return _triangles; } set { _triangles = value; RecalculateBounds(); } }
 		public Bounds bounds;
-		public int subMeshCount = 1;
 		public int vertexCount { get { return vertices.Length; } }
 		public void Clear() { Clear(true); }
 		public void Clear(bool keepVertexLayout) { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; uv2 = new Vector2[0]; colors = new Color[0]; colors32 = new Color32[0]; _triangles = new int[0]; }
@@ -145,11 +134,6 @@ namespace UnityEngine
 			foreach (Vector3 v in vertices) b.Encapsulate(v);
 			bounds = b;
 		}
-		public void RecalculateNormals() { normals = vertices.Select(v => Vector3.back).ToArray(); }
-		public void MarkDynamic() { }
-		public void Optimize() { }
-		public void SetTriangles(int[] t, int submesh) { triangles = t; }
-		public int[] GetTriangles(int submesh) { return triangles; }
 		internal Mesh Copy()
 		{
 			Mesh m = new Mesh { vertices = (Vector3[])vertices.Clone(), normals = (Vector3[])normals.Clone(), uv = (Vector2[])uv.Clone(), uv2 = (Vector2[])uv2.Clone(), colors = (Color[])colors.Clone(), colors32 = (Color32[])colors32.Clone(), triangles = (int[])triangles.Clone(), bounds = bounds };
@@ -188,12 +172,8 @@ namespace UnityEngine
 		bool _enabled = true;
 		Material[] _materials = new Material[0];
 		bool _instanced;
-		public int sortingOrder, sortingLayerID;
-		public string sortingLayerName = "Default";
-		public bool receiveShadows, castShadows;
 		public virtual bool enabled { get { return _enabled; } set { _enabled = value; } }
 		public Material sharedMaterial { get { return _materials.Length > 0 ? _materials[0] : null; } set { _materials = new[] { value }; _instanced = false; } }
-		public Material[] sharedMaterials { get { return _materials; } set { _materials = value; _instanced = false; } }
 		public Material material
 		{
 			get { Instance(); if (_materials.Length == 0) _materials = new[] { new Material((Shader)null) }; return _materials[0]; }
@@ -305,16 +285,12 @@ namespace UnityEngine
 	}
 	public class PolygonCollider2D : Collider2D
 	{
-		List<Vector2[]> _paths = new List<Vector2[]> { new Vector2[0] };
-		public Vector2[] points { get { return _paths[0]; } set { _paths[0] = value; } }
-		public int pathCount { get { return _paths.Count; } set { while (_paths.Count < value) _paths.Add(new Vector2[0]); if (_paths.Count > value) _paths.RemoveRange(value, _paths.Count - value); } }
-		public void SetPath(int index, Vector2[] path) { pathCount = Math.Max(pathCount, index + 1); _paths[index] = path; }
-		public Vector2[] GetPath(int index) { return _paths[index]; }
+		public Vector2[] points = new Vector2[0];
 		protected override Bounds LocalBounds
 		{
 			get
 			{
-				Vector2[] all = _paths.SelectMany(p => p).ToArray();
+				Vector2[] all = points;
 				if (all.Length == 0) return new Bounds(offset, Vector3.zero);
 				Bounds b = new Bounds(all[0] + offset, Vector3.zero);
 				foreach (Vector2 p in all) b.Encapsulate(p + offset);
@@ -324,19 +300,14 @@ namespace UnityEngine
 	}
 
 	public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
-	public enum ForceMode2D { Force, Impulse }
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float angularVelocity, gravityScale = 1f, mass = 1f, drag, angularDrag;
-		public bool isKinematic, freezeRotation, simulated = true;
 		public RigidbodyConstraints2D constraints;
-		public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) { velocity += mode == ForceMode2D.Impulse ? force / mass : force * Time.fixedDeltaTime / mass; }
 	}
 	public class ConstantForce2D : Behaviour
 	{
-		public Vector2 force, relativeForce;
-		public float torque;
+		public Vector2 force;
 	}
 
 	public class Animator : Behaviour
@@ -344,11 +315,7 @@ namespace UnityEngine
 		public bool applyRootMotion;
 		public float speed = 1f;
 		public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-		public void SetTrigger(string name) { parameters[name] = true; }
-		public void SetBool(string name, bool v) { parameters[name] = v; }
 		public void SetFloat(string name, float v) { parameters[name] = v; }
-		public void SetInteger(string name, int v) { parameters[name] = v; }
-		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
 		public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
 		public void Play(string stateName) { parameters["state"] = stateName; }
 	}
@@ -358,19 +325,15 @@ namespace UnityEngine
 	public class AnimationEvent
 	{
 		public float time;
-		public string functionName;
 		public string stringParameter;
 		public float floatParameter;
 		public int intParameter;
-		public Object objectReferenceParameter;
 	}
 
 	public sealed class AnimationClip : Object
 	{
 		public float length = 1f;
-		public float frameRate = 60f;
 		public WrapMode wrapMode;
-		public bool legacy = true;
 		public readonly List<AnimationEvent> events = new List<AnimationEvent>();
 		public void AddEvent(AnimationEvent e) { events.Add(e); }
 	}
@@ -390,20 +353,16 @@ namespace UnityEngine
 	{
 		List<AnimationState> _states = new List<AnimationState>();
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		public AnimationState this[string name] { get { return _states.FirstOrDefault(s => s.name == name); } }
 		public bool isPlaying { get { return _states.Any(s => s.enabled); } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
-		public int GetClipCount() { return _states.Count; }
-		public AnimationClip GetClip(string name) { return this[name]?.clip; }
 		public void AddClip(AnimationClip c, string name)
 		{
 			_states.RemoveAll(s => s.name == name);
 			_states.Add(new AnimationState { clip = c, name = name, wrapMode = c.wrapMode });
 			if (clip == null) clip = c;
 		}
-		public void RemoveClip(string name) { _states.RemoveAll(s => s.name == name); }
 		public IEnumerator GetEnumerator() { return _states.ToList().GetEnumerator(); }
 		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string name)
@@ -417,7 +376,6 @@ namespace UnityEngine
 		public bool Play(PlayMode mode) { return Play(); }
 		public void CrossFade(string name, float fadeLength = 0.3f) { Play(name); }
 		public void CrossFade(string name) { Play(name); }
-		public AnimationState PlayQueued(string name) { Play(name); return this[name]; }
 		public void Stop() { foreach (AnimationState s in _states) { s.enabled = false; s.time = 0f; } }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
 		public void Rewind() { foreach (AnimationState s in _states) s.time = 0f; }
@@ -467,22 +425,18 @@ namespace UnityEngine
 	public class AudioSource : Behaviour, IFrameTick
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f, time, spatialBlend, panStereo, minDistance = 1f, maxDistance = 500f;
-		public bool loop, mute, playOnAwake = true, ignoreListenerPause, bypassEffects;
-		public int priority = 128;
+		public float volume = 1f, pitch = 1f, time, maxDistance = 500f;
+		public bool loop, playOnAwake = true;
 		public AudioRolloffMode rolloffMode;
 		bool _playing;
 		public readonly List<AudioClip> oneShots = new List<AudioClip>();
 		public bool isPlaying { get { return _playing && enabled && gameObject.activeInHierarchy; } }
 		public void Play() { if (clip == null) return; _playing = true; time = 0f; }
 		public void Play(ulong delay) { Play(); }
-		public void PlayDelayed(float delay) { Play(); }
 		public void Stop() { _playing = false; time = 0f; }
 		public void Pause() { _playing = false; }
-		public void UnPause() { _playing = clip != null; }
 		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
 		public void PlayOneShot(AudioClip c, float volumeScale) { oneShots.Add(c); }
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume = 1f) { }
 		void IFrameTick.Tick()
 		{
 			if (!_playing) return;
@@ -504,18 +458,16 @@ namespace UnityEngine
 			public Vector3 position, velocity;
 			public float remainingLifetime, startLifetime, startSize, rotation;
 			public Color32 startColor;
-			public float lifetime { get { return remainingLifetime; } set { remainingLifetime = value; } }
 			public Color32 color { get { return startColor; } set { startColor = value; } }
 			public float size { get { return startSize; } set { startSize = value; } }
 		}
 		Particle[] _particles = new Particle[0];
 		bool _playing;
-		public float emissionRate = 10f, startSize = 1f, startSpeed = 5f, startLifetime = 5f, playbackSpeed = 1f;
+		public float emissionRate = 10f, startSize = 1f, startLifetime = 5f;
 		public Color startColor = Color.white;
 		public bool loop = true, playOnAwake = true;
 		public int particleCount { get { return _particles.Length; } }
 		public bool isPlaying { get { return _playing; } }
-		public bool isStopped { get { return !_playing; } }
 		public void Play() { _playing = true; }
 		public void Play(bool withChildren) { _playing = true; }
 		public void Stop() { _playing = false; }
@@ -540,9 +492,9 @@ namespace UnityEngine
 		public struct Emission { public Vector3 pos, velocity; public float size, energy; public Color color; }
 		/// <summary>The emits made, in order (particle simulation is not rebuilt).</summary>
 		public readonly List<Emission> emitted = new List<Emission>();
-		public bool emit = true, useWorldSpace = true;
-		public float minSize, maxSize, minEnergy, maxEnergy, minEmission, maxEmission;
-		public Vector3 worldVelocity, localVelocity, rndVelocity;
+		public bool emit = true;
+		public float minSize, maxSize, minEnergy, maxEnergy;
+		public Vector3 worldVelocity;
 		public int particleCount { get { return emitted.Count; } }
 		public void Emit() { Emit(1); }
 		public void Emit(int count) { for (int i = 0; i < count; i++) Emit(transform.position, worldVelocity, (minSize + maxSize) / 2f, (minEnergy + maxEnergy) / 2f, Color.white); }
@@ -550,12 +502,10 @@ namespace UnityEngine
 		{
 			emitted.Add(new Emission { pos = pos, velocity = velocity, size = size, energy = energy, color = color });
 		}
-		public void ClearParticles() { emitted.Clear(); }
 	}
 
 	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7, ARGB = 0 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
 	public enum TextureWrapMode { Repeat, Clamp }
 
 	public class Texture : Object
@@ -564,9 +514,7 @@ namespace UnityEngine
 		protected int _width, _height;
 		public virtual int width { get { return _width; } set { _width = value; } }
 		public virtual int height { get { return _height; } set { _height = value; } }
-		public FilterMode filterMode = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode;
-		public int anisoLevel = 1;
 		protected void Allocate(int w, int h) { _width = w; _height = h; _pixels = new Color[Math.Max(0, w * h)]; }
 		/// <summary>Host / renderer stand-in: the pixels as the renderer would leave them (row 0 at the bottom).</summary>
 		public Color[] pixels { get { return _pixels; } set { _pixels = value; } }
@@ -584,12 +532,8 @@ namespace UnityEngine
 		public Texture2D(int width, int height) { Allocate(width, height); }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.format = format; Allocate(width, height); }
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < _width && y < _height) _pixels[y * _width + x] = c; }
-		public Color[] GetPixels() { return (Color[])_pixels.Clone(); }
-		public void SetPixels(Color[] colors) { Array.Copy(colors, _pixels, Math.Min(colors.Length, _pixels.Length)); }
-		public Color32[] GetPixels32() { return _pixels.Select(c => (Color32)c).ToArray(); }
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
-		public void Resize(int w, int h) { Allocate(w, h); }
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
 			RenderTexture rt = RenderTexture.active;
@@ -648,14 +592,10 @@ namespace UnityEngine
 		public static RenderTexture active;
 		public int depth;
 		public RenderTextureFormat format;
-		public int antiAliasing = 1;
 		public bool created;
 		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { Allocate(width, height); this.depth = depth; this.format = format; }
 		public bool Create() { created = true; return true; }
-		public void Release() { created = false; }
 		public bool IsCreated() { return created; }
-		public static RenderTexture GetTemporary(int width, int height, int depth = 0) { return new RenderTexture(width, height, depth); }
-		public static void ReleaseTemporary(RenderTexture t) { }
 	}
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
 		public virtual string name { get { return _name; } set { _name = value; } }
 		public HideFlags hideFlags;
 		public Object() { Host.objects.Add(this); }
-		public int GetInstanceID() { return _id; }
 		public override int GetHashCode() { return _id; }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && _destroyed; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -41,7 +40,6 @@ namespace UnityEngine
 			Host.destroyQueue.Add(new KeyValuePair<float, Object>(Time.time + t, obj));
 		}
 		public static void DestroyObject(Object obj, float t = 0f) { Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) obj.DestroyNow(); }
 		internal virtual void DestroyNow() { _destroyed = true; Host.objects.Remove(this); }
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -50,20 +48,12 @@ namespace UnityEngine
 		}
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate(original, parent, false); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			Object o = Instantiate(original);
 			Transform t = (o as GameObject)?.transform ?? (o as Component)?.transform;
 			if (t != null) { t.position = position; t.rotation = rotation; }
-			return o;
-		}
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
-		{
-			Object o = Instantiate(original);
-			Transform t = (o as GameObject)?.transform ?? (o as Component)?.transform;
-			if (t != null) t.SetParent(parent, worldPositionStays);
 			return o;
 		}
 		public static Object Instantiate(Object original)
@@ -158,27 +148,15 @@ namespace UnityEngine
 		internal object waitFor;
 		internal float waitUntil;
 		internal bool done;
-		internal string methodName;
 		internal int frame;
 	}
 
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public class CustomYieldInstruction : IEnumerator
-	{
-		public virtual bool keepWaiting { get { return false; } }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
-	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		internal readonly List<Coroutine> _coroutines = new List<Coroutine>();
-		readonly List<KeyValuePair<float, string>> _invokes = new List<KeyValuePair<float, string>>();
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -188,31 +166,8 @@ namespace UnityEngine
 			Host.Step(c);
 			return c;
 		}
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = Host.FindMethod(GetType(), methodName);
-			Coroutine c = StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
-			c.methodName = methodName;
-			return c;
-		}
 		public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.done = true; _coroutines.Remove(routine); } }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in _coroutines.Where(c => c.stack.Contains(routine)).ToList()) StopCoroutine(c); }
-		public void StopCoroutine(string methodName) { foreach (Coroutine c in _coroutines.Where(c => c.methodName == methodName).ToList()) StopCoroutine(c); }
 		public void StopAllCoroutines() { foreach (Coroutine c in _coroutines.ToList()) StopCoroutine(c); }
-		public void Invoke(string methodName, float time) { _invokes.Add(new KeyValuePair<float, string>(Time.time + time, methodName)); }
-		public void CancelInvoke() { _invokes.Clear(); }
-		public void CancelInvoke(string methodName) { _invokes.RemoveAll(i => i.Value == methodName); }
-		public bool IsInvoking(string methodName) { return _invokes.Any(i => i.Value == methodName); }
-		internal void RunInvokes()
-		{
-			foreach (KeyValuePair<float, string> i in _invokes.Where(i => i.Key <= Time.time).ToList())
-			{
-				_invokes.Remove(i);
-				Host.Call(this, i.Value);
-			}
-		}
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class ScriptableObject : Object
@@ -334,8 +289,6 @@ namespace UnityEngine
 			}
 			return Host.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return Host.SceneObjects().Where(g => g._tag == tag && g.activeInHierarchy).ToArray(); }
 
 		internal static GameObject Clone(GameObject original)
@@ -364,7 +317,6 @@ namespace UnityEngine
 				if (cc is MonoBehaviour m)
 				{
 					typeof(MonoBehaviour).GetField("_coroutines", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(m, new List<Coroutine>());
-					typeof(MonoBehaviour).GetField("_invokes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(m, new List<KeyValuePair<float, string>>());
 				}
 				if (cc is ICloneFields f) f.CloneFields();
 				go._components.Add(cc);
@@ -432,12 +384,6 @@ namespace UnityEngine
 		public int GetChildCount() { return _children.Count; }
 		public Transform GetChild(int index) { return _children[index]; }
 		public IEnumerator GetEnumerator() { return _children.ToList().GetEnumerator(); }
-		public int GetSiblingIndex() { return _parent == null ? 0 : _parent._children.IndexOf(this); }
-		public void SetSiblingIndex(int index) { if (_parent == null) return; _parent._children.Remove(this); _parent._children.Insert(Math.Min(index, _parent._children.Count), this); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void DetachChildren() { foreach (Transform c in _children.ToList()) c.parent = null; }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t._parent) if (t == p) return true; return false; }
 		public Transform Find(string n)
 		{
 			Transform t = this;
@@ -483,30 +429,8 @@ namespace UnityEngine
 			return new Vector3(Div(r.x, _localScale.x), Div(r.y, _localScale.y), Div(r.z, _localScale.z));
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 		public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
-		public Vector3 InverseTransformVector(Vector3 v) { return InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero); }
 		public void Translate(Vector3 t) { Translate(t, Space.Self); }
 		public void Translate(Vector3 t, Space space) { position += space == Space.Self ? TransformDirection(t) : t; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Translate(Vector3 t, Transform relativeTo) { position += relativeTo == null ? t : relativeTo.TransformDirection(t); }
-		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
-		public void Rotate(Vector3 euler, Space space)
-		{
-			Quaternion q = Quaternion.Euler(euler);
-			if (space == Space.Self) _localRotation = _localRotation * q; else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 axis, float angle) { _localRotation = _localRotation * Quaternion.AngleAxis(angle, axis); }
-		public void LookAt(Transform target) { rotation = Quaternion.LookRotation(target.position - position); }
-		public Matrix4x4 localToWorldMatrix
-		{
-			get
-			{
-				Matrix4x4 m = Matrix4x4.TRS(_localPosition, _localRotation, _localScale);
-				return _parent == null ? m : _parent.localToWorldMatrix * m;
-			}
-		}
-		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 	}
 }

@@ -18,11 +18,7 @@ namespace UnityEngine
 		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; private set; }
 		public static float deltaTime { get { return Host.deltaTime * timeScale; } }
-		public static float unscaledDeltaTime { get { return Host.deltaTime; } }
-		public static float realtimeSinceStartup { get { return _unscaled; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 		internal static void Reset() { time = 0f; _unscaled = 0f; timeScale = 1f; frameCount = 0; }
-		internal static void BeginFrame() { }
 		internal static void EndFrame() { time += deltaTime; _unscaled += Host.deltaTime; frameCount++; }
 	}
 
@@ -32,9 +28,7 @@ namespace UnityEngine
 	{
 		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	public static class Input
@@ -47,7 +41,6 @@ namespace UnityEngine
 		public static Touch[] touches = new Touch[0];
 		public static int touchCount { get { return touches.Length; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
-		public static bool GetKey(KeyCode key) { return _keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return _up.Contains(key); }
 		public static bool GetMouseButton(int button) { return _buttons[button]; }
@@ -100,14 +93,10 @@ namespace UnityEngine
 		public static int targetFrameRate = -1;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static RuntimePlatform platform = RuntimePlatform.Android;
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static string version = "1.0";
 		public static string identifier = "";
 		public static string persistentDataPath { get { return Host.dataPath; } }
-		public static string temporaryCachePath { get { return Path.Combine(Host.dataPath, "cache"); } }
 		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 		public static void OpenURL(string url) { Host.openedUrls.Add(url); }
 		public static void Quit() { Host.log.Add("Application.Quit"); }
 		/// <summary>The renderer is not rebuilt: writes a blank PNG of the screen size times superSize.</summary>
@@ -131,8 +120,6 @@ namespace UnityEngine
 				: new Dictionary<string, object>();
 		}
 		public static bool HasKey(string key) { return _prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { _prefs.Remove(key); Save(); }
-		public static void DeleteAll() { _prefs.Clear(); Save(); }
 		public static int GetInt(string key, int defaultValue = 0) { return _prefs.TryGetValue(key, out object v) && (v is long || v is int) ? Convert.ToInt32(v) : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0f) { return _prefs.TryGetValue(key, out object v) && (v is double || v is float) ? Convert.ToSingle(v) : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return _prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
@@ -142,7 +129,6 @@ namespace UnityEngine
 		public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(_prefs)); }
 	}
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
 
 	public static class Debug
 	{
@@ -160,17 +146,12 @@ namespace UnityEngine
 		public static void LogError(object message) { Write("Error: ", message); }
 		public static void LogError(object message, Object context) { Write("Error: ", message); }
 		public static void LogException(Exception e) { Write("Exception: ", e); }
-		public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f) { }
-		public static void Break() { }
 	}
 
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone = true;
 		public float progress = 1f;
-		public bool allowSceneActivation = true;
 	}
 
 	public class TextAsset : Object
@@ -211,7 +192,6 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfTypeAll(Type type) { return Host.objects.Where(o => type.IsInstanceOfType(o) && !o._destroyed).ToArray(); }
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object { return FindObjectsOfTypeAll(typeof(T)).Cast<T>().ToArray(); }
 		public static AsyncOperation UnloadUnusedAssets() { unloadUnusedAssetsCalls++; return new AsyncOperation(); }
-		public static void UnloadAsset(Object asset) { }
 
 		static Object LoadFile(string file, Type type)
 		{
@@ -298,7 +278,6 @@ namespace UnityEngine.SceneManagement
 	{
 		public string name { get; internal set; }
 		public int buildIndex { get; internal set; }
-		public bool IsValid() { return buildIndex >= 0; }
 	}
 
 	public static class SceneManager
@@ -307,7 +286,6 @@ namespace UnityEngine.SceneManagement
 		public static readonly List<string> scenesInBuild = new List<string>();
 		static Scene _active;
 		public static readonly List<int> loaded = new List<int>();
-		public static int sceneCountInBuildSettings { get { return scenesInBuild.Count; } }
 		internal static void Reset() { scenesInBuild.Clear(); loaded.Clear(); _active = new Scene { name = "", buildIndex = 0 }; }
 		public static Scene GetActiveScene() { return _active; }
 		public static void LoadScene(int sceneBuildIndex)

@@ -52,7 +52,6 @@ namespace UnityEngine
 		{
 			for (int i = 0; i < n; i++)
 			{
-				Time.BeginFrame();
 				foreach (MonoBehaviour m in Live()) if (!m._started && m.isActiveAndEnabled)
 				{
 					m._started = true;
@@ -61,7 +60,6 @@ namespace UnityEngine
 				}
 				foreach (MonoBehaviour m in Live()) if (m._started && m.isActiveAndEnabled) Call(m, "Update");
 				foreach (Component c in objects.OfType<Component>().Where(c => c is IFrameTick && !c._destroyed && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled)).ToList()) ((IFrameTick)c).Tick();
-				foreach (MonoBehaviour m in Live()) if (m.isActiveAndEnabled) m.RunInvokes();
 				foreach (MonoBehaviour m in Live()) foreach (Coroutine c in m._coroutines.ToList()) if (!c.done && c.frame != Time.frameCount && m.isActiveAndEnabled) Step(c);
 				foreach (MonoBehaviour m in Live()) if (m._started && m.isActiveAndEnabled) Call(m, "LateUpdate");
 				foreach (KeyValuePair<float, Object> d in destroyQueue.Where(d => d.Key <= Time.time).ToList())
@@ -148,8 +146,7 @@ namespace UnityEngine
 				}
 				object y = e.Current;
 				if (y is WaitForSeconds ws) { c.waitUntil = Time.time + ws.seconds; return; }
-				if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { c.stack.Push(nested); continue; }
-				if (y is CustomYieldInstruction cy) { if (cy.keepWaiting) { c.stack.Push(cy); return; } continue; }
+				if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
 				if (y is WWW || y is Coroutine || y is AsyncOperation) { c.waitFor = y; continue; }
 				return;
 			}

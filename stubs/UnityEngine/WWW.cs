@@ -47,7 +47,6 @@ namespace UnityEngine
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 		public AssetBundle assetBundle { get { if (_bundle == null && error == null) _bundle = AssetBundle.FromBytes(bytes); return _bundle; } }
 		public void Dispose() { }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 	}
 
 	public struct Hash128
@@ -55,7 +54,6 @@ namespace UnityEngine
 		readonly string _hex;
 		public Hash128(string hex) { _hex = hex ?? ""; }
 		public static Hash128 Parse(string hex) { return new Hash128(hex); }
-		public bool isValid { get { return !string.IsNullOrEmpty(_hex); } }
 		public override string ToString() { return _hex ?? ""; }
 		public override bool Equals(object o) { return o is Hash128 h && h.ToString() == ToString(); }
 		public override int GetHashCode() { return ToString().GetHashCode(); }
@@ -81,14 +79,12 @@ namespace UnityEngine
 			if (name == "AssetBundleManifest") return new AssetBundleManifest { name = name, hashes = t.ToObject<Dictionary<string, string>>() };
 			return new TextAsset { name = name, text = t.ToString(), bytes = Encoding.UTF8.GetBytes(t.ToString()) };
 		}
-		public string[] GetAllAssetNames() { return _assets.Properties().Select(p => p.Name).ToArray(); }
 		public void Unload(bool unloadAllLoadedObjects) { Destroy(this); }
 	}
 
 	public class AssetBundleManifest : Object
 	{
 		internal Dictionary<string, string> hashes = new Dictionary<string, string>();
-		public string[] GetAllAssetBundles() { return hashes.Keys.ToArray(); }
 		public Hash128 GetAssetBundleHash(string assetBundleName) { return hashes.TryGetValue(assetBundleName, out string h) ? new Hash128(h) : new Hash128(""); }
 	}
 
@@ -97,6 +93,5 @@ namespace UnityEngine
 		public static bool ready { get { return true; } }
 		public static bool IsVersionCached(string url, Hash128 hash) { return Host.cachedBundles.Contains(url + "#" + hash); }
 		public static bool IsVersionCached(string url, int version) { return Host.cachedBundles.Contains(url + "#" + version); }
-		public static bool ClearCache() { Host.cachedBundles.Clear(); return true; }
 	}
 }
