@@ -40,12 +40,34 @@ public class PlayMakerFSM : MonoBehaviour
 	void LateUpdate() { Fsm.LateUpdate(); }
 }
 
+// The game's global variables: loaded from the asset Resources/PlayMakerGlobals when first asked for.
 public class PlayMakerGlobals : ScriptableObject
 {
 	static PlayMakerGlobals instance;
 	public static PlayMakerGlobals Instance
 	{
-		get { if (instance == null) instance = CreateInstance<PlayMakerGlobals>(); return instance; }
+		get
+		{
+			if (instance == null) instance = Resources.Load<PlayMakerGlobals>("PlayMakerGlobals") ?? CreateInstance<PlayMakerGlobals>();
+			return instance;
+		}
+	}
+
+	/// <summary>One declared variable: its name, its Fsm type without the prefix (Bool, Int, String, GameObject...)
+	/// and, where not the type's default, its starting value.</summary>
+	[System.Serializable]
+	public class Declared { public string name; public string type; public object value; }
+	[SerializeField] List<Declared> variables = new List<Declared>();
+
+	void Awake()
+	{
+		foreach (Declared d in variables)
+		{
+			NamedVariable v = (NamedVariable)System.Activator.CreateInstance(typeof(FsmBool).Assembly.GetType("HutongGames.PlayMaker.Fsm" + d.type, true), d.name);
+			System.Reflection.PropertyInfo p = v.GetType().GetProperty("Value");
+			if (d.value != null) p.SetValue(v, System.Convert.ChangeType(d.value, p.PropertyType, System.Globalization.CultureInfo.InvariantCulture));
+			Variables.Add(v);
+		}
 	}
 
 	public FsmVariables Variables { get; } = new FsmVariables();

@@ -210,7 +210,7 @@ public class AppTests
 	{
 		Reset();
 		App.currentLang = MageAppUILang.ru;
-		FsmVariables.GlobalVariables.Add(new FsmString("FF2/GameLang")).Value = "de";
+		FsmVariables.GlobalVariables.GetFsmString("FF2/GameLang").Value = "de";
 		GameObject byApp = Texts("EN", "RU", "de"), fallback = Texts("EN", "de"), byGlobal = Texts("EN", "RU", "de");
 		byGlobal.GetComponent<RM_SwitchLangOnObject>().isTakeFromAppLangVariable = true;
 		Host.Frame();

@@ -135,8 +135,7 @@ public class InputTests
 	public void EscapeClosesFormInStartOpensExitInStartStartElseBroadcastsEscape()
 	{
 		Play.Reset();
-		FsmBool block = FsmVariables.GlobalVariables.Add(new FsmBool("FF2/BlockButtons"));
-		FsmVariables.GlobalVariables.Add(new FsmBool("FF2/CrossOpened"));
+		FsmBool block = FsmVariables.GlobalVariables.GetFsmBool("FF2/BlockButtons");
 		Play.Go("Escape").AddComponent<EscapeButton>();
 		PlayMakerFSM form = Play.Listen(Play.Go("IAP_FORM"), "FunnyFoods/CloseSett");
 		PlayMakerFSM game = Play.Listen(Play.Go("Game"), "FF2/Escape");

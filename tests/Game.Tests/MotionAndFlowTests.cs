@@ -191,7 +191,7 @@ public class MotionAndFlowTests
 	{
 		Camera cam = Play.Reset();
 		BoxCollider blocker = cam.gameObject.AddComponent<BoxCollider>();
-		FsmBool block = FsmVariables.GlobalVariables.Add(new FsmBool("FF2/BlockButtons"));
+		FsmBool block = FsmVariables.GlobalVariables.GetFsmBool("FF2/BlockButtons");
 		Play.State(Play.Go("a"), new RZ_LOCK_SCREEN { Status = RZ_LOCK_SCREEN.StatusEnum.Lock });
 		Assert.True(blocker.enabled && block.Value);
 		Play.State(Play.Go("b"), new RZ_LOCK_SCREEN { Status = RZ_LOCK_SCREEN.StatusEnum.Unlock });
@@ -258,8 +258,8 @@ public class MotionAndFlowTests
 	public void MapDayFormShowsThePluralForLanguageAndCount(string lang, int days, string shown)
 	{
 		Play.Reset();
-		FsmVariables.GlobalVariables.Add(new FsmString("FF2/GameLang")).Value = lang;
-		FsmVariables.GlobalVariables.Add(new FsmInt("FF2/soonDays")).Value = days;
+		FsmVariables.GlobalVariables.GetFsmString("FF2/GameLang").Value = lang;
+		FsmVariables.GlobalVariables.GetFsmInt("FF2/soonDays").Value = days;
 		GameObject owner = Play.Go("days");
 		foreach (string n in new[] { "day", "dayZ", "dayS" }) Play.Go(n, owner).SetActive(false);
 		Play.State(owner, new RZ_MapDayForm());

@@ -60,7 +60,7 @@ public class RemoteTests : IDisposable
 
 	static FsmInt Global(string name, int value)
 	{
-		FsmInt v = FsmVariables.GlobalVariables.GetFsmInt(name) ?? FsmVariables.GlobalVariables.Add(new FsmInt(name));
+		FsmInt v = FsmVariables.GlobalVariables.GetFsmInt(name);
 		v.Value = value;
 		return v;
 	}

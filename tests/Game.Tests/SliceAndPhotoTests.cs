@@ -270,8 +270,9 @@ public class SliceAndPhotoTests
 		Transform place = CutFace("A", 30, 72, store).transform.Find(strip);
 		CutFace("B", 45, 66, store);
 		CutFace("C", 36, 78, store);
-		FsmVariables.GlobalVariables.Add(new FsmGameObject("RN/PHO/Temp")).Value = store;
-		FsmInt change = FsmVariables.GlobalVariables.Add(new FsmInt("RN/PHO/ChangeCount") { Value = -1 });
+		FsmVariables.GlobalVariables.GetFsmGameObject("RN/PHO/Temp").Value = store;
+		FsmInt change = FsmVariables.GlobalVariables.GetFsmInt("RN/PHO/ChangeCount");
+		change.Value = -1;
 		Play.State(place.gameObject, new RN_PHOTOROBOT_ReplacePieces { Xdistance = 10f });
 		Transform[] got = { place.GetChild(1).GetChild(0), place.GetChild(2).GetChild(0) };
 		Assert.Equal(new[] { "B_" + strip, "C_" + strip }, got.Select(t => t.name).OrderBy(n => n));

@@ -15,7 +15,7 @@ public class SoundAndSmallTests
 	static GameObject Global(string name)
 	{
 		GameObject go = Play.Go(name);
-		FsmVariables.GlobalVariables.Add(new FsmGameObject(name)).Value = go;
+		FsmVariables.GlobalVariables.GetFsmGameObject(name).Value = go;
 		return go;
 	}
 
@@ -109,7 +109,7 @@ public class SoundAndSmallTests
 	{
 		Play.Reset();
 		GameObject music = Global("FF2/backgroundSound");
-		FsmBool enabled = FsmVariables.GlobalVariables.Add(new FsmBool("FF2/MusicEnubled"));
+		FsmBool enabled = FsmVariables.GlobalVariables.GetFsmBool("FF2/MusicEnubled");
 		Play.State(Play.Go("a"), new BackgroundSoundControl { OnOff = Status.OFF });
 		Assert.True(music.activeSelf);
 		enabled.Value = true;
@@ -166,7 +166,7 @@ public class SoundAndSmallTests
 		DateTime d = DateTime.Now.AddDays(-5);
 		PlayerPrefs.SetString("FirstDay", d.Year + "_" + d.Month + "_" + d.Day + "_" + d.Hour + "_" + d.Minute + "_");
 		PlayerPrefs.SetInt("TimeToFirstPurchase", 700);
-		FsmInt wait = FsmVariables.GlobalVariables.Add(new FsmInt("FF2/IAPwait"));
+		FsmInt wait = FsmVariables.GlobalVariables.GetFsmInt("FF2/IAPwait");
 		wait.Value = 45;
 		var action = new RZ_FirstPurchaseConvertor { GroupName = new FsmString(), GroupLongName = new FsmString(), WaitTime = new FsmString() };
 		Assert.Equal("FINISHED", Play.State(Play.Go("o"), action).At());
