@@ -58,6 +58,9 @@ namespace UnityEngine
 					object r = Call(m, "Start", null, out bool _);
 					if (r is IEnumerator e) m.StartCoroutine(e);
 				}
+				// Input events before Update: as Unity, OnMouseDown goes to the collider under the mouse through the main camera.
+				if (Input.GetMouseButtonDown(0) && Camera.main != null && Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out RaycastHit hit))
+					hit.collider.gameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
 				foreach (MonoBehaviour m in Live()) if (m._started && m.isActiveAndEnabled) Call(m, "Update");
 				foreach (Component c in objects.OfType<Component>().Where(c => c is IFrameTick && !c._destroyed && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled)).ToList()) ((IFrameTick)c).Tick();
 				foreach (MonoBehaviour m in Live()) foreach (Coroutine c in m._coroutines.ToList()) if (!c.done && c.frame != Time.frameCount && m.isActiveAndEnabled) Step(c);

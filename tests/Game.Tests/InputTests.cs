@@ -80,8 +80,6 @@ public class InputTests
 	{
 		AppState app = App();
 		GetFullVersionButton buy = Button("Buy", 0f).AddComponent<GetFullVersionButton>();
-		FVTAction? fvt = null;
-		Messenger.AddListener<FVTAction>("mg_fvtAction", a => fvt = a);
 		Tap(0f, 3f);
 		app.lockWidgets = true;
 		Tap(0f);
@@ -93,11 +91,11 @@ public class InputTests
 		SysUtilsProxy.installedApps.Add("biz.examplecompany.foodgame");
 		Tap(0f);
 		SysUtilsProxy.installedApps.Clear();
-		Assert.Empty(Host.openedUrls);
 		Assert.Empty(Events("GetFullVersionButton"));
-		Assert.Equal(FVTAction.CreateUIView, fvt);
+		// FVTSwitchAppController switched to the installed full version instead of the store.
+		Assert.Equal(new[] { "biz.examplecompany.foodgame" }, Host.openedUrls);
 		Tap(0f);
-		Assert.Equal(new[] { Store }, Host.openedUrls);
+		Assert.Equal(new[] { "biz.examplecompany.foodgame", Store }, Host.openedUrls);
 	}
 
 	[Fact]
@@ -105,13 +103,23 @@ public class InputTests
 	{
 		AppState app = App();
 		Button("Buy", 0f).AddComponent<GetFullVersionButton>().widgetSettings.parentalGate = true;
+		Play.Go("Escape").AddComponent<EscapeButton>();
+		PlayMakerFSM game = Play.Listen(Play.Go("Game"), "FF2/Escape");
 		Tap(0f);
-		Assert.True(app.isShowParentalGate);
+		Key(KeyCode.Escape);
+		Assert.True(GameObject.Find("parentalGateUIView(Clone)") == null);
+		Assert.False(app.isShowParentalGate);
+		Assert.Equal("Idle", game.At());
+		Tap(0f);
+		GameObject gate = GameObject.Find("parentalGateUIView(Clone)");
+		Assert.True(app.isShowParentalGate && gate.transform.parent.gameObject == app.uiContainer);
 		Assert.Empty(Host.openedUrls);
 		((ParentalGateService)app.parentalGateSvc).OnPassed();
+		Host.Frame();
+		Assert.True(gate == null);
 		Assert.False(app.isShowParentalGate);
 		Assert.Equal(new[] { Store }, Host.openedUrls);
-		Assert.Equal(new[] { "touch", "open" }, Events("GetFullVersionButton"));
+		Assert.Equal(new[] { "touch", "touch", "open" }, Events("GetFullVersionButton"));
 	}
 
 	[Fact]
@@ -221,7 +229,13 @@ public class InputTests
 	public void PlayButtonClickRecordsPlayButton()
 	{
 		Play.Reset();
-		Play.Go("Play").AddComponent<UAnal_PlayButton>().SendMessage("OnMouseDown");
+		Button("Play", 0f).AddComponent<UAnal_PlayButton>();
+		Play.Pointer(3f, 0f, true);
+		Host.Frame();
+		Play.Pointer(0f, 0f, false);
+		Host.Frame();
+		Assert.Empty(Analytics.events);
+		Tap(0f);
 		Assert.Equal(new[] { "PlayButton{}" }, Analytics.events.Select(Show));
 	}
 
