@@ -26,7 +26,7 @@ public class GlobalSingletonBehaviour<T> : MonoBehaviour where T : GlobalSinglet
 		}
 	}
 
-	/// <summary>Starts the singleton; with dontDestroyOnLoad false it is still kept, as every global singleton is.</summary>
+	/// <summary>Starts the singleton: finds or creates the one object; with log set, logs its name.</summary>
 	public static void Run(bool log)
 	{
 		T obj = instance;

@@ -15,7 +15,7 @@ public class Pipe : MonoBehaviour
 
 	public FlowEnd flowEnd1 = new FlowEnd();
 	public Material WaterMaterial;
-	public bool isBallon;
+	public bool isBallon { get { return GetComponent<PipeCreator>().isBallon; } }
 	public float ManualSegmentStart;
 	public float ManualStartOffset;
 	public float ManualSegmentFinish;

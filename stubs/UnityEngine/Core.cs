@@ -78,7 +78,7 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			Object[] found = Host.objects.Where(o => type.IsInstanceOfType(o) && !o._destroyed && Host.IsInScene(o) && Host.IsActive(o)).ToArray();
+			Object[] found = Host.objects.Where(o => type.IsInstanceOfType(o) && !o._destroyed && Host.IsInScene(o) && Host.IsActive(o) && (o.hideFlags & HideFlags.DontSave) != HideFlags.DontSave).ToArray();
 			// As in Unity, the array is of the type asked for, so `as Animation[]` works.
 			Array typed = Array.CreateInstance(type, found.Length);
 			Array.Copy(found, typed, found.Length);
@@ -219,6 +219,7 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{
+			if (type == null) { Debug.LogError("AddComponent asking for a null type"); return null; }
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c._gameObject = this;
 			_components.Add(c);

@@ -325,6 +325,15 @@ public class MotionAndFlowTests
 	}
 
 	[Fact]
+	public void AddComponentWithAnUnknownNameLogsAndFinishes()
+	{
+		Play.Reset();
+		PlayMakerFSM fsm = Play.State(Play.Go("go"), new RZ_AddComponent { gameObject = Play.Owner(), component = "NoSuchComponent", storeComponent = new FsmObject(), removeOnExit = false });
+		Assert.Equal("FINISHED", fsm.At());
+		Assert.Contains(Host.log, l => l.Contains("Can't add component: NoSuchComponent"));
+	}
+
+	[Fact]
 	public void SetGOTemplateGivesTheFsmTheTemplate()
 	{
 		Play.Reset();

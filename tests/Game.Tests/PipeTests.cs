@@ -21,9 +21,7 @@ public class PipeTests
 		Play.Go("_0", go, x0, y0);
 		Play.Go("shadow", go, 500f, 500f);
 		Play.Go("_1", go, x1, y1);
-		Pipe pipe = go.AddComponent<Pipe>();
-		pipe.isBallon = balloon;
-		return pipe;
+		return go.AddComponent<Pipe>();
 	}
 
 	static PipeSystem MakeSystem(Pipe start, params string[] events)

@@ -93,6 +93,16 @@ public class SoundAndSmallTests
 	}
 
 	[Fact]
+	public void PlayFoodNameFindsTheClipOfARussianMasculineFood()
+	{
+		Play.Reset();
+		var action = new RZ_PlayFoodName { MuteType = MuteTypes.SizeName, ActionPlace = AudioGO.Golova, Default = "", Language = "ru", finishEvent = Play.Ev("DONE") };
+		PlayMakerFSM fsm = Play.State(Sized("HE"), action, "DONE");
+		Host.Frame();
+		Assert.Equal("DONE", fsm.At());
+	}
+
+	[Fact]
 	public void MuteSoundFadesTheNamedSoundAndDestroysIt()
 	{
 		Play.Reset();
@@ -262,8 +272,10 @@ public class SoundAndSmallTests
 		hidden.AddComponent<AudioSource>();
 		AudioSource active = shown.AddComponent<AudioSource>();
 		hidden.SetActive(false);
+		Play.Go("helper").hideFlags = HideFlags.HideAndDontSave;
 		Assert.Same(hidden, SceneObjects.ByName("hidden").Single());
 		Assert.Empty(SceneObjects.ByName("hidden", false));
+		Assert.Empty(SceneObjects.ByName("helper", false));
 		Assert.Same(hidden, SceneObjects.ByTag("Finish").Single());
 		Assert.Same(active, SceneObjects.FirstComponent<AudioSource>());
 		Assert.Contains(root.transform, SceneObjects.Roots());

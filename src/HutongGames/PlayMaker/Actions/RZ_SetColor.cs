@@ -121,7 +121,7 @@ namespace HutongGames.PlayMaker.Actions
                         B = Mathf.Lerp(fromB, ToColor.Value.b, lerpTime);
                         A = Mathf.Lerp(fromA, ToColor.Value.a, lerpTime);
                         material.color = new Color(R, G, B, A);
-                        if (lerpTime >= 1f && !Finished)
+                        if (lerpTime >= 1f)
                         {
                             CustomFinish();
                         }
