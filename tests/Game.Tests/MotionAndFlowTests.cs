@@ -242,9 +242,10 @@ public class MotionAndFlowTests
 		Play.Reset();
 		FsmString output = new FsmString();
 		PlayMakerFSM removed = Play.State(Play.Go("a"), new RZ_RemoveStringPart { inputStr = "FoodApple", deleteStr = "Food", outputStr = output });
-		PlayMakerFSM kept = Play.State(Play.Go("b"), new RZ_RemoveStringPart { inputStr = "Pear", deleteStr = "Food", outputStr = new FsmString() });
 		Assert.Equal("Apple", output.Value);
-		Assert.Equal(new[] { "FINISHED", "Run" }, new[] { removed.At(), kept.At() });
+		PlayMakerFSM kept = Play.State(Play.Go("b"), new RZ_RemoveStringPart { inputStr = "Pear", deleteStr = "Food", outputStr = output });
+		Assert.Equal("Pear", output.Value);
+		Assert.Equal(new[] { "FINISHED", "FINISHED" }, new[] { removed.At(), kept.At() });
 		FsmVector2 v = new FsmVector2();
 		Play.State(Play.Go("c"), new RZ_SetVector2 { Vector2Variable = v, Vector2Value = new Vector2(1f, 2f), x = None(), y = 5f });
 		Assert.Equal(new Vector2(1f, 5f), v.Value);
@@ -273,7 +274,7 @@ public class MotionAndFlowTests
 		GameObject owner = Play.Go("platforms");
 		GameObject android = Play.Go("Android", Play.Go("group", owner));
 		android.SetActive(false);
-		Play.State(owner, new RZ_PlatformSetActiveGO());
+		Assert.Equal("FINISHED", Play.State(owner, new RZ_PlatformSetActiveGO()).At());
 		Assert.True(android.activeSelf);
 		Screen.autorotateToPortrait = Screen.autorotateToLandscapeLeft = true;
 		Play.State(Play.Go("a"), new RZ_SetScreenOrientation { fixOrientation = true });

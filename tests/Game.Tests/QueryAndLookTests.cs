@@ -66,6 +66,7 @@ public class QueryAndLookTests
 		small.tag = "HE";
 		GameObject shelf = Play.Go("shelf", root);
 		shelf.transform.localScale = new Vector3(2f, 2f, 1f);
+		Play.Go("Item", shelf); // no shadow below: skipped
 		GameObject big = Play.Go("Item", shelf);
 		Play.Go("SHADOW", Play.Go("pic", big));
 		FsmGameObject found = new FsmGameObject();
@@ -358,7 +359,7 @@ public class QueryAndLookTests
 			Box(p, 2f, 2f);
 			Play.Go("blick", p).AddComponent<MeshFilter>();
 		}
-		Assert.Equal("Run", Play.State(sauce, new RZ_SetSousCount { ColorCount = 1, Parent = sauce }).At());
+		Assert.Equal("FINISHED", Play.State(sauce, new RZ_SetSousCount { ColorCount = 1, Parent = sauce }).At());
 		Assert.Equal(Vector3.zero, pieces[0].transform.position);
 		PlayMakerFSM fsm = Play.State(sauce, new RZ_SetSousCount { ColorCount = 2, Parent = sauce });
 		Mesh m0 = pieces[0].GetComponent<MeshFilter>().sharedMesh, b0 = pieces[0].transform.GetChild(0).GetComponent<MeshFilter>().sharedMesh;

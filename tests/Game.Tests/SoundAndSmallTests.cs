@@ -70,12 +70,12 @@ public class SoundAndSmallTests
 	}
 
 	[Fact]
-	public void MissingClipFinishesAtOnceWithoutSound()
+	public void MissingClipSendsFinishAtOnceWithoutSound()
 	{
 		Play.Reset();
 		PlayMakerFSM a = Play.State(Play.Go("a"), new RZ_PlayClipByName { clipName = "None", finishEvent = Play.Ev("DONE") }, "DONE");
 		PlayMakerFSM b = Play.State(Play.Go("b"), new RZ_PlayFoodName { Default = "None", Language = "en", finishEvent = Play.Ev("DONE") }, "DONE");
-		Assert.Equal(new[] { "FINISHED", "FINISHED" }, new[] { a.At(), b.At() });
+		Assert.Equal(new[] { "DONE", "DONE" }, new[] { a.At(), b.At() });
 		Assert.Empty(Object.FindObjectsOfType<AudioSource>());
 	}
 
@@ -100,6 +100,16 @@ public class SoundAndSmallTests
 		PlayMakerFSM fsm = Play.State(Sized("HE"), action, "DONE");
 		Host.Frame();
 		Assert.Equal("DONE", fsm.At());
+	}
+
+	[Fact]
+	public void PlayFoodNamePersHeadNameOnAPersTakesItsParentTag()
+	{
+		Play.Reset();
+		GameObject owner = Play.Go("pers", Play.Go("char"));
+		owner.transform.parent.tag = "HEBig";
+		Play.State(owner, new RZ_PlayFoodName { MuteType = MuteTypes.PersHeadName, ActionPlace = AudioGO.Pers, Default = "", Language = "en", finishEvent = Play.Ev("DONE") }, "DONE");
+		Assert.NotNull(Heard("HEBig"));
 	}
 
 	[Fact]
@@ -182,6 +192,10 @@ public class SoundAndSmallTests
 		Assert.Equal("FINISHED", Play.State(Play.Go("o"), action).At());
 		Assert.Equal(new[] { "10-30 minutes", "3-7 days", "30-60 seconds" }, new[] { action.GroupName.Value, action.GroupLongName.Value, action.WaitTime.Value });
 		Assert.Equal(0, wait.Value);
+		d = DateTime.Now.AddHours(-30);
+		PlayerPrefs.SetString("FirstDay", d.Year + "_" + d.Month + "_" + d.Day + "_" + d.Hour + "_" + d.Minute + "_");
+		Play.State(Play.Go("p"), action);
+		Assert.Equal("2-3 days", action.GroupLongName.Value);
 	}
 
 	[Fact]

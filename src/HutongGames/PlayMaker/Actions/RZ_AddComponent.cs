@@ -61,6 +61,7 @@ namespace HutongGames.PlayMaker.Actions {
 
 		private void DoAddComponent() {
 			GameObject gameObject = base.Fsm.GetOwnerDefaultTarget(this.gameObject);
+			addedComponent = null;
 			if (gameObject != null) {
 				if (!component.IsNone && component != null) {
 					addedComponent = gameObject.AddComponent(GetType(component.Value));

@@ -81,7 +81,7 @@ namespace HutongGames.PlayMaker.Actions
             // "FirstDay" makes the parsing throw.
             System.DateTime savedDate = new System.DateTime(year, month, day, hour, minute, 0);
             // вычленяем кол-во дней/часов/минут между сохраненной датой первого запуска игры и совершением первого платежа
-            if ((System.DateTime.Now - savedDate).Days <= 1)
+            if ((System.DateTime.Now - savedDate).Days < 1)
             {
                 if ((System.DateTime.Now-savedDate).Hours <= 3)
                 {
@@ -102,7 +102,7 @@ namespace HutongGames.PlayMaker.Actions
             }
             else if ((System.DateTime.Now- savedDate).Days <= 3)
             {
-                // Days 2 and 3 land here; a boundary value such as 7 days goes to the lower group.
+                // Days 1 to 3 land here; a boundary value such as 7 days goes to the lower group.
                 GroupLongName.Value = "2-3 days";
             }
             else if ((System.DateTime.Now - savedDate).Days <= 7)

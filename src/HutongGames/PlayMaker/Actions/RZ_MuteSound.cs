@@ -20,6 +20,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter()
 		{
+			SoundName = null;
 			// A non-empty Default overrides every MuteType and ActionPlace combination.
 			if (string.IsNullOrEmpty(Default.Value))
 			{
@@ -78,7 +79,7 @@ namespace HutongGames.PlayMaker.Actions
 					break;
 				case MuteTypes.SizeName:
 					// If a tag is shorter than five characters or a child is missing, SoundName
-					// keeps its previous value, which may come from an earlier entry.
+					// stays null and no sound is muted.
 					try
 					{
 						switch (ActionPlace)

@@ -13,6 +13,7 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnEnter()
 		{
 			Owner.GetChildByName("Android").SetActive(true);
+			Finish();
 		}
 	}
 }

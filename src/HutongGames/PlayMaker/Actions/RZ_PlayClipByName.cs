@@ -23,10 +23,10 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnEnter()
 		{
 			// The clip must sit under a Resources "Sounds" folder. If it is missing, the action
-			// finishes immediately and finishEvent is never sent.
+			// sends finishEvent and finishes immediately.
 			AudioClip clip = Resources.Load("Sounds/" + clipName.Value) as AudioClip;
-			if (clip == null) { Finish(); return; }
-			length = clip.length;
+			if (clip == null) { if (finishEvent != null) { Fsm.Event(finishEvent); } Finish(); return; }
+			length = clip.length / Mathf.Max(Mathf.Abs(speed.Value), 0.01f);
 			time = 0f;
 			Beldero.Utils.Audio.PlaySound(clip, volume.Value, speed.Value);
 			

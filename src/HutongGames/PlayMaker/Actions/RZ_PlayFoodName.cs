@@ -59,7 +59,7 @@ namespace HutongGames.PlayMaker.Actions
                                 {
                                     Name = Owner.transform.parent.name.Substring(0, Owner.transform.parent.name.Length - 5);
                                 }
-                                else if (Owner.transform.parent.name.Length > 13)
+                                else if (Owner.transform.parent.parent.name.Length > 13)
                                 {
                                     Name = Owner.transform.parent.parent.name.Substring(0, Owner.transform.parent.parent.name.Length - 13);
                                 }
@@ -139,6 +139,8 @@ namespace HutongGames.PlayMaker.Actions
                         break;
 
                     case MuteTypes.PersHeadName:
+                        // Pers and HeadControl have no head tag and take the fallback below.
+                        Name = "Untagged";
                         switch (ActionPlace)
                         {
                             case AudioGO.Golova:
@@ -311,14 +313,18 @@ namespace HutongGames.PlayMaker.Actions
             // Clips are expected at Resources/Sounds/<Language>/<Name>.
             FullName = Language.Value + "/" + Name;
             AudioClip Aud = Resources.Load("Sounds/" + FullName) as AudioClip;
-            // A missing clip finishes at once, so no finish event is sent for it.
+            // A missing clip sends the finish event and finishes at once.
             if (Aud == null)
             {
+                if (finishEvent != null)
+                {
+                    Fsm.Event(finishEvent);
+                }
                 Finish();
             }
             else
             {
-                length = Aud.length;
+                length = Aud.length / Mathf.Max(Mathf.Abs(speed.Value), 0.01f);
                 time = 0;
 
                 Audio.PlaySound(Aud, volume.Value, speed.Value);
@@ -340,7 +346,7 @@ namespace HutongGames.PlayMaker.Actions
 		{
             time += Time.deltaTime;
 
-            // A clip played faster than speed 1 still waits its full unscaled length.
+            // length is the clip's length at the speed it plays.
             if (time > length)
             {
                 if (finishEvent != null)

@@ -16,11 +16,12 @@ namespace HutongGames.PlayMaker.Actions
             {
                 int index = inputStr.Value.IndexOf(deleteStr.Value);
                 outputStr.Value = inputStr.Value.Remove(index, deleteStr.Value.Length);
-                // Finish is called only on a match, so otherwise the action stays active and
-                // outputStr is left unchanged.
-                Finish();
             }
-
+            else
+            {
+                outputStr.Value = inputStr.Value;
+            }
+            Finish();
         }
     }
 

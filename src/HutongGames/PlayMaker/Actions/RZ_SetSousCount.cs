@@ -33,6 +33,7 @@ namespace HutongGames.PlayMaker.Actions
                     break;
                 default: break;
             }
+            Finish();
         }
 
 

@@ -67,7 +67,7 @@ namespace HutongGames.PlayMaker.Actions
 						{
 							if (!string.IsNullOrEmpty(tag))
 							{
-								if (child.GetChild(0).GetChild(0).name == "SHADOW")
+								if (child.childCount > 0 && child.GetChild(0).childCount > 0 && child.GetChild(0).GetChild(0).name == "SHADOW")
 								{
 									return child.gameObject;
 								}
@@ -99,7 +99,7 @@ namespace HutongGames.PlayMaker.Actions
 		
 		public override string ErrorCheck()
 		{
-			if (Scale.Value != 0f && string.IsNullOrEmpty(withTag.Value))
+			if (string.IsNullOrEmpty(childName.Value) && string.IsNullOrEmpty(withTag.Value))
 			{
 				return "Specify Child Name, Tag, or both.";
 			}
