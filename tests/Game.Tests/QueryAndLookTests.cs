@@ -178,6 +178,7 @@ public class QueryAndLookTests
 		FsmFloat alpha = -0.5f;
 		Play.State(root, new RM_SetAlpha { owner = Play.Owner(), alpha = alpha, isRecursive = true, everyFrame = false });
 		Assert.Equal(new[] { 0f, 0f, 0f }, new[] { m.color.a, c.color.a, alpha.Value });
+		Assert.Equal("FINISHED", Play.State(root, new RM_SetAlpha { owner = Play.Of(null), alpha = 1f, isRecursive = false, everyFrame = false }).At());
 	}
 
 	[Fact]
@@ -269,6 +270,11 @@ public class QueryAndLookTests
 		action.recursive = true;
 		Play.State(root, action);
 		Assert.Equal(0.1f, c.GetFloat("_OutlineSize"));
+		action.OutlineSize.Value = 0.3f;
+		action.recursive = false;
+		action.everyFrame = true;
+		Play.State(root, action);
+		Assert.Equal(new[] { 0.3f, 0.1f }, new[] { m.GetFloat("_OutlineSize"), c.GetFloat("_OutlineSize") });
 	}
 
 	[Fact]
@@ -288,6 +294,8 @@ public class QueryAndLookTests
 			Assert.Equal(new[] { 0.2f, 0.3f }, new[] { x.GetFloat("_OutlineSize"), x.GetFloat("_TexInfluence") });
 			Assert.False(x.HasProperty("_OutlineColor"));
 		}
+		Play.State(root, new RZ_SetOutlineShaderParametersColorMode { objs = new FsmGameObject[] { root }, MainColor = Red, OutlineSize = 0f, TextureInfluence = 0f, OutlineColor = Red, everyFrame = true, recursive = false });
+		Assert.Equal(new[] { Red, Blue }, new[] { m.color, c.color });
 	}
 
 	[Fact]
@@ -323,6 +331,10 @@ public class QueryAndLookTests
 		Play.State(pear, new RZ_CreateShadowObject { obj = Play.Owner(), color = shade, namesForDestroy = new FsmArray(), isRecursive = false, everyFrame = false });
 		Assert.Equal(new[] { "SHADOW", "stem" }, new[] { pear.name, stem.name });
 		Assert.Equal(Red, MatOf(stem).color);
+		Play.State(pear, new RZ_CreateShadowObject { obj = Play.Owner(), color = shade, namesForDestroy = new FsmArray(), isRecursive = false, everyFrame = true });
+		Material p = MatOf(pear);
+		Host.Frame();
+		Assert.True(p == null && MatOf(pear).color == shade);
 	}
 
 	[Fact]

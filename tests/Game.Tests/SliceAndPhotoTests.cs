@@ -96,12 +96,13 @@ public class SliceAndPhotoTests
 	[InlineData(-0.25f, -0.5f, 0.25f, 0.5f, "GOOD")]
 	[InlineData(0.25f, 0.5f, -0.25f, -0.5f, "GOOD")]
 	[InlineData(-0.5f, 0.2f, 0.5f, 0.2f, "BAD")]
-	public void VerifyInOutPointsJudgesTheSwipeAgainstTheStoredLine(float x0, float y0, float x1, float y1, string result)
+	[InlineData(0.25f, -0.5f, -0.25f, 0.5f, "GOOD", -1f)]
+	public void VerifyInOutPointsJudgesTheSwipeAgainstTheStoredLine(float x0, float y0, float x1, float y1, string result, float slope = 1f)
 	{
 		Play.Reset();
 		GameObject pic = Quad(Play.Go("Pic"), 2, 2);
 		Vector3 i = Camera.main.WorldToViewportPoint(new Vector3(x0, y0, 0)), o = Camera.main.WorldToViewportPoint(new Vector3(x1, y1, 0));
-		var a = new Caltavel_MeshSliser_VerifyInOutPoints { owner = Play.Owner(), Iteration = 0, point1 = new Vector2(0.25f, 0), point2 = new Vector2(0.75f, 1), inX = i.x, inY = i.y, outX = o.x, outY = o.y, maxNormalizzedDistance = 0.1f, storeIn = new FsmVector2(), storeOut = new FsmVector2(), storeCenter = new FsmVector2(), MouseEnter = true, goodResult = Play.Ev("GOOD"), badResult = Play.Ev("BAD"), noResult = Play.Ev("NONE") };
+		var a = new Caltavel_MeshSliser_VerifyInOutPoints { owner = Play.Owner(), Iteration = 0, point1 = new Vector2(0.5f - slope / 4, 0), point2 = new Vector2(0.5f + slope / 4, 1), inX = i.x, inY = i.y, outX = o.x, outY = o.y, maxNormalizzedDistance = 0.1f, storeIn = new FsmVector2(), storeOut = new FsmVector2(), storeCenter = new FsmVector2(), MouseEnter = true, goodResult = Play.Ev("GOOD"), badResult = Play.Ev("BAD"), noResult = Play.Ev("NONE") };
 		Assert.Equal(result, Play.State(pic, a, "GOOD", "BAD", "NONE").At());
 	}
 

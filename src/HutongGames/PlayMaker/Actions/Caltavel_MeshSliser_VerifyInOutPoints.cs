@@ -113,8 +113,9 @@ namespace HutongGames.PlayMaker.Actions
                 num5 = (center.y + y / 2f - (center.x + x / 2f) * t) / y;
                 num6 = (center.y + y / 2f + (x / 2f - center.x) * t) / y;
 
-                // Same edge-selection rules as GetShaderProp, so the extended swipe and the stored
-                // cut line share a parametrisation.
+                // num3 and num4 are the bottom and top crossings, num5 and num6 the left and right
+                // ones. A rising line runs from the bottom or left edge to the top or right edge, a
+                // falling one from the top or left edge to the bottom or right edge.
                 if (t > 0f)
                 {
                     if (num3 > 0f && num3 < 1f)
@@ -136,17 +137,17 @@ namespace HutongGames.PlayMaker.Actions
                 }
                 else
                 {
-                    if (num3 > 0f && num3 < 1f)
+                    if (num4 > 0f && num4 < 1f)
                     {
-                        this.pIn = new Vector2(num3, 1f);
+                        this.pIn = new Vector2(num4, 1f);
                     }
                     else
                     {
                         this.pIn = new Vector2(0f, num5);
                     }
-                    if (num4 > 0f && num4 < 1f)
+                    if (num3 > 0f && num3 < 1f)
                     {
-                        this.pOut = new Vector2(num4, 0f);
+                        this.pOut = new Vector2(num3, 0f);
                     }
                     else
                     {

@@ -18,9 +18,11 @@ namespace HutongGames.PlayMaker.Actions {
 		private Transform tr;
 
 		public override void OnEnter() {
-			tr = base.Fsm.GetOwnerDefaultTarget(owner).transform;
+			GameObject go = base.Fsm.GetOwnerDefaultTarget(owner);
+			tr = go ? go.transform : null;
 			if (!tr) {
 				Finish();
+				return;
 			}
 			// The clamped value is written back into the FSM variable.
 			if (alpha.Value > 1f) {

@@ -66,6 +66,7 @@ namespace HutongGames.PlayMaker.Actions {
 				material2.color = color.Value;
 				material2.mainTexture = material.mainTexture;
 				component.material = material2;
+				UnityEngine.Object.Destroy(material);
 			}
 		}
 

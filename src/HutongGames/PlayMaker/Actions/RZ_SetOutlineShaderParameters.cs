@@ -44,7 +44,14 @@ namespace HutongGames.PlayMaker.Actions
         {
             for (int i = 0; i < objs.Length; i++)
             {
-                RecursiveSetParam(objs[i].Value.gameObject);
+                if (recursive.Value)
+                {
+                    RecursiveSetParam(objs[i].Value.gameObject);
+                }
+                else
+                {
+                    SetParam(objs[i].Value.gameObject);
+                }
             }
         }
 
