@@ -81,7 +81,7 @@ namespace HutongGames.PlayMaker.Actions
 				// First part of the editor hierarchy //////////////////////////////////////////////////////////////
 				GameObject newGO = new GameObject ();
 				newGO.transform.parent = parent.transform;
-				GameObject sil = new GameObject ();
+				GameObject sil = OffSiluet.Value ? null : new GameObject ();
 				if(!OffSiluet.Value)
 					sil.transform.parent = parentSil.transform;
 				newGO.name = NameStartForGO.Value + (i + 1);

@@ -220,7 +220,7 @@ namespace HutongGames.PlayMaker.Actions
 				// Perpendicular distance from the mouse to the line ax + by + c = 0 using the
 				// coefficients from UrovnenieIndex.
 				distance = Mathf.Abs(formulaParams[0] * this.mouseX + formulaParams[1] * this.mouseY + formulaParams[2]) / Mathf.Sqrt(Mathf.Pow(formulaParams[0], 2) + Mathf.Pow(formulaParams[1], 2));
-				if ((distance < needDistance.Value && TriggetEnter.Value) || TriggetEnter.Value)
+				if (distance < needDistance.Value || TriggetEnter.Value)
 				{
 					animation.Value.GetComponent<Animation> ().enabled = true;
 					if (deepEnterIndex >= 5)

@@ -284,6 +284,7 @@ public class RN_PHOTOROBOT_ReplacePieces : FsmStateAction
                 }
                 break;
         }
+        UnityEngine.Object.Destroy(tex);
 
        return new Vector2[] { leftUpPoint, rightUpPoint, leftDownPoint, rightDownPoint };
     }
