@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
@@ -15,6 +16,15 @@ public class MotionAndFlowTests
 		Animation a = go.AddComponent<Animation>();
 		foreach (string c in clips) a.AddClip(new AnimationClip { name = c, length = 1f }, c);
 		return a;
+	}
+
+	// Enters "Run" again off the test's thread; an entry still looping after 5 s is let out by unstick, and the case fails.
+	static void Ends(PlayMakerFSM fsm, System.Action unstick)
+	{
+		Task t = Task.Run(() => fsm.Fsm.SetState("Run"));
+		bool ended = t.Wait(5000);
+		if (!ended) { unstick(); t.Wait(); }
+		Assert.True(ended, "the entry does not end");
 	}
 
 	[Fact]
@@ -127,6 +137,20 @@ public class MotionAndFlowTests
 	}
 
 	[Fact]
+	public void RandomAnimGoesOnWithFewChildrenOrManyClips()
+	{
+		Play.Reset();
+		GameObject owner = Play.Go("shelf");
+		Anim(Play.Go("child0", owner), "W_1", "W_2", "W_3", "W_4");
+		PlayMakerFSM fsm = Play.State(owner, new RZ_START_GetRandomAnim { gameObject = new FsmGameObject(), name = new FsmString(), speed = new FsmFloat() });
+		Assert.Equal("FINISHED", fsm.At());
+		Ends(fsm, () => Play.Go("spare", owner));
+		Play.Go("child1", owner);
+		Play.Go("child2", owner);
+		for (int i = 0; i < 4; i++) Ends(fsm, () => Play.Go("spare", owner));
+	}
+
+	[Fact]
 	public void RandFoodAnimPicksAnEnabledFlagName()
 	{
 		Play.Reset();
@@ -135,6 +159,9 @@ public class MotionAndFlowTests
 			f.SetValue(action, new FsmBool { Value = f.Name == "PERS_URA" || f.Name == "PERS_SHTIRIT" });
 		Play.State(Play.Go("pers"), action);
 		Assert.Contains(action.storeString.Value, new[] { "PERS_URA", "PERS_SHTIRIT" });
+		foreach (var f in typeof(RZ_RandFoodAnim).GetFields().Where(f => f.FieldType == typeof(FsmBool)))
+			((FsmBool)f.GetValue(action)).Value = false;
+		Assert.Equal("FINISHED", Play.State(Play.Go("none"), action).At());
 	}
 
 	[Fact]
@@ -145,12 +172,16 @@ public class MotionAndFlowTests
 		GameObject a = Play.Go("a", root), b = Play.Go("b", root);
 		GameObject b0 = Play.Go("b0", b), b1 = Play.Go("b1", b);
 		PlayMakerFSM lb = Play.Listen(b, "PING"), lb1 = Play.Listen(b1, "PING"), la = Play.Listen(a, "PING");
+		lb1.Fsm.GetState("PING").AddTransition("PING", "Idle");
 		Play.State(root, new RZ_SendEventToChild { gameObject = Play.Owner(), sendEvent = Play.Ev("PING"), childLevel = new FsmInt[] { 1, 1 }, recursive = false });
 		Assert.Equal(new[] { "Idle", "PING", "Idle" }, new[] { lb.At(), lb1.At(), la.At() });
+		lb1.Fsm.SetState("Idle");
 		Play.State(root, new RZ_SendEventToChild { gameObject = Play.Owner(), sendEvent = Play.Ev("PING"), childLevel = new FsmInt[] { 1, 1 }, recursive = true });
-		Assert.Equal("PING", lb.At());
+		Assert.Equal(new[] { "PING", "PING" }, new[] { lb.At(), lb1.At() });
 		Play.State(root, new RZ_SendEventToChild { gameObject = Play.Owner(), sendEvent = Play.Ev("PING"), childLevel = new FsmInt[] { 0 }, recursive = false });
 		Assert.Equal("PING", la.At());
+		Assert.Equal("FINISHED", Play.State(root, new RZ_SendEventToChild { gameObject = Play.Owner(), sendEvent = Play.Ev("PING"), childLevel = new FsmInt[] { 2 }, recursive = false }).At());
+		Assert.Equal("FINISHED", Play.State(root, new RZ_SendEventToChild { gameObject = Play.Owner(), sendEvent = Play.Ev("PING"), childLevel = new FsmInt[0], recursive = false }).At());
 	}
 
 	[Fact]
@@ -167,6 +198,7 @@ public class MotionAndFlowTests
 		lTop.Fsm.SetState("Idle");
 		Play.State(start, new RZ_SendEventToParent { gameObject = Play.Owner(), sendEvent = Play.Ev("PING"), parentLevel = 2, recursive = true });
 		Assert.Equal(new[] { "PING", "PING", "Idle" }, new[] { lTop.At(), lMid.At(), lStart.At() });
+		Assert.Equal("FINISHED", Play.State(top, new RZ_SendEventToParent { gameObject = Play.Owner(), sendEvent = Play.Ev("PING"), parentLevel = 1, recursive = false }).At());
 	}
 
 	[Fact]
@@ -234,6 +266,9 @@ public class MotionAndFlowTests
 		HashSet<int> seen = new HashSet<int>();
 		for (int n = 0; n < 60; n++) { fsm.Fsm.SetState("Run"); seen.Add(result.Value); }
 		Assert.Equal(new[] { 0, 2, 3 }, seen.OrderBy(x => x));
+		action.min = 5; action.max = 5; action.except = 5;
+		Ends(fsm, () => action.except = -1);
+		Assert.Equal(5, result.Value);
 	}
 
 	[Fact]

@@ -52,8 +52,8 @@ namespace HutongGames.PlayMaker.Actions
 			if(PERS_URA_w.Value) items.Add("PERS_URA_w");
             
 			
-			// If no flag is true the list is empty and indexing it throws.
-			storeString.Value = items[Random.Range(0, items.Count)].Value;
+			// If no flag is true the list is empty and the string keeps its value.
+			if (items.Count > 0) storeString.Value = items[Random.Range(0, items.Count)].Value;
 		}
     }
 }

@@ -4,7 +4,7 @@ namespace HutongGames.PlayMaker.Actions
     using UnityEngine;
 
     /// <summary>
-    /// Draws random integers until the result differs from except.
+    /// Draws random integers until the result differs from except, unless the range holds only one value.
     /// </summary>
     [ActionCategory("FF2_Custom")]
     [Tooltip("Sets an Integer Variable to a random value between Min/Max except some value.")]
@@ -25,13 +25,13 @@ namespace HutongGames.PlayMaker.Actions
         {
             if(on.Value)
             {
-                // If min..max holds only the except value, this loop never ends.
+                // A range of one value keeps that value, even when it is except.
                 do
                 {
                     // Random.Range with ints excludes its upper bound, so max + 1 is passed to
                     // include max.
                     storeResult.Value = this.inclusiveMax ? UnityEngine.Random.Range(this.min.Value, this.max.Value + 1) : UnityEngine.Random.Range(this.min.Value, this.max.Value);
-                }while (storeResult.Value == except.Value);
+                }while (storeResult.Value == except.Value && Mathf.Abs((this.inclusiveMax ? this.max.Value + 1 : this.max.Value) - this.min.Value) > 1);
             }
             base.Finish();
         }

@@ -19,7 +19,7 @@ namespace HutongGames.PlayMaker.Actions
         int index = 0;
         int randIndex;
         /// <summary>
-        /// Holds at most 3 clip names; a child with more clips overflows this array.
+        /// Holds the picked child's clip names; grows for a child with more clips.
         /// </summary>
         string[] l = new string[3];
         List<int> randIndexes = new List<int>();
@@ -27,14 +27,13 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnEnter()
         { 
             index = 0;  
-            switch (randIndexes.Count) 
+            // Only as many recent picks are avoided as leave a child to pick.
+            switch (Mathf.Min(randIndexes.Count, Owner.transform.childCount - 1)) 
                 {
                     case 0:
                         randIndex = Random.Range(0, Owner.transform.childCount);
                         break;
                     case 1:
-                        // With only one child this loop never ends; cases 2 and default need at
-                        // least 3 and 4 children.
                         do{randIndex = Random.Range(0, Owner.transform.childCount);}while(randIndexes[randIndexes.Count-1] == randIndex);
                         break;
                     case 2:
@@ -56,6 +55,7 @@ namespace HutongGames.PlayMaker.Actions
                 {
                     foreach (AnimationState state in anim)
                         { 
+                            if (index == l.Length) System.Array.Resize(ref l, index + 1);
                             l[index] = state.name;
                             index++;
                         }    

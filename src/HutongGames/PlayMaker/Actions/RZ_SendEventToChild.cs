@@ -45,9 +45,9 @@ namespace HutongGames.PlayMaker.Actions
                     }
                 }
 
+                // With recursive on, the end of the path already received the event in the walk.
+                if (!recursive.Value)
                 {
-                    // Sent to the end of the path even with recursive on, so the last object can
-                    // receive the event twice.
                     if (pm = GO.GetComponent<PlayMakerFSM>())
                     {
                         pm.SendEvent(sendEvent.Name);
@@ -56,10 +56,8 @@ namespace HutongGames.PlayMaker.Actions
             }
             else
             {
-                if (GO.transform.childCount > 0)
+                if (childLevel.Length > 0 && GO.transform.childCount > childLevel[0].Value)
                 {
-                    // childCount > 0 does not guarantee the index exists, so GetChild can still
-                    // throw.
                     if (GO.transform.GetChild(childLevel[0].Value).GetComponent<PlayMakerFSM>())
                     {
                         GO.transform.GetChild(childLevel[0].Value).GetComponent<PlayMakerFSM>().SendEvent(sendEvent.Name);

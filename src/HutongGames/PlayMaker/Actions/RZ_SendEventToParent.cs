@@ -22,12 +22,15 @@ namespace HutongGames.PlayMaker.Actions
             {
                 for (int i = 0; i < parentLevel.Value; i++)
                 {
-                    // At the root the walk stays on the same object, so it may receive the event
-                    // more than once.
+                    // At the root the walk stops, so the root receives the event once.
                     if(GO.transform.parent)
                     {
                         parentGO = GO.transform.parent.gameObject;
                         GO = parentGO;
+                    }
+                    else
+                    {
+                        break;
                     }
 
                     if (recursive.Value)
@@ -41,7 +44,7 @@ namespace HutongGames.PlayMaker.Actions
             }
             else
             {
-                if (GO.transform.parent.GetComponent<PlayMakerFSM>())
+                if (GO.transform.parent && GO.transform.parent.GetComponent<PlayMakerFSM>())
                 {
                     GO.transform.parent.GetComponent<PlayMakerFSM>().SendEvent(sendEvent.Name);
                 }
