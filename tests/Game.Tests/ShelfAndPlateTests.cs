@@ -256,6 +256,21 @@ public class ShelfAndPlateTests
 	}
 
 	[Fact]
+	public void SwitchRendererWithEveryChildBelowMinYShowsTheFirstAsItRisesAndHidesItAsItDrops()
+	{
+		Play.Reset();
+		GameObject list = Play.Go("list");
+		MeshRenderer[] r = new[] { -1f, -3f }.Select(y => Play.Go("c", list, 0f, y).AddComponent<MeshRenderer>()).ToArray();
+		Play.State(list, new AN_CRE_switchRenderer { objs = new[] { Play.Owner() }, recursive = false, minYPos = 0f });
+		foreach (float y in new[] { 1.5f, 0f, 1.5f })
+		{
+			list.transform.position = new Vector3(0f, y, 0f);
+			Host.Frame();
+			Assert.Equal(new[] { y > 0f, false }, r.Select(x => x.enabled));
+		}
+	}
+
+	[Fact]
 	public void TouchControllerSignalsWhenNoFingerIsDown()
 	{
 		Play.Reset();

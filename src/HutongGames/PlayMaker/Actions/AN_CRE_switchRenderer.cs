@@ -21,17 +21,20 @@ namespace HutongGames.PlayMaker.Actions
 
         /// <summary>
         /// Only objs[0] is used; children are scanned from the last index down until one is at or
-        /// above minYPos, which becomes the boundary.
+        /// above minYPos, which becomes the boundary. When none is, prevIndex is -1 and the first
+        /// child is tracked, so it shows again as it rises.
         /// </summary>
         public override void OnEnter()
 		{
             _go = Fsm.GetOwnerDefaultTarget(objs[0]);
-            prevIndex = _go.transform.childCount-1;
-            for (int index = prevIndex; index >= 0; index--)
+            child = null;
+            prevIndex = -1;
+            for (int index = _go.transform.childCount-1; index >= 0; index--)
             {
                 child = _go.transform.GetChild(index);
                 if (child.transform.position.y < minYPos.Value)
                 {
+                    prevPos = child.transform.position.y;
                     if (recursive.Value == true)
                     {
                         ResetRendRecurs(child, false);                        
@@ -58,7 +61,7 @@ namespace HutongGames.PlayMaker.Actions
         /// </summary>
         public override void OnUpdate()
         {
-            if (child.transform.position.y == prevPos)
+            if (child == null || child.transform.position.y == prevPos)
             {
                 return;
             }
@@ -73,14 +76,14 @@ namespace HutongGames.PlayMaker.Actions
                         prevIndex++;
                         child = _go.transform.GetChild(prevIndex);
                         prevPos = child.transform.position.y;
-                        ResetRendRecurs(child, true);
+                        if (recursive.Value) ResetRendRecurs(child, true); else ResetRend(child, true);
                     }
                 }
                 catch (Exception e)
                 {
                     if (_go.transform.GetChild(prevIndex).transform.position.y > minYPos.Value)
                     {
-                        ResetRendRecurs(_go.transform.GetChild(prevIndex), true);    
+                        if (recursive.Value) ResetRendRecurs(_go.transform.GetChild(prevIndex), true); else ResetRend(_go.transform.GetChild(prevIndex), true);
                         prevPos = child.transform.position.y;                   
                     }
                 }
@@ -88,14 +91,19 @@ namespace HutongGames.PlayMaker.Actions
             else
             {
                 // Moving down: the boundary child is hidden once below minYPos and the previous
-                // child becomes the boundary and is shown.
-                if (_go.transform.GetChild(prevIndex).transform.position.y < minYPos.Value)
+                // child becomes the boundary and is shown; past the first child none is shown.
+                if (prevIndex >= 0 && _go.transform.GetChild(prevIndex).transform.position.y < minYPos.Value)
                 {
-                    ResetRendRecurs(_go.transform.GetChild(prevIndex), false);
+                    if (recursive.Value) ResetRendRecurs(_go.transform.GetChild(prevIndex), false); else ResetRend(_go.transform.GetChild(prevIndex), false);
                     prevIndex--;
+                    if (prevIndex < 0)
+                    {
+                        prevPos = child.transform.position.y;
+                        return;
+                    }
                     child = _go.transform.GetChild(prevIndex);
                     prevPos = child.transform.position.y;
-                    ResetRendRecurs(child, true);
+                    if (recursive.Value) ResetRendRecurs(child, true); else ResetRend(child, true);
                 }
             }
         }
