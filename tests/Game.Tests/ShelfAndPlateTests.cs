@@ -219,6 +219,7 @@ public class ShelfAndPlateTests
 		GameObject slot = Play.Go("slot"), boot = Play.Go("BOOT01_L"), food = Play.Go("food"), hat = Play.Go("HAT", null, 3f, 3f);
 		GameObject goods = Play.Go("goods", Kids("f00", Play.Go("f0", food), "x"));
 		GameObject right = Play.Go("BOOT01R", Play.Go("o1", Kids("OBUV", goods, "o0")));
+		Play.Go("BOOT02R", right.transform.parent.gameObject);
 		AN_CRE_setExcePos a = new AN_CRE_setExcePos { gameObject = hat, parent = slot, Food = food, resetLocalPosition = true, resetLocalRotation = true, boots = Play.Go("pair") };
 		PlayMakerFSM fsm = Play.State(Play.Go("fsm"), a);
 		Assert.Same(slot.transform, hat.transform.parent);
@@ -231,6 +232,12 @@ public class ShelfAndPlateTests
 		Assert.Equal(new[] { "BOOT01R", "BOOT01_L" }, Names(pair));
 		Assert.Equal(new Vector3(-1f, 1f, 1f), right.transform.localScale);
 		Assert.Equal(new Vector3(-65f, 0f, 0f), boot.transform.localPosition);
+		// With no parent the pair is built at the scene root.
+		a.gameObject.Value = Play.Go("BOOT02_L");
+		a.parent.Value = null;
+		fsm.Fsm.SetState("Run");
+		Assert.Equal("bootsBOOT02R", a.gameObject.Value.name);
+		Assert.Null(a.gameObject.Value.transform.parent);
 	}
 
 	[Fact]

@@ -55,7 +55,7 @@ namespace HutongGames.PlayMaker.Actions
                     GameObject go = UnityEngine.GameObject.Instantiate(boots.Value);
                     var half = -65;
                     var tmpPos = new Vector3(half, 0, 0);
-                    go.transform.SetParent(parent.Value.transform);
+                    go.transform.SetParent(parent.Value == null ? null : parent.Value.transform);
                     // The pair is kept inactive until both boots are placed, so it never shows
                     // half-built.
                     go.SetActive(false);
