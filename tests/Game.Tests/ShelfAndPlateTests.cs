@@ -195,6 +195,9 @@ public class ShelfAndPlateTests
 		BoxCollider bc = go.AddComponent<BoxCollider>();
 		Play.State(go, new AN_CRE_setBoxCollider { obj = Play.Owner(), setXPos = 1f, setYPos = 2f, setZPos = 3f });
 		Assert.Equal(new Vector3(1f, 2f, 3f), bc.center);
+		// A value left unset keeps that component of the centre.
+		Play.State(go, new AN_CRE_setBoxCollider { obj = Play.Owner(), setXPos = 5f });
+		Assert.Equal(new Vector3(5f, 2f, 3f), bc.center);
 	}
 
 	[Fact]

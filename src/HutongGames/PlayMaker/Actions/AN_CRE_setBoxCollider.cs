@@ -31,7 +31,7 @@ namespace HutongGames.PlayMaker.Actions
         {
             _go = Fsm.GetOwnerDefaultTarget(obj);
         
-            if (obj != null)
+            if (_go != null)
             {
                 var _bcCenter = new UnityEngine.Vector3();
                
@@ -41,9 +41,9 @@ namespace HutongGames.PlayMaker.Actions
                 if (_bc != null)
                 {
                     _bcCenter = _bc.center;
-                    if (setXPos != null) _bcCenter.x = setXPos.Value;
-                    if (setYPos != null) _bcCenter.y = setYPos.Value;
-                    if (setZPos != null) _bcCenter.z = setZPos.Value;
+                    if (!setXPos.IsNone) _bcCenter.x = setXPos.Value;
+                    if (!setYPos.IsNone) _bcCenter.y = setYPos.Value;
+                    if (!setZPos.IsNone) _bcCenter.z = setZPos.Value;
 
                     _bc.center = _bcCenter;
                 }
