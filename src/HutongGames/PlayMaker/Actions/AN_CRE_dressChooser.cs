@@ -43,12 +43,10 @@ namespace HutongGames.PlayMaker.Actions
                     // child's children.
                     if (t.name == "OBUV")
                     {
-                        // If the footwear holder is empty, the whole action stops, skipping any
-                        // later indices.
+                        // Once the footwear holder is empty, the loop moves on to the next index.
                         if(t.GetChild(0).childCount == 0)
                         {
-                            Finish();
-                            return;
+                            break;
                         }
                         t.GetChild(0).GetChild(0).SetParent(dresParent.Value.transform);
                     }
