@@ -195,6 +195,9 @@ public class ShelfAndPlateTests
 		BoxCollider bc = go.AddComponent<BoxCollider>();
 		Play.State(go, new AN_CRE_setBoxCollider { obj = Play.Owner(), setXPos = 1f, setYPos = 2f, setZPos = 3f });
 		Assert.Equal(new Vector3(1f, 2f, 3f), bc.center);
+		// A value left unset keeps that component of the centre.
+		Play.State(go, new AN_CRE_setBoxCollider { obj = Play.Owner(), setXPos = 5f });
+		Assert.Equal(new Vector3(5f, 2f, 3f), bc.center);
 	}
 
 	[Fact]
@@ -219,6 +222,7 @@ public class ShelfAndPlateTests
 		GameObject slot = Play.Go("slot"), boot = Play.Go("BOOT01_L"), food = Play.Go("food"), hat = Play.Go("HAT", null, 3f, 3f);
 		GameObject goods = Play.Go("goods", Kids("f00", Play.Go("f0", food), "x"));
 		GameObject right = Play.Go("BOOT01R", Play.Go("o1", Kids("OBUV", goods, "o0")));
+		Play.Go("BOOT02R", right.transform.parent.gameObject);
 		AN_CRE_setExcePos a = new AN_CRE_setExcePos { gameObject = hat, parent = slot, Food = food, resetLocalPosition = true, resetLocalRotation = true, boots = Play.Go("pair") };
 		PlayMakerFSM fsm = Play.State(Play.Go("fsm"), a);
 		Assert.Same(slot.transform, hat.transform.parent);
@@ -231,6 +235,12 @@ public class ShelfAndPlateTests
 		Assert.Equal(new[] { "BOOT01R", "BOOT01_L" }, Names(pair));
 		Assert.Equal(new Vector3(-1f, 1f, 1f), right.transform.localScale);
 		Assert.Equal(new Vector3(-65f, 0f, 0f), boot.transform.localPosition);
+		// With no parent the pair is built at the scene root.
+		a.gameObject.Value = Play.Go("BOOT02_L");
+		a.parent.Value = null;
+		fsm.Fsm.SetState("Run");
+		Assert.Equal("bootsBOOT02R", a.gameObject.Value.name);
+		Assert.Null(a.gameObject.Value.transform.parent);
 	}
 
 	[Fact]
@@ -253,6 +263,21 @@ public class ShelfAndPlateTests
 		a.recursive = true;
 		fsm.Fsm.SetState("Run");
 		Assert.False(r[4].enabled);
+	}
+
+	[Fact]
+	public void SwitchRendererWithEveryChildBelowMinYShowsTheFirstAsItRisesAndHidesItAsItDrops()
+	{
+		Play.Reset();
+		GameObject list = Play.Go("list");
+		MeshRenderer[] r = new[] { -1f, -3f }.Select(y => Play.Go("c", list, 0f, y).AddComponent<MeshRenderer>()).ToArray();
+		Play.State(list, new AN_CRE_switchRenderer { objs = new[] { Play.Owner() }, recursive = false, minYPos = 0f });
+		foreach (float y in new[] { 1.5f, 0f, 1.5f })
+		{
+			list.transform.position = new Vector3(0f, y, 0f);
+			Host.Frame();
+			Assert.Equal(new[] { y > 0f, false }, r.Select(x => x.enabled));
+		}
 	}
 
 	[Fact]
