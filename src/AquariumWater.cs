@@ -298,7 +298,7 @@ public class AquariumWater : MonoBehaviour {
 			WaterPoint waterPoint = water_state[i];
 			waterPoint.vel += num19;
 			water_state[i] = waterPoint;
-			if (flag && num13 > SplashMinVelocity) {
+			if (flag && num13 > SplashMinVelocity && splash_emitter != null) {
 				// Lifetime shrinks toward the footprint's far edge and with distance from the
 				// surface.
 				float time = (1f - num16) * num15;
@@ -345,9 +345,9 @@ public class AquariumWater : MonoBehaviour {
 		}
 		if (!string.IsNullOrEmpty(WaterLayerPrefix)) {
 			string value = WaterLayerPrefix.ToLowerInvariant();
-			// Child objects named like the prefix, ignoring case, share the animated mesh.
+			// Child objects whose names start with the prefix, ignoring case, share the animated mesh.
 			foreach (Transform item in base.transform) {
-				if (item.name.ToLowerInvariant() == value) {
+				if (item.name.ToLowerInvariant().StartsWith(value, System.StringComparison.Ordinal)) {
 					MeshFilter component4 = item.GetComponent<MeshFilter>();
 					if (component4 != null) {
 						component4.sharedMesh = water_mesh;

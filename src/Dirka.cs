@@ -9,8 +9,7 @@ public class Dirka : MonoBehaviour
     void Start()
     {
         part = PS.GetComponent<ParticleSystem>();
-        // The buffer is sized once from the particle count at Start, so later particles beyond
-        // that count are not read.
+        // The buffer follows the live particle count: sized here, and again in Update when it changed.
         p = new ParticleSystem.Particle[part.particleCount];
     }
     void OnParticleCollision(GameObject collider)
@@ -24,10 +23,14 @@ public class Dirka : MonoBehaviour
     {
         if (col)
         {
+            if (p.Length != part.particleCount)
+            {
+                p = new ParticleSystem.Particle[part.particleCount];
+            }
             part.GetParticles(p);
             for (int i = 0; i < p.Length; i++)
             {
-                if (Mathf.Abs(PS.transform.TransformPoint(p[i].position).y) - Mathf.Abs(this.gameObject.transform.position.y) < 0.0001)
+                if (Mathf.Abs(Mathf.Abs(PS.transform.TransformPoint(p[i].position).y) - Mathf.Abs(this.gameObject.transform.position.y)) < 0.0001)
                 {
                     part.SetParticles(p, p.Length);
                 }

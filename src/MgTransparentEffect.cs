@@ -82,7 +82,7 @@ public class MgTransparentEffect : MonoBehaviour {
 		_endAlpha = alphaEnd;
 		_startAlpha = (1.0f-_endAlpha);
 		_alpha = _startAlpha;
-		_delta = Time.fixedDeltaTime*this.speed/_duration;
+		_delta = this.speed/_duration;
 		if(_startAlpha > _endAlpha)
 		{
 			_delta *= -1;
@@ -128,7 +128,7 @@ public class MgTransparentEffect : MonoBehaviour {
 		{
 			SetTransparent(_alpha);
 		}
-		_alpha += _delta;
+		_alpha += _delta*Time.deltaTime;
 	}
 
 	void OnDestroy()

@@ -22,10 +22,9 @@ public class RM_MoveToBySpeed : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-        if (useIntermediatePositions)
+        // With the option on but no waypoints, the object goes straight to the destination.
+        if (useIntermediatePositions && intermediatePositions != null && intermediatePositions.Length > 0)
         {
-            // With the option on but no waypoints, direction stays zero and the object then jumps
-            // to the destination on a frame where the remaining distance is at most one step.
             if (intermediatePositions != null && intermediatePositions.Length > 0)
             {
                 counter = 0;

@@ -14,14 +14,15 @@ public class EffectsTests
 	}
 
 	// A 1000x400 water box (pixel units, top at y 200) as a scene holds it: fields set before Awake.
-	static AquariumWater Water(out ParticleEmitter splash)
+	static AquariumWater Water(out ParticleEmitter splash, bool emitter = true)
 	{
 		GameObject go = Play.Go("Aquarium");
 		go.SetActive(false);
 		Mesh(go, Vector3.zero, new Vector3(1000f, 400f, 0f));
-		splash = Play.Go("SplashEmitter", go).AddComponent<ParticleEmitter>();
-		splash.gameObject.AddComponent<Renderer>();
+		splash = emitter ? Play.Go("SplashEmitter", go).AddComponent<ParticleEmitter>() : null;
+		if (emitter) splash.gameObject.AddComponent<Renderer>();
 		Play.Go("water", go).AddComponent<MeshFilter>();
+		Play.Go("Water_back", go).AddComponent<MeshFilter>();
 		AquariumWater w = go.AddComponent<AquariumWater>();
 		w.WaterTexPath = "Water";
 		w.WaveResolution = 32;
@@ -60,6 +61,7 @@ public class EffectsTests
 		Mesh mesh = w.GetComponent<MeshFilter>().sharedMesh;
 		Assert.Equal(33 * 3, mesh.vertexCount);
 		Assert.Same(mesh, w.transform.Find("water").GetComponent<MeshFilter>().sharedMesh);
+		Assert.Same(mesh, w.transform.Find("Water_back").GetComponent<MeshFilter>().sharedMesh);
 		Assert.Equal(0f, Surface(w));
 
 		w.SendMessage("OnTriggerEnter2D", Body(260f, 200f));
@@ -91,6 +93,15 @@ public class EffectsTests
 		Assert.Empty(splash.emitted);
 		w.SendMessage("OnTriggerExit2D", body);
 		Assert.NotEmpty(splash.emitted);
+	}
+
+	[Fact]
+	public void AquariumWaterWithoutSplashEmitterStillTakesTheHit()
+	{
+		Play.Reset();
+		AquariumWater w = Water(out _, false);
+		w.SendMessage("OnTriggerEnter2D", Body(260f, 200f));
+		Assert.DoesNotContain(Host.log, l => l.StartsWith("Exception"));
 	}
 
 	// The dirt is the hit object's great-grandchild; its first child holds the washing FSM.
@@ -137,6 +148,21 @@ public class EffectsTests
 		}
 		Assert.Equal(81, frames);
 		Assert.Equal("AN/WSH/CLEAN", scene.At());
+	}
+
+	[Fact]
+	public void DirkaWritesBackEveryParticleOnAHit()
+	{
+		Play.Reset();
+		ParticleSystem ps = Play.Go("PS").AddComponent<ParticleSystem>();
+		ps.Emit(2);
+		Dirka d = Play.Go("Hole").AddComponent<Dirka>();
+		d.PS = ps.gameObject;
+		Host.Frame();
+		ps.Emit(3);
+		d.SendMessage("OnParticleCollision", ps.gameObject);
+		Host.Frame();
+		Assert.Equal(5, ps.particleCount);
 	}
 
 	[Fact]
@@ -264,14 +290,23 @@ public class EffectsTests
 		Assert.Equal(1f, Alpha(child));
 		Messenger.Broadcast("AE_TransparentEffect", new AnimationEvent { stringParameter = "Fade", intParameter = 30 });
 		Assert.Equal(-9.5f, go.transform.position.z);
-		Host.Frame(13);
-		Assert.InRange(Alpha(child), 0.4f, 0.6f);
+		Host.Frame(16);
+		Assert.Equal(0.5f, Alpha(child), 3);
 		Assert.Equal(1f - Alpha(child), Alpha(inverted), 4);
 		Host.Frame(20);
 		Assert.Equal(new[] { 0f, 0f, 1f }, new[] { Alpha(go), Alpha(child), Alpha(inverted) });
 		Assert.Equal(5f, go.transform.position.z);
 		go.SendMessage("OnTransparent", new AnimationEvent { stringParameter = "Fade", floatParameter = 1f });
 		Assert.Equal(new[] { 1f, 1f, 0f }, new[] { Alpha(go), Alpha(child), Alpha(inverted) });
+		// The same fade at 30 frames a second takes the same time: 15 steps.
+		Host.deltaTime = 1f / 30f;
+		try
+		{
+			Messenger.Broadcast("AE_TransparentEffect", new AnimationEvent { stringParameter = "Fade", intParameter = 30 });
+			Host.Frame(17);
+			Assert.Equal(0f, Alpha(go));
+		}
+		finally { Host.deltaTime = 1f / 60f; }
 	}
 
 	[Fact]
