@@ -1,6 +1,7 @@
 using Beldero.Utils;
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Builds pipe cross-sections from child transforms whose names start with "_", in child order.
@@ -152,7 +153,7 @@ public class PipeCreator : MonoBehaviour
 			// 0.75, other names give -1.
 			string wstr = child.name.Replace("_", string.Empty).Replace("!", string.Empty).Replace(" ", string.Empty);
 			float weight = 0f;
-			if(float.TryParse(wstr, out weight))
+			if(float.TryParse(wstr, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out weight))
 			{
 				if(weight < 0f)
 					weight = 1f + weight;

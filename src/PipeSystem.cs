@@ -1,6 +1,7 @@
 using Beldero.Utils;
 
 using System;
+using System.Globalization;
 using System.Linq;
 
 using UnityEngine;
@@ -225,7 +226,7 @@ public class PipeSystem : MonoBehaviour
 					continue;
 				
 				float progress;
-				if(!float.TryParse(pair[0], out progress))
+				if(!float.TryParse(pair[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out progress))
 					continue;
 				
 				string name = pair[1];

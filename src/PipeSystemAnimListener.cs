@@ -120,10 +120,12 @@ public class PipeSystemAnimListener : PipeSystemFlowListener {
 					}
 				}
 			}
-			aCD.animSource.GetComponent<Animation>()[aCD.animClip.name].speed = aCD.speed;
-			aCD.animSource.GetComponent<Animation>().Play(aCD.animClip.name);
-			if(aCD.audioClip != null){
-				MgAudioHelper.Play(aCD.audioClip, aCD.volume, aCD.animClip.wrapMode == WrapMode.Loop, aCD.speed, aCD.animClip.wrapMode == WrapMode.Loop, null, 1e6f);	
+			if(aCD.animSource != null){
+				aCD.animSource.GetComponent<Animation>()[aCD.animClip.name].speed = aCD.speed;
+				aCD.animSource.GetComponent<Animation>().Play(aCD.animClip.name);
+				if(aCD.audioClip != null){
+					MgAudioHelper.Play(aCD.audioClip, aCD.volume, aCD.animClip.wrapMode == WrapMode.Loop, aCD.speed, aCD.animClip.wrapMode == WrapMode.Loop, null, 1e6f);	
+				}
 			}
 		}
 		

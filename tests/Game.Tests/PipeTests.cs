@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using HutongGames.PlayMaker;
 using UnityEngine;
@@ -97,6 +98,10 @@ public class PipeTests
 		Assert.Equal("plain", fsm.At());
 		// An opening edge with no closing one after it starts no manual segment.
 		Assert.Equal(50f, ps.PipeProgress, 3);
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { Assert.Equal(12.5f, MakeSystem(MakePipe("b", 0f, 0f, 100f, 0f), "12.5 half").ProgressEvents.Single().progress); }
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	[Fact]
@@ -169,5 +174,10 @@ public class PipeTests
 		AudioSource sound = GameObject.Find("_auto_audio_gurgle").GetComponent<AudioSource>();
 		Assert.True(sound.isPlaying && sound.loop);
 		Assert.False(l.enabled);
+		PipeSystemAnimListener idle = Play.Go("w").AddComponent<PipeSystemAnimListener>();
+		idle.foneAnim[PipeSystemFlowListener.FlowDirection.Forward] = new AnimClipItemData { animClip = new AnimationClip { name = "none" } };
+		Host.Frame();
+		Send("out_w", true);
+		Assert.False(idle.enabled);
 	}
 }
