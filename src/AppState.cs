@@ -3,6 +3,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class AppState : GlobalSingletonBehaviour<AppState>
 {
@@ -105,13 +106,13 @@ public class AppState : GlobalSingletonBehaviour<AppState>
 		val = _localPrefs["firstRunApp"];
 		if(string.IsNullOrEmpty(val))
 		{
-			_localPrefs["firstRunApp"] = da.ToString("yyyy.MM.dd HH:mm:ss.fff");
+			_localPrefs["firstRunApp"] = da.ToString("yyyy.MM.dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
 		}
 		val = _localPrefs["curVer"];
 		if(string.IsNullOrEmpty(val) || val != curVer)
 		{
 			_localPrefs["curVer"] = curVer;
-			_localPrefs["firstRunCurVer"] = da.ToString("yyyy.MM.dd HH:mm:ss.fff");
+			_localPrefs["firstRunCurVer"] = da.ToString("yyyy.MM.dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
 		}
 
 		DateTimeOffset firstRunApp = MgUnityExtension.ToUtcDateTime(_localPrefs["firstRunApp"]);
@@ -138,8 +139,8 @@ public class AppState : GlobalSingletonBehaviour<AppState>
 			Dictionary<string, object> trackInfo = new Dictionary<string, object>();
 			trackInfo.Add("Platform", MgUnityExtension.ConvertToString(MgUnityHelper.platform));
 			trackInfo.Add("ApiLevel", SysUtilsProxy.apiLevel);
-			trackInfo.Add("Aspect", aspectRatio.ToString("0.00"));
-			trackInfo.Add("ScreenSize", screenSize.ToString("0.0"));
+			trackInfo.Add("Aspect", aspectRatio.ToString("0.00", CultureInfo.InvariantCulture));
+			trackInfo.Add("ScreenSize", screenSize.ToString("0.0", CultureInfo.InvariantCulture));
 			UnityEngine.Analytics.Analytics.CustomEvent("DeviceInfo", trackInfo);
 		}
 
@@ -396,9 +397,9 @@ public class AppState : GlobalSingletonBehaviour<AppState>
 		get { return (_uiViewMode & MageAppUIViewMode.DummyView) == MageAppUIViewMode.DummyView; }
 	}
 
-	[Obsolete("use property isShowUIView")]
+	[Obsolete("use property isShowDummyView")]
 	public bool IsShowDummyView {
-		get { return isShowUIView; }
+		get { return isShowDummyView; }
 	}
 
 	public bool isShowFadingView {

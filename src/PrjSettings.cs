@@ -83,14 +83,13 @@ public partial class PrjSettings : FullInspector.BaseScriptableObject<FullInspec
         get
         {
             var mplt = MgUnityHelper.platform;
-            // The dictionary indexer throws when the current platform has no entry, and it also
-            // fails when the dictionary itself is still null.
-            return _platformSettings[mplt];
+            // With no entry for the current platform, or no dictionary yet, the default block is used.
+            return _platformSettings.SafeGet(mplt, _defaultSettings);
         }
         private set
         {
             var mplt = MgUnityHelper.platform;
-            // The setter goes through SafeSet, unlike the getter, which uses the plain indexer.
+            // The setter goes through SafeSet, like the getter through SafeGet.
             _platformSettings.SafeSet(mplt, value);
         }
     }

@@ -27,9 +27,9 @@ namespace FunnyFoods
                 }
                 catch
                 {
-                    // A fresh instance has no container assigned, so InitializeDictionaries here
-                    // depends on one existing.
+                    // A fresh instance gets an empty container, which the refresh fills with defaults.
                     _instance = ScriptableObject.CreateInstance<LanguageData>();
+                    _instance.languageDataContainer = new LanguageDataContainer();
                     _instance.InitializeDictionaries();
                 }   
                 return _instance;

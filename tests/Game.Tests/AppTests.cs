@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using FunnyFoods;
@@ -55,6 +56,13 @@ public class AppTests
 		Assert.Empty(Analytics.events);
 		Assert.Equal(firstRun, MgLocalPrefs.instance["firstRunApp"]);
 		Assert.Equal("1", MgLocalPrefs.instance["ua_DeviceInfo"]);
+		// A culture with another time separator and decimal mark writes the same forms.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("fi-FI");
+		try { Reset(); GlobalSingletonBehaviour<AppState>.Run(false); }
+		finally { CultureInfo.CurrentCulture = culture; }
+		Assert.Matches(@"^\d{4}\.\d\d\.\d\d \d\d:\d\d:\d\d\.\d{3}$", MgLocalPrefs.instance["firstRunApp"]);
+		Assert.Contains(".", (string)Analytics.events.Single(e => e.Key == "DeviceInfo").Value["Aspect"]);
 	}
 
 	[Theory]
@@ -93,6 +101,9 @@ public class AppTests
 		Assert.Equal("market://details?id=biz.examplecompany.foodgame", info.GetFullVersionUri());
 		Assert.Equal("1.2.0.0", info.bundleVersion);
 		Assert.True(info.trackFullVersion && AppSettings.instance.usingInputMT && !AppSettings.instance.iap.enabled);
+		// Without the asset the settings fall back to their default block.
+		Host.Reset(null, Directory.CreateTempSubdirectory().FullName);
+		Assert.Equal("Strings_Android_Undefined", PrjSettings.GetAssetNameToActivePlatform("Strings"));
 	}
 
 	[Fact]
@@ -230,5 +241,8 @@ public class AppTests
 		byName.useOwnerName = true;
 		Host.Frame();
 		Assert.Equal(new[] { "SHE", "HE" }, new[] { banana.tag, apple.name });
+		// Without the asset every food takes the default gender.
+		Host.Reset(null, Directory.CreateTempSubdirectory().FullName);
+		Assert.Equal(Sex.HE, LanguageData.Instance.GetFoodSex("de")[GameElements.Banana]);
 	}
 }
