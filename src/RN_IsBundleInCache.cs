@@ -40,6 +40,7 @@ public class RN_IsBundleInCache : MonoBehaviour
             yield return www;
             if (www.error != null)
             {
+                done = true;
                 throw new System.Exception("WWW download had an error:" + www.error);
             }
             manifest = www.assetBundle.LoadAsset("AssetBundleManifest") as AssetBundleManifest;

@@ -185,5 +185,11 @@ public class RemoteTests : IDisposable
 		Until(() => food.done && sounds.done);
 		Assert.True(food.loaded);
 		Assert.False(sounds.loaded);
+		// Offline the manifest fails: the check ends, not loaded.
+		WWW.redirectTo = "http://127.0.0.1:9";
+		RN_IsBundleInCache offline = Play.Go("offline").AddComponent<RN_IsBundleInCache>();
+		offline.bundleName = "food_pack";
+		Until(() => offline.done);
+		Assert.False(offline.loaded);
 	}
 }
