@@ -76,14 +76,14 @@ namespace HutongGames.PlayMaker.Actions
                         prevIndex++;
                         child = _go.transform.GetChild(prevIndex);
                         prevPos = child.transform.position.y;
-                        if (recursive.Value) ResetRendRecurs(child, true); else ResetRend(child, true);
+                        SetRend(child, true);
                     }
                 }
                 catch (Exception e)
                 {
                     if (_go.transform.GetChild(prevIndex).transform.position.y > minYPos.Value)
                     {
-                        if (recursive.Value) ResetRendRecurs(_go.transform.GetChild(prevIndex), true); else ResetRend(_go.transform.GetChild(prevIndex), true);
+                        SetRend(_go.transform.GetChild(prevIndex), true);
                         prevPos = child.transform.position.y;                   
                     }
                 }
@@ -94,7 +94,7 @@ namespace HutongGames.PlayMaker.Actions
                 // child becomes the boundary and is shown; past the first child none is shown.
                 if (prevIndex >= 0 && _go.transform.GetChild(prevIndex).transform.position.y < minYPos.Value)
                 {
-                    if (recursive.Value) ResetRendRecurs(_go.transform.GetChild(prevIndex), false); else ResetRend(_go.transform.GetChild(prevIndex), false);
+                    SetRend(_go.transform.GetChild(prevIndex), false);
                     prevIndex--;
                     if (prevIndex < 0)
                     {
@@ -103,11 +103,17 @@ namespace HutongGames.PlayMaker.Actions
                     }
                     child = _go.transform.GetChild(prevIndex);
                     prevPos = child.transform.position.y;
-                    if (recursive.Value) ResetRendRecurs(child, true); else ResetRend(child, true);
+                    SetRend(child, true);
                 }
             }
         }
         
+        // Honours the recursive flag as OnEnter does.
+        private void SetRend(Transform gameObj, bool enabled)
+        {
+            if (recursive.Value) ResetRendRecurs(gameObj, enabled); else ResetRend(gameObj, enabled);
+        }
+
         /// <summary>
         /// Sets the MeshRenderer of the object and of every descendant; children are visited twice,
         /// once here and again at the top of their own recursive call.
