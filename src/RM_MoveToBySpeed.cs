@@ -25,19 +25,16 @@ public class RM_MoveToBySpeed : MonoBehaviour {
         // With the option on but no waypoints, the object goes straight to the destination.
         if (useIntermediatePositions && intermediatePositions != null && intermediatePositions.Length > 0)
         {
-            if (intermediatePositions != null && intermediatePositions.Length > 0)
+            counter = 0;
+            intermediateDirections = new Vector3[intermediatePositions.Length];
+            // Each direction is a unit vector; a waypoint equal to the previous point divides
+            // by zero and yields NaN.
+            intermediateDirections[0] = (intermediatePositions[0] - transform.position)/ (intermediatePositions[0] - transform.position).magnitude;
+            for (int i=1; i<intermediateDirections.Length;i++)
             {
-                counter = 0;
-                intermediateDirections = new Vector3[intermediatePositions.Length];
-                // Each direction is a unit vector; a waypoint equal to the previous point divides
-                // by zero and yields NaN.
-                intermediateDirections[0] = (intermediatePositions[0] - transform.position)/ (intermediatePositions[0] - transform.position).magnitude;
-                for (int i=1; i<intermediateDirections.Length;i++)
-                {
-                    intermediateDirections[i] = (intermediatePositions[i] - intermediatePositions[i - 1]) / (intermediatePositions[i] - intermediatePositions[i - 1]).magnitude;
-                }
-                direction = (destinationPosition - intermediatePositions[intermediatePositions.Length - 1]) / (destinationPosition - intermediatePositions[intermediatePositions.Length - 1]).magnitude;
+                intermediateDirections[i] = (intermediatePositions[i] - intermediatePositions[i - 1]) / (intermediatePositions[i] - intermediatePositions[i - 1]).magnitude;
             }
+            direction = (destinationPosition - intermediatePositions[intermediatePositions.Length - 1]) / (destinationPosition - intermediatePositions[intermediatePositions.Length - 1]).magnitude;
         }
         else
         {
