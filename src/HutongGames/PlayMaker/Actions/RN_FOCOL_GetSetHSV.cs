@@ -26,9 +26,9 @@ namespace HutongGames.PlayMaker.Actions
 			// Only the hue (_H) is copied. Other material properties on the target stay as they
 			// were.
 			to.Value.GetComponent<MeshRenderer>().material.SetFloat ("_H",from.Value.GetComponent<MeshRenderer>().material.GetFloat ("_H")) ;
-			to.Value.GetComponent<MeshRenderer> ().material.SetOverrideTag ("color",from.Value.GetComponent <MeshRenderer> ().material.GetFloat ("_H").ToString ());
-			// This compares the exact string form of the hue, so only these six values retag the
-			// object. Any other hue keeps the current tag.
+			to.Value.GetComponent<MeshRenderer> ().material.SetOverrideTag ("color",from.Value.GetComponent <MeshRenderer> ().material.GetFloat ("_H").ToString (System.Globalization.CultureInfo.InvariantCulture));
+			// This compares the exact invariant string form of the hue, so only these six values
+			// retag the object. Any other hue keeps the current tag.
 			switch(to.Value.GetComponent<MeshRenderer> ().material.GetTag ("color",false)){
 			case "0":
 				to.Value.tag = "YEL";
