@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using FunnyFoods;
@@ -57,10 +56,7 @@ public class AppTests
 		Assert.Equal(firstRun, MgLocalPrefs.instance["firstRunApp"]);
 		Assert.Equal("1", MgLocalPrefs.instance["ua_DeviceInfo"]);
 		// A culture with another time separator and decimal mark writes the same forms.
-		CultureInfo culture = CultureInfo.CurrentCulture;
-		CultureInfo.CurrentCulture = new CultureInfo("fi-FI");
-		try { Reset(); GlobalSingletonBehaviour<AppState>.Run(false); }
-		finally { CultureInfo.CurrentCulture = culture; }
+		Play.InCulture("fi-FI", () => { Reset(); GlobalSingletonBehaviour<AppState>.Run(false); });
 		Assert.Matches(@"^\d{4}\.\d\d\.\d\d \d\d:\d\d:\d\d\.\d{3}$", MgLocalPrefs.instance["firstRunApp"]);
 		Assert.Contains(".", (string)Analytics.events.Single(e => e.Key == "DeviceInfo").Value["Aspect"]);
 	}

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using HutongGames.PlayMaker;
 using UnityEngine;
@@ -98,10 +97,7 @@ public class PipeTests
 		Assert.Equal("plain", fsm.At());
 		// An opening edge with no closing one after it starts no manual segment.
 		Assert.Equal(50f, ps.PipeProgress, 3);
-		CultureInfo culture = CultureInfo.CurrentCulture;
-		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-		try { Assert.Equal(12.5f, MakeSystem(MakePipe("b", 0f, 0f, 100f, 0f), "12.5 half").ProgressEvents.Single().progress); }
-		finally { CultureInfo.CurrentCulture = culture; }
+		Play.InCulture("de-DE", () => Assert.Equal(12.5f, MakeSystem(MakePipe("b", 0f, 0f, 100f, 0f), "12.5 half").ProgressEvents.Single().progress));
 	}
 
 	[Fact]

@@ -75,5 +75,14 @@ static class Play
 		return fsm;
 	}
 
+	/// <summary>Runs the body with this culture as the current one, then puts the old one back.</summary>
+	public static void InCulture(string name, System.Action body)
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo(name);
+		try { body(); }
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+	}
+
 	static System.Collections.Generic.IEnumerable<string> Concat(this string[] a, string[] b) { return System.Linq.Enumerable.Concat(a, b); }
 }

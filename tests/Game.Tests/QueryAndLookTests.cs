@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Globalization;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
@@ -194,11 +193,8 @@ public class QueryAndLookTests
 		Assert.Equal(0.65f, MatOf(to).GetFloat("_H"));
 		Assert.Equal("VIO", to.tag);
 		// A culture with a comma for the decimal mark retags the same way.
-		CultureInfo culture = CultureInfo.CurrentCulture;
-		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		MatOf(from).SetFloat("_H", 0.2f);
-		try { Play.State(to, new RN_FOCOL_GetSetHSV { from = from, to = to }); }
-		finally { CultureInfo.CurrentCulture = culture; }
+		Play.InCulture("de-DE", () => Play.State(to, new RN_FOCOL_GetSetHSV { from = from, to = to }));
 		Assert.Equal("GRE", to.tag);
 	}
 
