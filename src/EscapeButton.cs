@@ -37,19 +37,17 @@ public class EscapeButton : MonoBehaviour {
                     }
                     else
                     {
-                        // The IAP_FORM and UPDATE_FORM lookups go into each other's variables;
-                        // both send the same event, so the result is unchanged.
-                        UPDATE_FORM = GameObject.Find("IAP_FORM");
-                        if (UPDATE_FORM != null)
+                        IAP = GameObject.Find("IAP_FORM");
+                        if (IAP != null)
                         {
-                            UPDATE_FORM.GetComponent<PlayMakerFSM>().Fsm.Event("FunnyFoods/CloseSett");
+                            IAP.GetComponent<PlayMakerFSM>().Fsm.Event("FunnyFoods/CloseSett");
                         }
                         else
                         {
-                            IAP = GameObject.Find("UPDATE_FORM");
-                            if (IAP != null)
+                            UPDATE_FORM = GameObject.Find("UPDATE_FORM");
+                            if (UPDATE_FORM != null)
                             {
-                                IAP.GetComponent<PlayMakerFSM>().Fsm.Event("FunnyFoods/CloseSett");
+                                UPDATE_FORM.GetComponent<PlayMakerFSM>().Fsm.Event("FunnyFoods/CloseSett");
                             }
                             else
                             {
