@@ -88,28 +88,27 @@ namespace Beldero.Utils {
                 // the preference.
                 if (!include_inactive)
                     return Object.FindObjectOfType<T>();
-                T t1 = default(T);
-                foreach (T t2 in SceneObjects.Components<T>(include_inactive)) {
-                    T t3 = t2;
+                T firstInactive = default(T);
+                foreach (T component in SceneObjects.Components<T>(include_inactive)) {
                     // The first component on an active object wins; otherwise the first inactive
                     // one seen is kept, and the result is null when none exists.
-                    if (t3.gameObject.activeInHierarchy)
-                        return t3;
-                    if ((Object)t1 == (Object)null)
-                        t1 = t3;
+                    if (component.gameObject.activeInHierarchy)
+                        return component;
+                    if ((Object)firstInactive == (Object)null)
+                        firstInactive = component;
                 }
-                return t1;
+                return firstInactive;
             }
-            T t = default(T);
+            T firstDisabled = default(T);
             foreach (T component in SceneObjects.Components<T>(include_inactive)) {
                 // Same fallback rule, but judged by whether the component is enabled rather than
                 // by its object's hierarchy state.
                 if (ObjectUtils.IsComponentEnabled(component, true))
                     return component;
-                if ((Object)t == (Object)null)
-                    t = component;
+                if ((Object)firstDisabled == (Object)null)
+                    firstDisabled = component;
             }
-            return t;
+            return firstDisabled;
         }
     }
 }
