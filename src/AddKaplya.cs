@@ -46,8 +46,6 @@ public class AddKaplya : MonoBehaviour
         prevCounter = Counter;
         if (coll)
         {
-            float c = Counter;
-
             try
             {
                 // Dirt is the great-grandchild of the hit object; if the hierarchy is shorter,

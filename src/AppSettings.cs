@@ -304,7 +304,6 @@ public class AppSettings : FullInspector.BaseScriptableObject<FullInspector.Full
             get { return _activeAppType; }
             private set
             {
-                var lastType = _activeAppType;
                 _activeAppType = value;
             }
         }
@@ -755,8 +754,7 @@ public class AppSettings : FullInspector.BaseScriptableObject<FullInspector.Full
                 if (_splitBinary == null) {
                     _splitBinary = new Dictionary<MageAppType, bool>().DefValueForEnumKey(false, false);
                 }
-                var value = _splitBinary.SafeGet(_activeAppType, false);
-                return value;
+                return _splitBinary.SafeGet(_activeAppType, false);
             }
             // Stored per edition, like the other per-type maps.
             private set {

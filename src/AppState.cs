@@ -96,7 +96,7 @@ public class AppState : GlobalSingletonBehaviour<AppState>
 		{
 			Debug.Log(MgUnityExtension.AddTime("key: ") + key + " val: " + _localPrefs[key]);
 		}
-		DateTimeOffset da = DateTimeOffset.UtcNow;
+		DateTimeOffset now = DateTimeOffset.UtcNow;
 		string curVer = _appSettings.appInfo.bundleVersion;
 		string val = _localPrefs["firstVer"];
 		if(string.IsNullOrEmpty(val))
@@ -106,17 +106,17 @@ public class AppState : GlobalSingletonBehaviour<AppState>
 		val = _localPrefs["firstRunApp"];
 		if(string.IsNullOrEmpty(val))
 		{
-			_localPrefs["firstRunApp"] = da.ToString("yyyy.MM.dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
+			_localPrefs["firstRunApp"] = now.ToString("yyyy.MM.dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
 		}
 		val = _localPrefs["curVer"];
 		if(string.IsNullOrEmpty(val) || val != curVer)
 		{
 			_localPrefs["curVer"] = curVer;
-			_localPrefs["firstRunCurVer"] = da.ToString("yyyy.MM.dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
+			_localPrefs["firstRunCurVer"] = now.ToString("yyyy.MM.dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
 		}
 
 		DateTimeOffset firstRunApp = MgUnityExtension.ToUtcDateTime(_localPrefs["firstRunApp"]);
-		_appSettings.fuzzyRunServices.disableRun = (da - firstRunApp).TotalHours < _appSettings.fuzzyRunServices.sleepTimeOut;
+		_appSettings.fuzzyRunServices.disableRun = (now - firstRunApp).TotalHours < _appSettings.fuzzyRunServices.sleepTimeOut;
 		_appSettings.cp.disable = SysUtilsProxy.isTV
 									|| (!_appSettings.cp.testMode && _appSettings.fuzzyRunServices.disableRun);
 
@@ -131,7 +131,7 @@ public class AppState : GlobalSingletonBehaviour<AppState>
 		{
 			_localPrefs.SetInt("ua_DeviceInfo", 1);
 			float screenSize = SysUtilsProxy.screenSize;
-			float aspectRatio = (float)Screen.width / (float)Screen.height;
+			float aspectRatio = (float)Screen.width / Screen.height;
 			if(aspectRatio < 1.0f)
 			{
 				aspectRatio = 1.0f / aspectRatio;

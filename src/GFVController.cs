@@ -39,7 +39,7 @@ public class GFVController : GlobalSingletonBehaviour<GFVController>
         // bits.
         GlobalSingletonBehaviour<AppState>.instance.uiViewMode |= _gfvUIViewMode;
 
-        _gfvUIViewInstance.name = asset.name; ;
+        _gfvUIViewInstance.name = asset.name;
 
         _senderEvent = sender;
 
