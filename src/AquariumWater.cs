@@ -305,15 +305,15 @@ public class AquariumWater : MonoBehaviour {
 				Vector3 worldPosition = transform.TransformPoint(water_verts[i * 3 + 1]);
 				// Pulled toward the camera so splashes draw in front of the water.
 				worldPosition.z -= 0.5f;
-				Vector3 onUnitSphere = Random.onUnitSphere;
-				onUnitSphere.z = 0f;
-				onUnitSphere = onUnitSphere.normalized * speed;
+				Vector3 splashVelocity = Random.onUnitSphere;
+				splashVelocity.z = 0f;
+				splashVelocity = splashVelocity.normalized * speed;
 				// Doubling positive y and zeroing negative y keeps splashes from heading downward.
-				onUnitSphere.y += Mathf.Abs(onUnitSphere.y);
-				onUnitSphere.y += absUpSpeed * SplashSpeedScale;
+				splashVelocity.y += Mathf.Abs(splashVelocity.y);
+				splashVelocity.y += absUpSpeed * SplashSpeedScale;
 				float particleSize = Random.Range(SplashSizeMin, SplashSizeMax);
 				float particleEnergy = Random.Range(SplashEnergyMin, SplashEnergyMax) * time;
-				splash_emitter.Emit(worldPosition, onUnitSphere, particleSize, particleEnergy, Color.white);
+				splash_emitter.Emit(worldPosition, splashVelocity, particleSize, particleEnergy, Color.white);
 			}
 		}
 	}
