@@ -6,16 +6,16 @@ using UnityEngine;
 /// </summary>
 public class RM_MuteAndDestroy : MonoBehaviour {
 
-    private AudioSource _as;
-    private float _currentVolume;
+    private AudioSource _audioSource;
+    private float _startVolume;
     private float _delta;
     private float _timer;
     public float timeForMute = 0.1f;
 
     void Start ()
     {
-        _as = transform.GetComponent<AudioSource>();
-        _currentVolume = _as.volume;
+        _audioSource = transform.GetComponent<AudioSource>();
+        _startVolume = _audioSource.volume;
         _timer = 0;
     }
 
@@ -26,7 +26,7 @@ public class RM_MuteAndDestroy : MonoBehaviour {
         {
             // Subtracts a share of the starting volume each frame, e.g. volume 1 over 0.1 s drops
             // 10 per second.
-            _as.volume -= Time.deltaTime * _currentVolume / timeForMute;
+            _audioSource.volume -= Time.deltaTime * _startVolume / timeForMute;
         }
         else
         {
