@@ -40,17 +40,17 @@ public class RZ_BackButton: MonoBehaviour
             string curSceneName = SceneManager.GetActiveScene().name;
             if (curSceneName != root.name)
             {
-                GameObject temp = null;
-                if ((temp = root.FindChild(curSceneName)) != null)
+                GameObject curSceneNode = null;
+                if ((curSceneNode = root.FindChild(curSceneName)) != null)
                 {
-                    GameObject tempParent = null;
-                    if ((tempParent = temp.transform.parent.gameObject) != null)
+                    GameObject prevSceneNode = null;
+                    if ((prevSceneNode = curSceneNode.transform.parent.gameObject) != null)
                     {
                         // Time scale is restored so a paused scene doesn't carry its pause into
                         // the loaded one.
                         Time.timeScale = 1.0f;
                         PlayMakerFSM.BroadcastEvent("FF2/StartLoadScene");
-                        SceneManager.LoadScene(tempParent.name);
+                        SceneManager.LoadScene(prevSceneNode.name);
                     }
                 }
 
