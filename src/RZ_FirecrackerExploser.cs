@@ -22,10 +22,10 @@ public class RZ_FirecrackerExploser : MonoBehaviour
 
 			// Disabling before Destroy stops further taps within the same frame, since Destroy
 			// only takes effect at the end of the frame.
-			var collider2d = transform.GetComponent<Collider>();
-			if(collider2d != null) {
-				collider2d.enabled = false;
-				Destroy(collider2d);
+			var collider = transform.GetComponent<Collider>();
+			if(collider != null) {
+				collider.enabled = false;
+				Destroy(collider);
 			}
 
 			Audio.PlaySound(soundName, volume);
@@ -40,10 +40,10 @@ public class RZ_FirecrackerExploser : MonoBehaviour
 		var playmaker = transform.GetComponent<PlayMakerFSM>();
 		if (playmaker != null) playmaker.FsmVariables.GetFsmFloat("yspd").Value = slowSpeed;
 
-		var collider2d = transform.GetComponent<Collider>();
-		if(collider2d != null) {
-			collider2d.enabled = false;
-			Destroy(collider2d);
+		var collider = transform.GetComponent<Collider>();
+		if(collider != null) {
+			collider.enabled = false;
+			Destroy(collider);
 		}
 
 		Audio.PlaySound(soundName, volume);
