@@ -12,7 +12,6 @@ public class RM_RenderTexture : MonoBehaviour {
     private Camera rendCam;
     private GameObject go;
     private Bounds b;
-    private int i;
 
     /// <summary>
     /// Widens b in x and y only to include the object's renderer; z is not widened.
@@ -93,7 +92,7 @@ public class RM_RenderTexture : MonoBehaviour {
 
         MeshRenderer tmpRen = goWithTex.GetComponent<MeshRenderer>();
         tmpRen.material.mainTexture = tmpTex;
-        MeshFilter tmpMesh = goWithTex.GetComponent<MeshFilter>();
+        MeshFilter meshFilter = goWithTex.GetComponent<MeshFilter>();
         Mesh myMesh;
         myMesh = new Mesh();
         myMesh.name = tmpTex.name + "_Mesh";
@@ -111,10 +110,10 @@ public class RM_RenderTexture : MonoBehaviour {
 
         vertices = new Vector3[]
         {
-            (Vector3)(-size_of_mesh/2),
-            (Vector3)new Vector2(-size_of_mesh.x/2, size_of_mesh.y/2),
-            (Vector3)(size_of_mesh/2),
-            (Vector3)new Vector2(size_of_mesh.x/2, -size_of_mesh.y/2)
+            -size_of_mesh/2,
+            new Vector2(-size_of_mesh.x/2, size_of_mesh.y/2),
+            size_of_mesh/2,
+            new Vector2(size_of_mesh.x/2, -size_of_mesh.y/2)
         };
 
         // Vertices are centred on the bounds centre relative to this object's position; the
@@ -132,7 +131,7 @@ public class RM_RenderTexture : MonoBehaviour {
         myMesh.vertices = vertices;
         myMesh.uv = uv;
         myMesh.triangles = triangleIndices;
-        tmpMesh.mesh = myMesh;
+        meshFilter.mesh = myMesh;
     }
 
     // Update is called once per frame
@@ -140,8 +139,6 @@ public class RM_RenderTexture : MonoBehaviour {
     {
         go.SetActive(false);
         go.transform.parent = Camera.main.transform;
-        Component tmp = this.GetComponent<RM_RenderTexture>();
-
-        Destroy(tmp);
+        Destroy(this.GetComponent<RM_RenderTexture>());
     }
 }
