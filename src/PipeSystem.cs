@@ -348,7 +348,7 @@ public class PipeSystem : MonoBehaviour
 		
 		// Определяем точку на пути сегмента
 		int cnt = pipe.path_points.Count - 1;
-		float kb = Mathf.Clamp01(((float)(progress - min) * delta));
+		float kb = Mathf.Clamp01((progress - min) * delta);
 		
 		// Initial guess assumes points are spread evenly over the pipe, then a local search on w
 		// refines it.
@@ -381,7 +381,7 @@ public class PipeSystem : MonoBehaviour
 		max = p1.w;
 		delta = max - min;
 		delta = delta > float.Epsilon ? 1f / delta : 1f;
-		kb = (float)(progress - min) * delta;
+		kb = (progress - min) * delta;
 		
 		
 		// Transform incline and pos to UnityWord
@@ -421,12 +421,12 @@ public class PipeSystem : MonoBehaviour
 	private void UpdateFlow()
 	{
 		MouseEmulator me = MonoBehaviourSingleton<MouseEmulator>.Instance;
-		Vector2 MousePos = (Vector2)me.GetPos();
+		Vector2 MousePos = me.GetPos();
 		Vector2 MouseMove = MousePos - PrevMousePos;
 		
 		if(!StopFlow)
 		{
-			float lrad = LossRadiusScale * InteractionRadius;
+			float lossRadius = LossRadiusScale * InteractionRadius;
 			
 			if(ManualFlow)
 			{
@@ -464,7 +464,7 @@ public class PipeSystem : MonoBehaviour
 					int cnt1 = Mathf.Max(cnt - 1, 1);
 					for(int j = 0; j < cnt; j++)
 					{
-						float j_to_ab = (float)j / (float)cnt1;
+						float j_to_ab = (float)j / cnt1;
 						Vector2 _mouse_p = Vector2.Lerp(PrevMousePos, MousePos, j_to_ab);
 						
 						// проверяем возможность (или невозможность)
@@ -481,12 +481,12 @@ public class PipeSystem : MonoBehaviour
 							
 							// it is OPTIMIZATION!!!!!
 							if(continue_search)
-								pp = (Vector2)PointAtProgress(PipeProgress, ref preview_pipe_i);
+								pp = PointAtProgress(PipeProgress, ref preview_pipe_i);
 						}
 					}
 					
 					// также потоку не воспрещается дополнительно двигаться по инерции
-					if((MousePos - pp).magnitude < lrad)
+					if((MousePos - pp).magnitude < lossRadius)
 						ManualHoldTime = Time.time;
 				}
 				
@@ -633,8 +633,6 @@ public class PipeSystem : MonoBehaviour
 			
 			return;
 		}
-		
-		string change = forward ? "Forward" : "Backward";
 		
 		// With no Messenger subscribers the event goes only to PlayMaker; otherwise to Messenger,
 		// and to PlayMaker too when forceBrodcastFSM is set.
