@@ -57,12 +57,12 @@ public static class MgAudioHelper
 	
 	public static void Click(float volume = 1.0f, GameObject audioObject = null)
 	{
-		bool soundEnableTmp = true;
+		bool hasClickSource = true;
 		if(!_audioSourceClick)
 		{
-			soundEnableTmp = InitAudioClick(audioObject);
+			hasClickSource = InitAudioClick(audioObject);
 		}
-		if(soundEnableTmp)
+		if(hasClickSource)
 		{
 			_audioSourceClick.volume = volume;
 			_audioSourceClick.Play();
@@ -102,12 +102,12 @@ public static class MgAudioHelper
 		
 		audioSource.clip = clip;
 		audioSource.volume = volume;
-		float fTime = clip.length/speed;
+		float playTime = clip.length/speed;
 		audioSource.loop = loop;
 		audioSource.pitch = speed;
 		if (autoDestroy)
 		{
-			GameObject.Destroy(audioObject, fTime+0.2f);
+			GameObject.Destroy(audioObject, playTime+0.2f);
 		}
 		
 		audioSource.Play();

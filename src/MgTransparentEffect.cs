@@ -78,7 +78,7 @@ public class MgTransparentEffect : MonoBehaviour {
 			targetEffect.transform.position = v;
 		}
 		_noEffect = false;
-		_duration = ((float)frameCount)/(this.speed*60);
+		_duration = frameCount/(this.speed*60);
 		_endAlpha = alphaEnd;
 		_startAlpha = (1.0f-_endAlpha);
 		_alpha = _startAlpha;
