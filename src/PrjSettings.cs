@@ -82,15 +82,13 @@ public partial class PrjSettings : FullInspector.BaseScriptableObject<FullInspec
     {
         get
         {
-            var mplt = MgUnityHelper.platform;
             // With no entry for the current platform, or no dictionary yet, the default block is used.
-            return _platformSettings.SafeGet(mplt, _defaultSettings);
+            return _platformSettings.SafeGet(MgUnityHelper.platform, _defaultSettings);
         }
         private set
         {
-            var mplt = MgUnityHelper.platform;
             // The setter goes through SafeSet, like the getter through SafeGet.
-            _platformSettings.SafeSet(mplt, value);
+            _platformSettings.SafeSet(MgUnityHelper.platform, value);
         }
     }
     #endregion Properties

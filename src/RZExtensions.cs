@@ -57,9 +57,7 @@ public static class RZExtensions
     /// </summary>
     public static bool IsAnimationPlaying(this GameObject go, string name = "", bool isRecursive = false)
     {
-        bool result = false;
-
-        result = go.IsAnimationPlay(name);
+        bool result = go.IsAnimationPlay(name);
 
         if (result) return result;
 
