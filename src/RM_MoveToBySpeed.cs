@@ -14,7 +14,6 @@ public class RM_MoveToBySpeed : MonoBehaviour {
     public float zForReset;
     public string finishEvent;
     private Vector3 direction, lastDirection, newDirection;
-    private Component thisComponent;
     private int counter;
 
     private Vector3[] intermediateDirections;
@@ -85,9 +84,8 @@ public class RM_MoveToBySpeed : MonoBehaviour {
                     PlayMakerFSM.BroadcastEvent(finishEvent);
 
                 }
-                thisComponent = transform.GetComponent<RM_MoveToBySpeed>();
                 // Removing this component stops all further Update calls after arrival.
-                DestroyObject(thisComponent);
+                DestroyObject(transform.GetComponent<RM_MoveToBySpeed>());
             }
         }
     }

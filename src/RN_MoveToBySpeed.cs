@@ -11,8 +11,6 @@ public class RN_MoveToBySpeed : MonoBehaviour
 	public string finishEvent;
 	private Vector3 direction, lastDirection, newDirection;
 
-	private Component thisComponent;
-
 	void Start()
 	{
 		// If the start already equals the destination this divides by zero; Update still snaps to
@@ -34,8 +32,7 @@ public class RN_MoveToBySpeed : MonoBehaviour
 			if(finishEvent != null && finishEvent.Length > 0)
 				PlayMakerFSM.BroadcastEvent(finishEvent);
 
-			thisComponent = GetComponent<RN_MoveToBySpeed>();
-			Destroy (thisComponent);
+			Destroy (GetComponent<RN_MoveToBySpeed>());
 
 		}
 	}
