@@ -347,12 +347,12 @@ public class PipeSystem : MonoBehaviour
 		delta = delta > float.Epsilon ? 1f / delta : 1f;
 		
 		// Определяем точку на пути сегмента
-		int cnt = pipe.path_points.Count - 1;
-		float kb = Mathf.Clamp01((progress - min) * delta);
+		int lastPoint = pipe.path_points.Count - 1;
+		float fraction = Mathf.Clamp01((progress - min) * delta);
 		
 		// Initial guess assumes points are spread evenly over the pipe, then a local search on w
 		// refines it.
-		int pointid = Mathf.RoundToInt(kb * cnt);
+		int pointid = Mathf.RoundToInt(fraction * lastPoint);
 		
 		pointid = CollectionsUtils.IndexOfLocalMinimum(
 			pipe.path_points,
@@ -366,7 +366,7 @@ public class PipeSystem : MonoBehaviour
 		if(_p.w <= progress)
 		{
 			id0 = pointid;
-			id1 = Mathf.Min(pointid + 1, cnt);
+			id1 = Mathf.Min(pointid + 1, lastPoint);
 		}
 		else
 		{
@@ -381,11 +381,11 @@ public class PipeSystem : MonoBehaviour
 		max = p1.w;
 		delta = max - min;
 		delta = delta > float.Epsilon ? 1f / delta : 1f;
-		kb = (progress - min) * delta;
+		fraction = (progress - min) * delta;
 		
 		
 		// Transform incline and pos to UnityWord
-		Vector4 p = Vector4.Lerp(p0, p1, kb);
+		Vector4 p = Vector4.Lerp(p0, p1, fraction);
 		Vector3 p3 = pipe.transform.TransformPoint(new Vector3(p.x, p.y));
 		float p4 = pipe.transform.TransformDirection(Vector3.right * p.z).magnitude;
 		return new Vector3(p3.x, p3.y, p4);
@@ -460,11 +460,11 @@ public class PipeSystem : MonoBehaviour
 					// пример: если много разрешения, то 
 					// при быстром движении назад-вперед
 					// мы можем пропустить несколько событий
-					int cnt = Mathf.CeilToInt(MouseMove.magnitude / ActualSpatialResolution);
-					int cnt1 = Mathf.Max(cnt - 1, 1);
-					for(int j = 0; j < cnt; j++)
+					int samples = Mathf.CeilToInt(MouseMove.magnitude / ActualSpatialResolution);
+					int lastSample = Mathf.Max(samples - 1, 1);
+					for(int j = 0; j < samples; j++)
 					{
-						float j_to_ab = (float)j / cnt1;
+						float j_to_ab = (float)j / lastSample;
 						Vector2 _mouse_p = Vector2.Lerp(PrevMousePos, MousePos, j_to_ab);
 						
 						// проверяем возможность (или невозможность)
