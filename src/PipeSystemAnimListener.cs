@@ -97,34 +97,34 @@ public class PipeSystemAnimListener : PipeSystemFlowListener {
 		} else if(evt.isOff) {
 			direction = FlowDirection.Backward;
 		}
-		AnimClipItemData aCD = null;
+		AnimClipItemData clipData = null;
 		if(foneAnim.ContainsKey(direction)){
-			aCD = foneAnim[direction];
+			clipData = foneAnim[direction];
 		} else if (foneAnimFuzzyLogic && foneAnim.ContainsKey(FlowDirection.None)){
-			aCD = foneAnim[FlowDirection.None];
+			clipData = foneAnim[FlowDirection.None];
 		}
-		if(aCD != null){
+		if(clipData != null){
 			// The source object is found once by clip name across the scene and stored in the data
 			// for later calls.
-			if(aCD.animSource == null){
+			if(clipData.animSource == null){
 				Animation[] anims = (FindObjectsOfType(typeof(Animation))) as Animation[];
 				if (anims != null) {
 					foreach (Animation anim in anims) {
 						foreach (AnimationState state in anim) {
-							if(aCD.animSource != null) break;
-							if(aCD.animClip != null && aCD.animClip.name == state.clip.name){
-								aCD.animSource = anim.gameObject;
+							if(clipData.animSource != null) break;
+							if(clipData.animClip != null && clipData.animClip.name == state.clip.name){
+								clipData.animSource = anim.gameObject;
 							}
 						}
-						if(aCD.animSource != null) break;
+						if(clipData.animSource != null) break;
 					}
 				}
 			}
-			if(aCD.animSource != null){
-				aCD.animSource.GetComponent<Animation>()[aCD.animClip.name].speed = aCD.speed;
-				aCD.animSource.GetComponent<Animation>().Play(aCD.animClip.name);
-				if(aCD.audioClip != null){
-					MgAudioHelper.Play(aCD.audioClip, aCD.volume, aCD.animClip.wrapMode == WrapMode.Loop, aCD.speed, aCD.animClip.wrapMode == WrapMode.Loop, null, 1e6f);	
+			if(clipData.animSource != null){
+				clipData.animSource.GetComponent<Animation>()[clipData.animClip.name].speed = clipData.speed;
+				clipData.animSource.GetComponent<Animation>().Play(clipData.animClip.name);
+				if(clipData.audioClip != null){
+					MgAudioHelper.Play(clipData.audioClip, clipData.volume, clipData.animClip.wrapMode == WrapMode.Loop, clipData.speed, clipData.animClip.wrapMode == WrapMode.Loop, null, 1e6f);	
 				}
 			}
 		}
