@@ -58,7 +58,7 @@ public class PipeCreator : MonoBehaviour
 			result.Add(key);
 		}
 		
-		float _distance = 0f;
+		float totalDistance = 0f;
 		
 		for(int ki = 0; ki < result.Count; ki++)
 		{
@@ -145,8 +145,8 @@ public class PipeCreator : MonoBehaviour
 			
 			// Distance is cumulative from the first key; the first key gets 0 because its v1 is
 			// zero.
-			_distance += v1.magnitude;
-			key.distance = _distance;
+			totalDistance += v1.magnitude;
+			key.distance = totalDistance;
 			
 			
 			// The name with "_", "!" and spaces stripped may be a number; "_-0.25" gives weight
