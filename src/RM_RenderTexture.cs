@@ -10,7 +10,7 @@ public class RM_RenderTexture : MonoBehaviour {
     public GameObject goWithTex;
     private RenderTexture rt;
     private Camera rendCam;
-    private GameObject go;
+    private GameObject rendCamObject;
     private Bounds b;
 
     /// <summary>
@@ -54,14 +54,14 @@ public class RM_RenderTexture : MonoBehaviour {
     void Start ()
     {
         b = transform.GetComponent<MeshRenderer>().bounds;
-        go = new GameObject();
-        go.name = "rendCamFor" + transform.name + Random.Range(-9000, 9000).ToString();
-        go.AddComponent<Camera>();
-        go.layer = 10;
-        go.transform.position = b.center + new Vector3(0, 0, -1000);
+        rendCamObject = new GameObject();
+        rendCamObject.name = "rendCamFor" + transform.name + Random.Range(-9000, 9000).ToString();
+        rendCamObject.AddComponent<Camera>();
+        rendCamObject.layer = 10;
+        rendCamObject.transform.position = b.center + new Vector3(0, 0, -1000);
         float tmpWidth = (b.max - b.min).x;
         float tmpHeight = (b.max - b.min).y;
-        Camera tmpCam = go.GetComponent<Camera>();
+        Camera tmpCam = rendCamObject.GetComponent<Camera>();
         tmpCam.orthographic = true;
         tmpCam.orthographicSize = tmpHeight/2;
         tmpCam.aspect = tmpWidth/tmpHeight;
@@ -137,8 +137,8 @@ public class RM_RenderTexture : MonoBehaviour {
     // Update is called once per frame
     void Update ()
     {
-        go.SetActive(false);
-        go.transform.parent = Camera.main.transform;
+        rendCamObject.SetActive(false);
+        rendCamObject.transform.parent = Camera.main.transform;
         Destroy(this.GetComponent<RM_RenderTexture>());
     }
 }
