@@ -10,9 +10,8 @@ public class RM_RenderTexture : MonoBehaviour {
     public GameObject goWithTex;
     private RenderTexture rt;
     private Camera rendCam;
-    private GameObject go;
+    private GameObject rendCamObject;
     private Bounds b;
-    private int i;
 
     /// <summary>
     /// Widens b in x and y only to include the object's renderer; z is not widened.
@@ -55,14 +54,14 @@ public class RM_RenderTexture : MonoBehaviour {
     void Start ()
     {
         b = transform.GetComponent<MeshRenderer>().bounds;
-        go = new GameObject();
-        go.name = "rendCamFor" + transform.name + Random.Range(-9000, 9000).ToString();
-        go.AddComponent<Camera>();
-        go.layer = 10;
-        go.transform.position = b.center + new Vector3(0, 0, -1000);
+        rendCamObject = new GameObject();
+        rendCamObject.name = "rendCamFor" + transform.name + Random.Range(-9000, 9000).ToString();
+        rendCamObject.AddComponent<Camera>();
+        rendCamObject.layer = 10;
+        rendCamObject.transform.position = b.center + new Vector3(0, 0, -1000);
         float tmpWidth = (b.max - b.min).x;
         float tmpHeight = (b.max - b.min).y;
-        Camera tmpCam = go.GetComponent<Camera>();
+        Camera tmpCam = rendCamObject.GetComponent<Camera>();
         tmpCam.orthographic = true;
         tmpCam.orthographicSize = tmpHeight/2;
         tmpCam.aspect = tmpWidth/tmpHeight;
@@ -93,7 +92,7 @@ public class RM_RenderTexture : MonoBehaviour {
 
         MeshRenderer tmpRen = goWithTex.GetComponent<MeshRenderer>();
         tmpRen.material.mainTexture = tmpTex;
-        MeshFilter tmpMesh = goWithTex.GetComponent<MeshFilter>();
+        MeshFilter meshFilter = goWithTex.GetComponent<MeshFilter>();
         Mesh myMesh;
         myMesh = new Mesh();
         myMesh.name = tmpTex.name + "_Mesh";
@@ -111,10 +110,10 @@ public class RM_RenderTexture : MonoBehaviour {
 
         vertices = new Vector3[]
         {
-            (Vector3)(-size_of_mesh/2),
-            (Vector3)new Vector2(-size_of_mesh.x/2, size_of_mesh.y/2),
-            (Vector3)(size_of_mesh/2),
-            (Vector3)new Vector2(size_of_mesh.x/2, -size_of_mesh.y/2)
+            -size_of_mesh/2,
+            new Vector2(-size_of_mesh.x/2, size_of_mesh.y/2),
+            size_of_mesh/2,
+            new Vector2(size_of_mesh.x/2, -size_of_mesh.y/2)
         };
 
         // Vertices are centred on the bounds centre relative to this object's position; the
@@ -132,16 +131,14 @@ public class RM_RenderTexture : MonoBehaviour {
         myMesh.vertices = vertices;
         myMesh.uv = uv;
         myMesh.triangles = triangleIndices;
-        tmpMesh.mesh = myMesh;
+        meshFilter.mesh = myMesh;
     }
 
     // Update is called once per frame
     void Update ()
     {
-        go.SetActive(false);
-        go.transform.parent = Camera.main.transform;
-        Component tmp = this.GetComponent<RM_RenderTexture>();
-
-        Destroy(tmp);
+        rendCamObject.SetActive(false);
+        rendCamObject.transform.parent = Camera.main.transform;
+        Destroy(this.GetComponent<RM_RenderTexture>());
     }
 }
