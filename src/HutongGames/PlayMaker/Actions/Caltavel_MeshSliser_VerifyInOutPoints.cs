@@ -67,17 +67,17 @@ namespace HutongGames.PlayMaker.Actions
             // bounds. For example, size 5 and inX 0.5 give world x 0.
             float y = Camera.main.orthographicSize;
             float x = y * Camera.main.aspect;
-            float rel = (inX.Value * x * 2f) - x;
-            rel = (rel - min.x) / (max.x - min.x);
-            float num2 = (inY.Value * y * 2f) - y;
-            num2 = (num2 - min.y) / (max.y - min.y);
-            this.pIn = new Vector2(rel, num2);
+            float relX = (inX.Value * x * 2f) - x;
+            relX = (relX - min.x) / (max.x - min.x);
+            float relY = (inY.Value * y * 2f) - y;
+            relY = (relY - min.y) / (max.y - min.y);
+            this.pIn = new Vector2(relX, relY);
 
-            rel = (outX.Value * x * 2f) - x;
-            rel = (rel - min.x) / (max.x - min.x);
-            num2 = (outY.Value * y * 2f) - y;
-            num2 = (num2 - min.y) / (max.y - min.y);
-            this.pOut = new Vector2(rel, num2);
+            relX = (outX.Value * x * 2f) - x;
+            relX = (relX - min.x) / (max.x - min.x);
+            relY = (outY.Value * y * 2f) - y;
+            relY = (relY - min.y) / (max.y - min.y);
+            this.pOut = new Vector2(relX, relY);
 
             x = this.pOut.x - this.pIn.x;
             y = this.pOut.y - this.pIn.y;
@@ -97,10 +97,10 @@ namespace HutongGames.PlayMaker.Actions
             } else
             {
                 float t = y / x;
-                float num3 = 0f;
-                float num4 = 0f;
-                float num5 = 0f;
-                float num6 = 0f;
+                float bottomX = 0f;
+                float topX = 0f;
+                float leftY = 0f;
+                float rightY = 0f;
                 // The edge-crossing math runs in a unit square, so width and height are both 1.
                 // The center is re-expressed relative to the middle of the square.
                 x = 1f;
@@ -108,50 +108,50 @@ namespace HutongGames.PlayMaker.Actions
 
                 Vector2 center = (this.pIn + this.pOut - Vector2.one) / 2f;
 
-                num3 = (center.x + x / 2f - (center.y + y / 2f) / t) / x;
-                num4 = (center.x + x / 2f + (y / 2f - center.y) / t) / x;
-                num5 = (center.y + y / 2f - (center.x + x / 2f) * t) / y;
-                num6 = (center.y + y / 2f + (x / 2f - center.x) * t) / y;
+                bottomX = (center.x + x / 2f - (center.y + y / 2f) / t) / x;
+                topX = (center.x + x / 2f + (y / 2f - center.y) / t) / x;
+                leftY = (center.y + y / 2f - (center.x + x / 2f) * t) / y;
+                rightY = (center.y + y / 2f + (x / 2f - center.x) * t) / y;
 
-                // num3 and num4 are the bottom and top crossings, num5 and num6 the left and right
+                // bottomX/topX are the bottom and top crossings, leftY/rightY the left and right
                 // ones. A rising line runs from the bottom or left edge to the top or right edge, a
                 // falling one from the top or left edge to the bottom or right edge.
                 if (t > 0f)
                 {
-                    if (num3 > 0f && num3 < 1f)
+                    if (bottomX > 0f && bottomX < 1f)
                     {
-                        this.pIn = new Vector2(num3, 0f);
+                        this.pIn = new Vector2(bottomX, 0f);
                     }
                     else
                     {
-                        this.pIn = new Vector2(0f, num5);
+                        this.pIn = new Vector2(0f, leftY);
                     }
-                    if (num4 > 0f && num4 < 1f)
+                    if (topX > 0f && topX < 1f)
                     {
-                        this.pOut = new Vector2(num4, 1f);
+                        this.pOut = new Vector2(topX, 1f);
                     }
                     else
                     {
-                        this.pOut = new Vector2(1f, num6);
+                        this.pOut = new Vector2(1f, rightY);
                     }
                 }
                 else
                 {
-                    if (num4 > 0f && num4 < 1f)
+                    if (topX > 0f && topX < 1f)
                     {
-                        this.pIn = new Vector2(num4, 1f);
+                        this.pIn = new Vector2(topX, 1f);
                     }
                     else
                     {
-                        this.pIn = new Vector2(0f, num5);
+                        this.pIn = new Vector2(0f, leftY);
                     }
-                    if (num3 > 0f && num3 < 1f)
+                    if (bottomX > 0f && bottomX < 1f)
                     {
-                        this.pOut = new Vector2(num3, 0f);
+                        this.pOut = new Vector2(bottomX, 0f);
                     }
                     else
                     {
-                        this.pOut = new Vector2(1f, num6);
+                        this.pOut = new Vector2(1f, rightY);
                     }
                 }
             }
