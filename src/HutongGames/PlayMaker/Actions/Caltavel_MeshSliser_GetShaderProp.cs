@@ -18,8 +18,8 @@ namespace HutongGames.PlayMaker.Actions
         public FsmFloat alpha;
         public FsmInt Iteration;
         private string Counter;
-        private Vector2 p111;
-        private Vector2 p222;
+        private Vector2 norm1;
+        private Vector2 norm2;
 
         public override void OnEnter()
         {
@@ -58,34 +58,34 @@ namespace HutongGames.PlayMaker.Actions
             {
                 // Horizontal line: _PosScale.y shifts it from the middle of the mesh. For example,
                 // a height of 2 and v.y = 0.5 give y = 0.75.
-                this.p111 = new Vector2(0f, 0.5f + v.y / (max.y - min.y));
-                this.p222 = new Vector2(1f, 0.5f + v.y / (max.y - min.y));
+                this.norm1 = new Vector2(0f, 0.5f + v.y / (max.y - min.y));
+                this.norm2 = new Vector2(1f, 0.5f + v.y / (max.y - min.y));
                 // Finish does not return, so execution carries on into the general tangent path
-                // below, which overwrites p111 and p222.
+                // below, which overwrites norm1 and norm2.
                 base.Finish();
             }
             if (angle == 90f)
             {
-                this.p111 = new Vector2(0.5f + v.x / (max.x - min.x), 1f);
-                this.p222 = new Vector2(0.5f + v.x / (max.x - min.x), 0f);
+                this.norm1 = new Vector2(0.5f + v.x / (max.x - min.x), 1f);
+                this.norm2 = new Vector2(0.5f + v.x / (max.x - min.x), 0f);
                 base.Finish();
             }
             // Degrees are converted to radians. At exactly 90 degrees the tangent is huge rather
             // than infinite, so the divisions below stay finite.
-            float t = Mathf.Tan(angle / 180f * 3.14159274f);
+            float t = Mathf.Tan(angle / 180f * Mathf.PI);
             float a = 0f;
             float b = 0f;
             float c = 0f;
             float d = 0f;
-            float num = max.x - min.x;
-            float num2 = max.y - min.y;
+            float width = max.x - min.x;
+            float height = max.y - min.y;
             // a and b are where the line crosses the bottom and top edges, as a fraction of the
             // width. c and d are where it crosses the left and right edges, as a fraction of the
             // height. All four are measured through the point offset by v.xy from the centre.
-            a = (v.x + num / 2f - (v.y + num2 / 2f) / t) / num;
-            b = (v.x + num / 2f + (num2 / 2f - v.y) / t) / num;
-            c = (v.y + num2 / 2f - (v.x + num / 2f) * t) / num2;
-            d = (v.y + num2 / 2f + (num / 2f - v.x) * t) / num2;
+            a = (v.x + width / 2f - (v.y + height / 2f) / t) / width;
+            b = (v.x + width / 2f + (height / 2f - v.y) / t) / width;
+            c = (v.y + height / 2f - (v.x + width / 2f) * t) / height;
+            d = (v.y + height / 2f + (width / 2f - v.x) * t) / height;
             // With a rising slope the line enters through the bottom or the left edge. With a
             // falling slope it enters through the top or the left edge. A crossing outside 0 to 1
             // means that edge is missed, so the side edge is used instead.
@@ -93,85 +93,85 @@ namespace HutongGames.PlayMaker.Actions
             {
                 if (a > 0f && a < 1f)
                 {
-                    this.p111 = new Vector2(a, 0f);
+                    this.norm1 = new Vector2(a, 0f);
                 }
                 else
                 {
-                    this.p111 = new Vector2(0f, c);
+                    this.norm1 = new Vector2(0f, c);
                 }
                 if (b > 0f && b < 1f)
                 {
-                    this.p222 = new Vector2(b, 1f);
+                    this.norm2 = new Vector2(b, 1f);
                 }
                 else
                 {
-                    this.p222 = new Vector2(1f, d);
+                    this.norm2 = new Vector2(1f, d);
                 }
             }
             else
             {
                 if (a > 0f && a < 1f)
                 {
-                    this.p111 = new Vector2(a, 1f);
+                    this.norm1 = new Vector2(a, 1f);
                 }
                 else
                 {
-                    this.p111 = new Vector2(0f, c);
+                    this.norm1 = new Vector2(0f, c);
                 }
                 if (b > 0f && b < 1f)
                 {
-                    this.p222 = new Vector2(b, 0f);
+                    this.norm2 = new Vector2(b, 0f);
                 }
                 else
                 {
-                    this.p222 = new Vector2(1f, d);
+                    this.norm2 = new Vector2(1f, d);
                 }
             }
             // Above 90 degrees the y fractions are mirrored, and above 135 degrees the x fractions
             // are mirrored as well. These order and orient the endpoints for the swipe check.
             if (angle > 90f && angle < 180f)
             {
-                this.p111.y = 1f - this.p111.y;
-                this.p222.y = 1f - this.p222.y;
+                this.norm1.y = 1f - this.norm1.y;
+                this.norm2.y = 1f - this.norm2.y;
             }
             if (angle > 135f && angle < 180f)
             {
-                this.p111.x = 1f - this.p111.x;
-                this.p222.x = 1f - this.p222.x;
+                this.norm1.x = 1f - this.norm1.x;
+                this.norm2.x = 1f - this.norm2.x;
             }
 
-            Vector2 vector3 = min;
-            vector3.x += (max.x - min.x) * this.p111.x;
-            vector3.y += (max.y - min.y) * this.p111.y;
+            Vector2 end1 = min;
+            end1.x += (max.x - min.x) * this.norm1.x;
+            end1.y += (max.y - min.y) * this.norm1.y;
             // The bounds offset is scaled by lossyScale but rotation is ignored. The world
             // endpoints are therefore only correct for unrotated objects.
-            vector3.x *= go.transform.lossyScale.x;
-            vector3.y *= go.transform.lossyScale.y;
+            end1.x *= go.transform.lossyScale.x;
+            end1.y *= go.transform.lossyScale.y;
 
-            Vector2 vector4 = min;
-            vector4.x += (max.x - min.x) * this.p222.x;
-            vector4.y += (max.y - min.y) * this.p222.y;
-            vector4.x *= go.transform.lossyScale.x;
-            vector4.y *= go.transform.lossyScale.y;
+            Vector2 end2 = min;
+            end2.x += (max.x - min.x) * this.norm2.x;
+            end2.y += (max.y - min.y) * this.norm2.y;
+            end2.x *= go.transform.lossyScale.x;
+            end2.y *= go.transform.lossyScale.y;
 
-            p1.Value = go.transform.position + (Vector3)vector3;
-            p2.Value = go.transform.position + (Vector3)vector4;
+            p1.Value = go.transform.position + (Vector3)end1;
+            p2.Value = go.transform.position + (Vector3)end2;
 
             // The normalized endpoints are written to the output pair for this Iteration.
             // VerifyInOutPoints reads them back by the same index.
             switch (this.Iteration.Value)
             {
                 case 0:
-                    this.point1.Value = this.p111;
-                    this.point2.Value = this.p222;
+                    this.point1.Value = this.norm1;
+                    this.point2.Value = this.norm2;
                     break;
                 case 1:
-                    this.point3.Value = this.p111;
-                    this.point4.Value = this.p222;
+                    this.point3.Value = this.norm1;
+                    this.point4.Value = this.norm2;
                     break;
                 case 2:
-                    this.point5.Value = this.p111;
-                    this.point6.Value = this.p222;
+                    this.point5.Value = this.norm1;
+                    this.point6.Value = this.norm2;
                     break;
             }
 
@@ -192,95 +192,95 @@ namespace HutongGames.PlayMaker.Actions
             Vector2 max = m.bounds.max;
             if (angle == 0f)
             {
-                this.p111 = new Vector2(0f, 0.5f + v.y / (max.y - min.y));
-                this.p222 = new Vector2(1f, 0.5f + v.y / (max.y - min.y));
+                this.norm1 = new Vector2(0f, 0.5f + v.y / (max.y - min.y));
+                this.norm2 = new Vector2(1f, 0.5f + v.y / (max.y - min.y));
                 base.Finish();
             }
             if (angle == 90f)
             {
-                this.p111 = new Vector2(0.5f + v.x / (max.x - min.x), 1f);
-                this.p222 = new Vector2(0.5f + v.x / (max.x - min.x), 0f);
+                this.norm1 = new Vector2(0.5f + v.x / (max.x - min.x), 1f);
+                this.norm2 = new Vector2(0.5f + v.x / (max.x - min.x), 0f);
                 base.Finish();
             }
-            float t = Mathf.Tan(angle / 180f * 3.14159274f);
+            float t = Mathf.Tan(angle / 180f * Mathf.PI);
             float a = 0f;
             float b = 0f;
             float c = 0f;
             float d = 0f;
-            float num = max.x - min.x;
-            float num2 = max.y - min.y;
-            a = (num / 2f - num2 / 2f / t) / num;
-            b = (num / 2f + num2 / 2f / t) / num;
-            c = (num2 / 2f - num / 2f * t) / num2;
-            d = (num2 / 2f + num / 2f * t) / num2;
+            float width = max.x - min.x;
+            float height = max.y - min.y;
+            a = (width / 2f - height / 2f / t) / width;
+            b = (width / 2f + height / 2f / t) / width;
+            c = (height / 2f - width / 2f * t) / height;
+            d = (height / 2f + width / 2f * t) / height;
             if (t > 0f)
             {
                 if (a > 0f && a < 1f)
                 {
-                    this.p111 = new Vector2(a, 0f);
+                    this.norm1 = new Vector2(a, 0f);
                 }
                 else
                 {
-                    this.p111 = new Vector2(0f, c);
+                    this.norm1 = new Vector2(0f, c);
                 }
                 if (b > 0f && b < 1f)
                 {
-                    this.p222 = new Vector2(b, 1f);
+                    this.norm2 = new Vector2(b, 1f);
                 }
                 else
                 {
-                    this.p222 = new Vector2(1f, d);
+                    this.norm2 = new Vector2(1f, d);
                 }
             }
             else
             {
                 if (a > 0f && a < 1f)
                 {
-                    this.p111 = new Vector2(a, 1f);
+                    this.norm1 = new Vector2(a, 1f);
                 }
                 else
                 {
-                    this.p111 = new Vector2(0f, c);
+                    this.norm1 = new Vector2(0f, c);
                 }
                 if (b > 0f && b < 1f)
                 {
-                    this.p222 = new Vector2(b, 0f);
+                    this.norm2 = new Vector2(b, 0f);
                 }
                 else
                 {
-                    this.p222 = new Vector2(1f, d);
+                    this.norm2 = new Vector2(1f, d);
                 }
             }
             if (angle > 90f && angle < 180f)
             {
-                this.p111.y = 1f - this.p111.y;
-                this.p222.y = 1f - this.p222.y;
+                this.norm1.y = 1f - this.norm1.y;
+                this.norm2.y = 1f - this.norm2.y;
             }
             if (angle > 135f && angle < 180f)
             {
-                this.p111.x = 1f - this.p111.x;
-                this.p222.x = 1f - this.p222.x;
+                this.norm1.x = 1f - this.norm1.x;
+                this.norm2.x = 1f - this.norm2.x;
             }
 
-            Vector2 vector3 = min;
-            vector3.x += (max.x - min.x) * this.p111.x;
-            vector3.y += (max.y - min.y) * this.p111.y;
-            vector3.x *= go.transform.lossyScale.x;
-            vector3.y *= go.transform.lossyScale.y;
+            Vector2 end1 = min;
+            end1.x += (max.x - min.x) * this.norm1.x;
+            end1.y += (max.y - min.y) * this.norm1.y;
+            end1.x *= go.transform.lossyScale.x;
+            end1.y *= go.transform.lossyScale.y;
 
-            Vector2 vector4 = min;
-            vector4.x += (max.x - min.x) * this.p222.x;
-            vector4.y += (max.y - min.y) * this.p222.y;
-            vector4.x *= go.transform.lossyScale.x;
-            vector4.y *= go.transform.lossyScale.y;
+            Vector2 end2 = min;
+            end2.x += (max.x - min.x) * this.norm2.x;
+            end2.y += (max.y - min.y) * this.norm2.y;
+            end2.x *= go.transform.lossyScale.x;
+            end2.y *= go.transform.lossyScale.y;
 
-            vector3 = go.transform.position + (Vector3)vector3;
-            vector4 = go.transform.position + (Vector3)vector4;
+            end1 = go.transform.position + (Vector3)end1;
+            end2 = go.transform.position + (Vector3)end2;
 
             // new GameObject() creates the marker in the active scene. Parenting afterwards keeps
             // its world position.
             GameObject temp = new GameObject();
-            temp.transform.position = vector3;
+            temp.transform.position = end1;
             temp.transform.parent = g.transform;
             temp.name = "new" + angle;
         }
