@@ -165,19 +165,19 @@ namespace HutongGames.PlayMaker.Actions
 					}
 				}
 				else{ // Second sort(some point )
-					float f = 0f;
-					float pp = 0f;
-					float ppp = 0f;
-					float pppp = 5f;
+					float along1 = 0f;
+					float along2 = 0f;
+					float along3 = 0f;
+					float along4 = 5f;
 					// Four steps of 0.65 to 1.2 each must total no more than 4, one lap of the
 					// square, e.g. 0.8, 1.8, 2.9, 3.7.
-					while (pppp > 4f) {
-						f = UnityEngine.Random.Range (0.65f, 1.2f);
-						pp = f + UnityEngine.Random.Range (0.65f, 1.2f);
-						ppp = pp + UnityEngine.Random.Range (0.65f, 1.2f);
-						pppp = ppp + UnityEngine.Random.Range (0.65f, 1.2f);
+					while (along4 > 4f) {
+						along1 = UnityEngine.Random.Range (0.65f, 1.2f);
+						along2 = along1 + UnityEngine.Random.Range (0.65f, 1.2f);
+						along3 = along2 + UnityEngine.Random.Range (0.65f, 1.2f);
+						along4 = along3 + UnityEngine.Random.Range (0.65f, 1.2f);
 					}
-					Points = new Vector2[]{ P (f), P (pp), P (ppp), P (pppp) };
+					Points = new Vector2[]{ P (along1), P (along2), P (along3), P (along4) };
 				}
 			} else { // If user enter else points
 				Points=new Vector2[points.Length];
