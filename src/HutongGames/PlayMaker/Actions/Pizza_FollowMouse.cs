@@ -107,15 +107,15 @@ namespace HutongGames.PlayMaker.Actions
 			radius = base.Owner.GetComponent<MeshRenderer>().bounds.size.x / 2;
 			// InPos and OutPos are opposite ends of a diameter tilted by angle; with angle 0 and
 			// radius 200 they are (200,0,0) and (-200,0,0).
-			float point1 = radius * Mathf.Sin((float)angle.Value * Mathf.Deg2Rad);
-			float temp1 = radius * Mathf.Cos((float)angle.Value * Mathf.Deg2Rad);
-			float point2 = radius * Mathf.Sin((float)(angle.Value + 180) * Mathf.Deg2Rad);
-			float temp2 = radius * Mathf.Cos((float)(angle.Value + 180) * Mathf.Deg2Rad);
+			float inY = radius * Mathf.Sin(angle.Value * Mathf.Deg2Rad);
+			float inX = radius * Mathf.Cos(angle.Value * Mathf.Deg2Rad);
+			float outY = radius * Mathf.Sin((angle.Value + 180) * Mathf.Deg2Rad);
+			float outX = radius * Mathf.Cos((angle.Value + 180) * Mathf.Deg2Rad);
 			mouseX = Camera.main.ScreenToWorldPoint (new Vector3 (InputMT.mousePosition.x, 0, 0)).x;
 			mouseY = Camera.main.ScreenToWorldPoint (new Vector3 (0, InputMT.mousePosition.y, 0)).y;
 			Vector3 mousePos = new Vector3 (mouseX, mouseY, 0);
-			InPos = new Vector3(temp1, point1, 0);
-			OutPos = new Vector3(temp2, point2, 0);
+			InPos = new Vector3(inX, inY, 0);
+			OutPos = new Vector3(outX, outY, 0);
 			// The start is rejected only when the press is farther than needDistance from both
 			// edge points; OnMouseDown set beforehand skips this check once.
 			if (!OnMouseDown.Value && Vector3.Distance(mousePos, InPos) > needDistance.Value && Vector3.Distance(mousePos, OutPos) > needDistance.Value)
