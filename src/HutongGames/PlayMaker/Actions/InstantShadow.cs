@@ -21,17 +21,17 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            GameObject goGO = GOForInstantiate.Value;
+            GameObject template = GOForInstantiate.Value;
             GameObject go = this.Fsm.GetOwnerDefaultTarget(this.gameObject);
             // The template is cloned, then positioned, named and parented. Parenting after the
             // position keeps the world position.
-            GameObject temp = (GameObject)UnityEngine.Object.Instantiate(goGO);
-            temp.transform.position = StartPosition.Value;
+            GameObject shadow = UnityEngine.Object.Instantiate(template);
+            shadow.transform.position = StartPosition.Value;
             // For example, NeededNum 5 and Counter 3 give "2thShadow".
-            temp.name = string.Empty + (NeededNum.Value - Counter.Value) + "thShadow";
-            temp.transform.parent = go.transform;
-            temp.transform.localScale = scale.Value;
-            temp.SetActive(true);
+            shadow.name = string.Empty + (NeededNum.Value - Counter.Value) + "thShadow";
+            shadow.transform.parent = go.transform;
+            shadow.transform.localScale = scale.Value;
+            shadow.SetActive(true);
             StartPosition.Value += new Vector3(Distance.Value, 0f, 0f);
 
             // With more than 3 markers, the row wraps once at roughly the midpoint. It moves back
