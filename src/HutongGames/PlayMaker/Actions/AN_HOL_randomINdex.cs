@@ -21,24 +21,24 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnEnter()
         {
             // The source values are cast to int, so the array must hold integers.
-            var List = new int[arr.Values.Length];
+            var values = new int[arr.Values.Length];
             go = Fsm.GetOwnerDefaultTarget(owner);
 
             for (int i = 0; i < arr.Values.Length; i++)
-                List[i] = (int)arr.Values[i];
+                values[i] = (int)arr.Values[i];
 
             // The upper bound is exclusive, so any slot may be chosen.
             arrIndex = UnityEngine.Random.Range(0, arr.Values.Length);
-            storeIndex.Value = (int)List.GetValue(arrIndex);
+            storeIndex.Value = values[arrIndex];
 
-            Debug.Log(List.Length);
+            Debug.Log(values.Length);
 
             // Marks the chosen slot as taken with -1 so later picks can recognise it.
-            List[arrIndex] = -1;
+            values[arrIndex] = -1;
 
             // The store array must be at least as long as the source.
-            for (int i = 0; i < List.Length; i++)
-                storeArr.Values[i] = List[i];
+            for (int i = 0; i < values.Length; i++)
+                storeArr.Values[i] = values[i];
 
             Finish();
         }
