@@ -31,11 +31,10 @@ namespace HutongGames.PlayMaker.Actions
 			var go = Fsm.GetOwnerDefaultTarget(gameObject);
 			// The number is taken from the first character of the name; "10" is the only two-digit
 			// value recognized. A non-digit first character makes int.Parse throw.
-			int desk1 = int.Parse("" + go.name[0]);
-			if(go.name.Length > 1 && go.name[1] == '0') desk1 = 10;
+			int number = int.Parse("" + go.name[0]);
+			if(go.name.Length > 1 && go.name[1] == '0') number = 10;
 
-			var verific = (desk1 == CorrectNum.Value);
-			if(verific)
+			if(number == CorrectNum.Value)
 			{
 				// After the prefix the name no longer starts with a digit, so the same object must
 				// not pass through this action again.
