@@ -53,8 +53,7 @@ namespace HutongGames.PlayMaker.Actions
                     if (gameObject.Value.name.Contains("BOOT"))
                     {
                     GameObject go = UnityEngine.GameObject.Instantiate(boots.Value);
-                    var half = -65;
-                    var tmpPos = new Vector3(half, 0, 0);
+                    var bootOffset = new Vector3(-65, 0, 0);
                     go.transform.SetParent(parent.Value == null ? null : parent.Value.transform);
                     // The pair is kept inactive until both boots are placed, so it never shows
                     // half-built.
@@ -64,18 +63,18 @@ namespace HutongGames.PlayMaker.Actions
                     
                     // The first six characters identify the boot, and "R" names its partner; names
                     // must be at least six characters long.
-                    string curName = gameObject.Value.name.Substring(0, 6);
-                    curName += 'R';
+                    string partnerName = gameObject.Value.name.Substring(0, 6);
+                    partnerName += 'R';
 
                     
                     // The goods holder is the last child two levels under the first child of the
                     // food object.
-                    var GOODSParent = Food.Value.transform.GetChild(0).GetChild(0).GetChild(Food.Value.transform.GetChild(0).GetChild(0).childCount - 1).gameObject;
+                    var goodsParent = Food.Value.transform.GetChild(0).GetChild(0).GetChild(Food.Value.transform.GetChild(0).GetChild(0).childCount - 1).gameObject;
 
 
 
                     // The partner is looked up by name in the second child of the footwear group.
-                    var sameBoot = GOODSParent.transform.FindChild("OBUV").GetChild(1).FindChild(curName).gameObject;
+                    var sameBoot = goodsParent.transform.FindChild("OBUV").GetChild(1).FindChild(partnerName).gameObject;
 
 
 
@@ -84,9 +83,9 @@ namespace HutongGames.PlayMaker.Actions
                     gameObject.Value.transform.parent = go == null ? null : go.transform;
 
                     // The two boots sit 65 either side of the pair's centre.
-                    sameBoot.transform.localPosition = -tmpPos;
+                    sameBoot.transform.localPosition = -bootOffset;
 
-                    gameObject.Value.transform.localPosition = tmpPos;
+                    gameObject.Value.transform.localPosition = bootOffset;
                     go.transform.localPosition = Vector3.zero;
                     go.transform.GetChild(1).transform.localScale = Vector3.one;
                     // The first child is mirrored on X, so one boot shows as the opposite foot.
