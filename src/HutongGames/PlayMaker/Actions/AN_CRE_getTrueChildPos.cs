@@ -17,15 +17,15 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnEnter()
         {
             var go = Fsm.GetOwnerDefaultTarget(gameObject);
-            var x = go.name;
+            var name = go.name;
             
-            if (x.Contains("SHL"))
+            if (name.Contains("SHL"))
                 trueParent.Value = "SHLYAPI";
-            else if (x.Contains("BRO"))
+            else if (name.Contains("BRO"))
                 trueParent.Value = "BROVI";
-            else if (x.Contains("OCH"))
+            else if (name.Contains("OCH"))
                 trueParent.Value = "OCHKI";
-            else if (x.Contains("USI"))
+            else if (name.Contains("USI"))
                 trueParent.Value = "USI";
             else trueParent.Value = "OBUV";
 

@@ -70,15 +70,15 @@ namespace HutongGames.PlayMaker.Actions
                     // back, odd ones 30 lower and nearer, and all are shifted right by the tilt.
                     _parent.transform.GetChild(i).transform.position = new Vector3(
                         (_leftPoint + _delta * i + tilt),
-                        position.y + (float)Mathf.Pow(-1, i) * 30 + 100,
-                        position.z - 8 * (float)Mathf.Pow(-1, (i + 1)) - 50);
+                        position.y + Mathf.Pow(-1, i) * 30 + 100,
+                        position.z - 8 * Mathf.Pow(-1, (i + 1)) - 50);
                 }
                 else
                 {
                     _parent.transform.GetChild(i).transform.position = new Vector3(
                         (_leftPoint + _delta * i + tilt),
-                        position.y + (float)Mathf.Pow(-1, i) * 30 + 60,
-                        position.z - 8 * (float)Mathf.Pow(-1, (i + 1)) - 50);
+                        position.y + Mathf.Pow(-1, i) * 30 + 60,
+                        position.z - 8 * Mathf.Pow(-1, (i + 1)) - 50);
                 }       
                 
             }

@@ -11,7 +11,7 @@ namespace HutongGames.PlayMaker.Actions
         {
             // Only switches the music when the global sound object exists and music is enabled.
             // Otherwise nothing happens and the action just finishes.
-            if (((FsmVariables.GlobalVariables.GetFsmGameObject("FF2/backgroundSound").Value != (UnityEngine.Object)null) && FsmVariables.GlobalVariables.GetFsmBool("FF2/MusicEnubled").Value))
+            if (((FsmVariables.GlobalVariables.GetFsmGameObject("FF2/backgroundSound").Value != null) && FsmVariables.GlobalVariables.GetFsmBool("FF2/MusicEnubled").Value))
             {
                 if (this.OnOff == Status.OFF)
                 {

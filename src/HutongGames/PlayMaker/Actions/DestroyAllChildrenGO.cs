@@ -13,13 +13,13 @@ namespace HutongGames.PlayMaker.Actions
         {
             GameObject go = this.Fsm.GetOwnerDefaultTarget(this.gameObject);
 
-            int c = go.transform.childCount;
+            int childCount = go.transform.childCount;
 
             // Iterates from the last child. Destroy is deferred to the end of the frame, so
             // childCount and the indexes stay valid during the loop.
-            if (c > 0)
+            if (childCount > 0)
             {
-                for (int i = c - 1; i >= 0; i--)
+                for (int i = childCount - 1; i >= 0; i--)
                 {
                     GameObject child = go.transform.GetChild(i).gameObject;
                     UnityEngine.Object.Destroy(child);
