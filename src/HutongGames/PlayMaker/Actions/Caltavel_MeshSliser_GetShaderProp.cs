@@ -40,20 +40,20 @@ namespace HutongGames.PlayMaker.Actions
             }
 
             GameObject go = base.Fsm.GetOwnerDefaultTarget(this.owner);
-            Material mm = go.GetComponent<Renderer>().material;
-            Vector4 v = mm.GetVector("_PosScale" + this.Counter);
-            float angle = mm.GetFloat("_Angle" + this.Counter);
+            Material material = go.GetComponent<Renderer>().material;
+            Vector4 v = material.GetVector("_PosScale" + this.Counter);
+            float angle = material.GetFloat("_Angle" + this.Counter);
             // The line's direction repeats every 180 degrees, so the angle is folded into the
             // range below 180. A negative angle keeps its sign, since % follows the sign of the
             // dividend.
             angle %= 180f;
             this.alpha.Value = angle;
 
-            Mesh m = go.GetComponent<MeshFilter>().mesh;
+            Mesh mesh = go.GetComponent<MeshFilter>().mesh;
             // Only x and y of the mesh bounds are used. The results are fractions of the bounds,
             // with (0,0) at min and (1,1) at max.
-            Vector2 min = m.bounds.min;
-            Vector2 max = m.bounds.max;
+            Vector2 min = mesh.bounds.min;
+            Vector2 max = mesh.bounds.max;
             if (angle == 0f)
             {
                 // Horizontal line: _PosScale.y shifts it from the middle of the mesh. For example,
@@ -184,12 +184,12 @@ namespace HutongGames.PlayMaker.Actions
         /// </summary>
         private void math(GameObject go, float angle, GameObject g)
         {
-            Material mm = go.GetComponent<Renderer>().material;
-            Vector4 v = mm.GetVector("_PosScale" + this.Counter);
+            Material material = go.GetComponent<Renderer>().material;
+            Vector4 v = material.GetVector("_PosScale" + this.Counter);
 
-            Mesh m = go.GetComponent<MeshFilter>().mesh;
-            Vector2 min = m.bounds.min;
-            Vector2 max = m.bounds.max;
+            Mesh mesh = go.GetComponent<MeshFilter>().mesh;
+            Vector2 min = mesh.bounds.min;
+            Vector2 max = mesh.bounds.max;
             if (angle == 0f)
             {
                 this.norm1 = new Vector2(0f, 0.5f + v.y / (max.y - min.y));
