@@ -109,31 +109,31 @@ namespace HutongGames.PlayMaker.Actions
         }
         
         // Honours the recursive flag as OnEnter does.
-        private void SetRend(Transform gameObj, bool enabled)
+        private void SetRend(Transform target, bool enabled)
         {
-            if (recursive.Value) ResetRendRecurs(gameObj, enabled); else ResetRend(gameObj, enabled);
+            if (recursive.Value) ResetRendRecurs(target, enabled); else ResetRend(target, enabled);
         }
 
         /// <summary>
         /// Sets the MeshRenderer of the object and of every descendant; children are visited twice,
         /// once here and again at the top of their own recursive call.
         /// </summary>
-        public void ResetRendRecurs(Transform gameObj, bool enabled)
+        public void ResetRendRecurs(Transform target, bool enabled)
         {
-            ResetRend(gameObj, enabled);
-            for (int index = 0; index < gameObj.transform.childCount; index++)
+            ResetRend(target, enabled);
+            for (int index = 0; index < target.transform.childCount; index++)
             {
-                ResetRend(gameObj.transform.GetChild(index), enabled);
-                ResetRendRecurs(gameObj.transform.GetChild(index), enabled);
+                ResetRend(target.transform.GetChild(index), enabled);
+                ResetRendRecurs(target.transform.GetChild(index), enabled);
             }
         }
 
         /// <summary>
         /// Only MeshRenderer is looked up, so other renderer types are left untouched.
         /// </summary>
-        private void ResetRend(Transform GameObj, bool enabled)
+        private void ResetRend(Transform target, bool enabled)
         {
-            Renderer tmpRend = GameObj.GetComponent<MeshRenderer>();
+            Renderer tmpRend = target.GetComponent<MeshRenderer>();
             if (tmpRend != null)
             {
                 tmpRend.enabled = enabled;
