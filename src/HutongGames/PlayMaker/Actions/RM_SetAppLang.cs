@@ -14,14 +14,14 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            string[] gammasEnums = Enum.GetNames(typeof(ReadyLanguages));
+            string[] readyLanguages = Enum.GetNames(typeof(ReadyLanguages));
             
             // Languages without a ReadyLanguages entry fall back to "en" for text. Sound, AppState
             // and PlayerPrefs still receive the requested code.
-            string lan = this.needLang.Value.ToLower();
+            string lang = this.needLang.Value.ToLower();
 
             // Uses the array Contains extension from RZExtensions, a linear Equals search.
-            this.activeLang.Value = (gammasEnums.Contains<string>(lan)) ? lan : "en";
+            this.activeLang.Value = readyLanguages.Contains(lang) ? lang : "en";
             this.activeLangForSound.Value = this.needLang.Value.ToLower();
 
             GlobalSingletonBehaviour<AppState>.instance.currentLangStr = this.needLang.Value.ToLower();
