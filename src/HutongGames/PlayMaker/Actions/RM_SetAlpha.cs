@@ -50,11 +50,11 @@ namespace HutongGames.PlayMaker.Actions {
 		}
 
 		private void SetAlpha(Transform trans) {
-			MeshRenderer component = trans.GetComponent<MeshRenderer>();
-			if (component != null && component.material.HasProperty("_Color")) {
-				Color color = component.material.color;
+			MeshRenderer meshRenderer = trans.GetComponent<MeshRenderer>();
+			if (meshRenderer != null && meshRenderer.material.HasProperty("_Color")) {
+				Color color = meshRenderer.material.color;
 				color.a = alpha.Value;
-				component.material.color = color;
+				meshRenderer.material.color = color;
 			}
 		}
 

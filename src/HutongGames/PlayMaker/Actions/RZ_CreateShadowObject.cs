@@ -48,25 +48,25 @@ namespace HutongGames.PlayMaker.Actions {
 		}
 
 		private void CreateShadowObject(Transform trans) {
-			MeshRenderer component = trans.GetComponent<MeshRenderer>();
-			if (component != null) {
+			MeshRenderer meshRenderer = trans.GetComponent<MeshRenderer>();
+			if (meshRenderer != null) {
 				// Every converted renderer's object is renamed, so names set before this are lost.
 				trans.name = "SHADOW";
-				Material material = component.material;
-				Material material2;
+				Material sourceMaterial = meshRenderer.material;
+				Material shadowMaterial;
 				// Materials with a separate alpha texture need the shader variant that reads it.
-				if (material.HasProperty("_MainTex_Alpha")) {
-					material2 = new Material(Shader.Find("BelderoUber/RGB+A/TC/Color: Silhouette Alpha"));
-					material2.SetTexture("_MainTex_Alpha", material.GetTexture("_MainTex_Alpha"));
+				if (sourceMaterial.HasProperty("_MainTex_Alpha")) {
+					shadowMaterial = new Material(Shader.Find("BelderoUber/RGB+A/TC/Color: Silhouette Alpha"));
+					shadowMaterial.SetTexture("_MainTex_Alpha", sourceMaterial.GetTexture("_MainTex_Alpha"));
 				} else {
-					material2 = new Material(Shader.Find("BelderoUber/RGBA/TC/Color: Silhouette Alpha"));
+					shadowMaterial = new Material(Shader.Find("BelderoUber/RGBA/TC/Color: Silhouette Alpha"));
 				}
 				// The random suffix only labels the material; it is not guaranteed to be unique.
-				material2.name = $"{trans.name}_ID{UnityEngine.Random.Range(0, 32767 + UnityEngine.Random.Range(-50, 378))}_mat";
-				material2.color = color.Value;
-				material2.mainTexture = material.mainTexture;
-				component.material = material2;
-				UnityEngine.Object.Destroy(material);
+				shadowMaterial.name = $"{trans.name}_ID{UnityEngine.Random.Range(0, 32767 + UnityEngine.Random.Range(-50, 378))}_mat";
+				shadowMaterial.color = color.Value;
+				shadowMaterial.mainTexture = sourceMaterial.mainTexture;
+				meshRenderer.material = shadowMaterial;
+				UnityEngine.Object.Destroy(sourceMaterial);
 			}
 		}
 
