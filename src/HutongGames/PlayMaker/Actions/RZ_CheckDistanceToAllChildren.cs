@@ -14,12 +14,12 @@ namespace HutongGames.PlayMaker.Actions {
 
 		public FsmBool storeResult;
 
-		private Transform _go;
+		private Transform _from;
 
 		private Transform _parent;
 
 		public override void OnEnter() {
-			_go = base.Fsm.GetOwnerDefaultTarget(fromObj).transform;
+			_from = base.Fsm.GetOwnerDefaultTarget(fromObj).transform;
 			_parent = parent.Value.transform;
 			CheckDistanceToAll();
 			if (!everyFrame.Value) {
@@ -38,7 +38,7 @@ namespace HutongGames.PlayMaker.Actions {
 		private void CheckDistanceToAll() {
 			storeResult.Value = true;
 			for (int i = 0; i < _parent.childCount; i++) {
-				if (!CheckDistance(_go.position, _parent.GetChild(i).position)) {
+				if (!CheckDistance(_from.position, _parent.GetChild(i).position)) {
 					storeResult.Value = false;
 					break;
 				}
@@ -47,8 +47,8 @@ namespace HutongGames.PlayMaker.Actions {
 
 		private bool CheckDistance(Vector3 from, Vector3 to) {
 			// Only x and y count; depth is ignored.
-			float num = Mathf.Sqrt(Mathf.Pow(to.x - from.x, 2f) + Mathf.Pow(to.y - from.y, 2f));
-			if (num < permissibleDistance.Value) {
+			float distance = Mathf.Sqrt(Mathf.Pow(to.x - from.x, 2f) + Mathf.Pow(to.y - from.y, 2f));
+			if (distance < permissibleDistance.Value) {
 				return false;
 			}
 			return true;
