@@ -45,12 +45,8 @@ namespace HutongGames.PlayMaker.Actions {
 
 		public override void Reset() {
 			gameObject = null;
-			FsmVector3 fsmVector = new FsmVector3();
-			fsmVector.UseVariable = true;
-			position = fsmVector;
-			fsmVector = new FsmVector3();
-			fsmVector.UseVariable = true;
-			rotation = fsmVector;
+			position = new FsmVector3 { UseVariable = true };
+			rotation = new FsmVector3 { UseVariable = true };
 			storeObject = null;
 			getSourceObjectName = false;
 			newObjectCount = 1;
@@ -59,12 +55,12 @@ namespace HutongGames.PlayMaker.Actions {
 		public override void OnEnter() {
 			// Without a source object nothing is spawned, but unloading and finishing still
 			// happen.
-			GameObject value = gameObject.Value;
-			if (value != null) {
-				Vector3 position = value.transform.position;
-				Vector3 eulerAngles = value.transform.eulerAngles;
-				if (this.position != null && !this.position.IsNone) {
-					position = this.position.Value;
+			GameObject source = gameObject.Value;
+			if (source != null) {
+				Vector3 spawnPosition = source.transform.position;
+				Vector3 eulerAngles = source.transform.eulerAngles;
+				if (position != null && !position.IsNone) {
+					spawnPosition = position.Value;
 				}
 				if (rotation != null && !rotation.IsNone) {
 					eulerAngles = rotation.Value;
@@ -72,33 +68,33 @@ namespace HutongGames.PlayMaker.Actions {
 				for (int i = 0; i < newObjectCount.Value; i++) {
 					// All copies share the same spawn position and rotation. When
 					// getSourceObjectRotation is set it takes precedence over the rotation field.
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(value, position, Quaternion.Euler(getSourceObjectRotation.Value ? value.transform.eulerAngles : eulerAngles));
+					GameObject copy = UnityEngine.Object.Instantiate(source, spawnPosition, Quaternion.Euler(getSourceObjectRotation.Value ? source.transform.eulerAngles : eulerAngles));
 					if (getSourceObjectName.Value) {
-						gameObject.name = value.name;
+						copy.name = source.name;
 					}
 					if (parentObject != null && !parentObject.GameObject.IsNone) {
 						// Parenting keeps the world position; the local options below then
 						// override it.
-						gameObject.transform.parent = base.Fsm.GetOwnerDefaultTarget(parentObject).transform;
+						copy.transform.parent = base.Fsm.GetOwnerDefaultTarget(parentObject).transform;
 					}
 					// With several copies only the last one stays stored.
-					storeObject.Value = gameObject;
+					storeObject.Value = copy;
 					if (LocalPosition.Value) {
 						// Reuses the position field as a local position; resetLocalPosition,
 						// applied after it, wins.
-						gameObject.transform.localPosition = this.position.Value;
+						copy.transform.localPosition = position.Value;
 					}
 					if (resetLocalPosition.Value) {
-						gameObject.transform.localPosition = Vector3.zero;
+						copy.transform.localPosition = Vector3.zero;
 					}
 					if (resetLocalRotation.Value) {
-						gameObject.transform.localEulerAngles = Vector3.zero;
+						copy.transform.localEulerAngles = Vector3.zero;
 					}
 					// An empty or unset tag falls back to the source's tag.
 					if (!tag.IsNone && !string.IsNullOrEmpty(tag.Value)) {
-						gameObject.tag = tag.Value;
+						copy.tag = tag.Value;
 					} else {
-						gameObject.tag = value.tag;
+						copy.tag = source.tag;
 					}
 				}
 			}
