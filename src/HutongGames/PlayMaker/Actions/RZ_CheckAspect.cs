@@ -13,9 +13,7 @@ namespace HutongGames.PlayMaker.Actions {
 		public FsmString saveAspectName;
 
 		public RZ_CheckAspect() {
-			FsmString fsmString = new FsmString();
-			fsmString.UseVariable = true;
-			saveAspectName = fsmString;
+			saveAspectName = new FsmString { UseVariable = true };
 		}
 
 		/// <summary>

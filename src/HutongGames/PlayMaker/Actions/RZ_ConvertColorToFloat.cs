@@ -18,18 +18,10 @@ namespace HutongGames.PlayMaker.Actions {
 		public FsmFloat A;
 
 		public RZ_ConvertColorToFloat() {
-			FsmFloat fsmFloat = new FsmFloat();
-			fsmFloat.UseVariable = true;
-			R = fsmFloat;
-			fsmFloat = new FsmFloat();
-			fsmFloat.UseVariable = true;
-			G = fsmFloat;
-			fsmFloat = new FsmFloat();
-			fsmFloat.UseVariable = true;
-			B = fsmFloat;
-			fsmFloat = new FsmFloat();
-			fsmFloat.UseVariable = true;
-			A = fsmFloat;
+			R = new FsmFloat { UseVariable = true };
+			G = new FsmFloat { UseVariable = true };
+			B = new FsmFloat { UseVariable = true };
+			A = new FsmFloat { UseVariable = true };
 		}
 
 		public override void OnEnter() {
