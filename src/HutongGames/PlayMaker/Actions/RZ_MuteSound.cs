@@ -33,7 +33,7 @@ namespace HutongGames.PlayMaker.Actions
 							// Drops the last five characters of the name; a 9-character parent
 							// name yields its first 4. The name must be at least five characters
 							// long.
-							SoundName = ((Component)Owner.transform.parent).name.Substring(0, ((Component)Owner.transform.parent).name.Length - 5);
+							SoundName = Owner.transform.parent.name.Substring(0, Owner.transform.parent.name.Length - 5);
 							break;
 						case AudioGO.Pers:
 							SoundName = Owner.name.Substring(0, Owner.name.Length - 5);
@@ -47,19 +47,19 @@ namespace HutongGames.PlayMaker.Actions
 					switch (ActionPlace)
 					{
 						case AudioGO.Golova:
-							SoundName = ((Component)Owner.transform.parent.parent.parent.parent).tag;
+							SoundName = Owner.transform.parent.parent.parent.parent.tag;
 							break;
 						case AudioGO.Pers:
-							SoundName = ((Component)Owner.transform.parent).tag;
+							SoundName = Owner.transform.parent.tag;
 							break;
 						case AudioGO.PersControl:
 							SoundName = Owner.tag;
 							break;
 						case AudioGO.Head:
-							SoundName = ((Component)Owner.transform.parent.parent.parent).tag;
+							SoundName = Owner.transform.parent.parent.parent.tag;
 							break;
 						case AudioGO.HeadControl:
-							SoundName = ((Component)Owner.transform.parent.parent).tag;
+							SoundName = Owner.transform.parent.parent.tag;
 							break;
 					}
 					break;
@@ -67,13 +67,13 @@ namespace HutongGames.PlayMaker.Actions
 					switch (ActionPlace)
 					{
 						case AudioGO.Golova:
-							SoundName = ((Component)Owner.transform.parent.parent).tag;
+							SoundName = Owner.transform.parent.parent.tag;
 							break;
 						case AudioGO.PersControl:
 							SoundName = Owner.tag;
 							break;
 						case AudioGO.Head:
-							SoundName = ((Component)Owner.transform.parent).tag;
+							SoundName = Owner.transform.parent.tag;
 							break;
 					}
 					break;
@@ -85,13 +85,13 @@ namespace HutongGames.PlayMaker.Actions
 						switch (ActionPlace)
 						{
 							case AudioGO.Golova:
-								SoundName = Owner.tag + ((Component)Owner.transform.parent.parent).tag.Substring(0, ((Component)Owner.transform.parent.parent).tag.Length - 5);
+								SoundName = Owner.tag + Owner.transform.parent.parent.tag.Substring(0, Owner.transform.parent.parent.tag.Length - 5);
 								break;
 							case AudioGO.Pers:
-								SoundName = ((Component)Owner.transform.GetChild(0)).tag + ((Component)Owner.transform.parent).tag.Substring(0, ((Component)Owner.transform.parent).tag.Length - 5);
+								SoundName = Owner.transform.GetChild(0).tag + Owner.transform.parent.tag.Substring(0, Owner.transform.parent.tag.Length - 5);
 								break;
 							case AudioGO.PersControl:
-								SoundName = ((Component)Owner.transform.GetChild(0).GetChild(0)).tag + Owner.tag.Substring(0, Owner.tag.Length - 5);
+								SoundName = Owner.transform.GetChild(0).GetChild(0).tag + Owner.tag.Substring(0, Owner.tag.Length - 5);
 								break;
 						}
 					}
