@@ -40,12 +40,12 @@ public class RZ_PHOTOROBOT_Cut : FsmStateAction
         GameObject place, trashPiece, piece;
 
         // The grandparent's scale is baked into the new vertices.
-        Vector3 size =source.transform.parent.parent.transform.localScale;
+        Vector3 scale =source.transform.parent.parent.localScale;
 
         float index1, index2;
         for (int i = 1; i <= this.piecesCount.Value; i++)
         {         
-            piece = UnityEngine.Object.Instantiate(source, Vector3.zero, Quaternion.identity) as GameObject;
+            piece = UnityEngine.Object.Instantiate(source, Vector3.zero, Quaternion.identity);
 
             Mesh mesh = piece.GetComponent<MeshFilter>().mesh;
             
@@ -53,17 +53,17 @@ public class RZ_PHOTOROBOT_Cut : FsmStateAction
 
             // Middle of the band. For example, min -100, size 200 and band 0.75–1 give y from 50
             // to 100, so midY is 75.
-            float midY = (mesh.bounds.min.y * 1 + mesh.bounds.size.y * index1 + (mesh.bounds.min.y * 1 + mesh.bounds.size.y * index2)) / 2f;
+            float midY = (mesh.bounds.min.y + mesh.bounds.size.y * index1 + (mesh.bounds.min.y + mesh.bounds.size.y * index2)) / 2f;
 
             // The bounds read here are still the original mesh's, since the array is built before
             // assignment. Vertices are centred on midY. The winding relies on index1 being below
             // index2, which needs divideIndex under half the height.
             mesh.vertices = new Vector3[]
                                 {
-                                new Vector3(mesh.bounds.min.x * size.x,size.y * (mesh.bounds.min.y + mesh.bounds.size.y * index1 - midY) ,0),
-                                new Vector3(mesh.bounds.min.x * size.x,size.y * (mesh.bounds.min.y + mesh.bounds.size.y * index2 - midY),0),
-                                new Vector3(mesh.bounds.max.x * size.x,size.y * (mesh.bounds.min.y + mesh.bounds.size.y * index2 -midY) ,0),
-                                new Vector3(mesh.bounds.max.x * size.x,size.y * (mesh.bounds.min.y + mesh.bounds.size.y * index1-midY),0)
+                                new Vector3(mesh.bounds.min.x * scale.x,scale.y * (mesh.bounds.min.y + mesh.bounds.size.y * index1 - midY) ,0),
+                                new Vector3(mesh.bounds.min.x * scale.x,scale.y * (mesh.bounds.min.y + mesh.bounds.size.y * index2 - midY),0),
+                                new Vector3(mesh.bounds.max.x * scale.x,scale.y * (mesh.bounds.min.y + mesh.bounds.size.y * index2 -midY) ,0),
+                                new Vector3(mesh.bounds.max.x * scale.x,scale.y * (mesh.bounds.min.y + mesh.bounds.size.y * index1-midY),0)
                                 };
             mesh.uv = new Vector2[]
                                 {
@@ -76,7 +76,7 @@ public class RZ_PHOTOROBOT_Cut : FsmStateAction
             mesh.RecalculateBounds();
 
             piece.transform.parent = base.Fsm.GetOwnerDefaultTarget(this.gameObject).transform.parent;
-            piece.transform.localPosition = new Vector3(0,midY/size.y,0);
+            piece.transform.localPosition = new Vector3(0,midY/scale.y,0);
 
             piece.transform.name = source.transform.name + "_" + i;
 
@@ -97,7 +97,7 @@ public class RZ_PHOTOROBOT_Cut : FsmStateAction
 
             for (int j = 0; j < piecesCount.Value; j++)
             {
-                var p = new GameObject()
+                var slotFsm = new GameObject()
                 {
                     name = (j + 1).ToString() + "_PLACE",
                     transform =
@@ -107,7 +107,7 @@ public class RZ_PHOTOROBOT_Cut : FsmStateAction
 					}
                 }.AddComponent<PlayMakerFSM>();
 
-                p.SetFsmTemplate(pieceTemplate);
+                slotFsm.SetFsmTemplate(pieceTemplate);
             }
 
             if (i == 1)
@@ -121,13 +121,13 @@ public class RZ_PHOTOROBOT_Cut : FsmStateAction
             // The cut piece occupies slot 0. Slots 1 and 2 are left for swapped-in pieces.
             piece.transform.parent = place.transform.GetChild(0);
 
-            PlayMakerFSM f= place.AddComponent<PlayMakerFSM>();
-            f.SetFsmTemplate(placeTemplate);
+            PlayMakerFSM placeFsm= place.AddComponent<PlayMakerFSM>();
+            placeFsm.SetFsmTemplate(placeTemplate);
 
 
             if (createTrash.Value)
             {
-                trashPiece = UnityEngine.Object.Instantiate(piece, Vector3.zero, Quaternion.identity) as GameObject;
+                trashPiece = UnityEngine.Object.Instantiate(piece, Vector3.zero, Quaternion.identity);
 
                 // Fully transparent copies.
                 Color col = new Color(1f, 1f, 1f, 0f);
