@@ -27,7 +27,7 @@ public class RN_PHOTOROBOT_ReplacePieces : FsmStateAction
 
     private enum piecePos { UP, CENTER, DOWN }
 
-    private bool left;
+    private bool leftFound;
     private Texture2D tex;
     private RenderTexture rt;
 
@@ -43,7 +43,7 @@ public class RN_PHOTOROBOT_ReplacePieces : FsmStateAction
     /// <summary>
     /// Candidate values for the global ChangeCount. Strips "1" and "3" each pick one at random.
     /// </summary>
-    private int[] indexes = { 1, 2, 4, 5, 7, 8 };
+    private int[] changeCounts = { 1, 2, 4, 5, 7, 8 };
 	public override void OnEnter()
     {    
         // Edge points of the reference face: its opaque run on one row above its middle and on one
@@ -69,11 +69,11 @@ public class RN_PHOTOROBOT_ReplacePieces : FsmStateAction
                 // Drops the final character, so the base name plus 1, 2 or 3 can be looked up
                 // under the strip's parent. If no stored piece passes these checks, the loop never
                 // exits.
-                string name = trashPiece.name.Substring(0, trashPiece.name.Length - 1);
+                string baseName = trashPiece.name.Substring(0, trashPiece.name.Length - 1);
 
-                if (ownParent.GetChildByName((name + 1)) != null ||
-                    ownParent.GetChildByName((name + 2)) != null ||
-                    ownParent.GetChildByName((name + 3)) != null) repeatTest = true;
+                if (ownParent.GetChildByName((baseName + 1)) != null ||
+                    ownParent.GetChildByName((baseName + 2)) != null ||
+                    ownParent.GetChildByName((baseName + 3)) != null) repeatTest = true;
 
             } while (trashPiece.name == Owner.transform.GetChild(0).name || repeatTest);
                 
@@ -98,7 +98,7 @@ public class RN_PHOTOROBOT_ReplacePieces : FsmStateAction
                 box.size = new Vector3(Xdistance.Value, 300, 1f);
                 box.center = new Vector3(0, 150, 0);
                 
-                int change = indexes[UnityEngine.Random.Range(0, indexes.Length)];
+                int change = changeCounts[UnityEngine.Random.Range(0, changeCounts.Length)];
 
                 for (int i = 0; i < 3; i++)
                 {
@@ -156,7 +156,7 @@ public class RN_PHOTOROBOT_ReplacePieces : FsmStateAction
                 // A band 300 tall centred at -150 covers local y from -300 up to 0.
                 box3.center = new Vector3(0, -150, 0);
 
-                int change3 = indexes[UnityEngine.Random.Range(0, indexes.Length)];
+                int change3 = changeCounts[UnityEngine.Random.Range(0, changeCounts.Length)];
 
                 for (int i = 0; i < 3; i++)
                 {
@@ -195,9 +195,9 @@ public class RN_PHOTOROBOT_ReplacePieces : FsmStateAction
     /// first run with alpha of at least 0.7. Returns leftUp, rightUp, leftDown, rightDown. UP fills
     /// only the down pair, DOWN only the up pair, and unfilled entries stay zero.
     /// </summary>
-    private Vector2[] GetAlphaPoints(GameObject go,piecePos p)
+    private Vector2[] GetAlphaPoints(GameObject go,piecePos pos)
     {
-        left = false;
+        leftFound = false;
         leftDownPoint = leftUpPoint = rightDownPoint = rightUpPoint = Vector2.zero;
         // In meshes built by the cut action, vertex 1 is the top-left corner. Its x is the left
         // edge offset and its y is the half height.
@@ -212,23 +212,23 @@ public class RN_PHOTOROBOT_ReplacePieces : FsmStateAction
         tex.ReadPixels(new Rect(0, 0, rt.width, rt.height), 0, 0);
         tex.Apply();
 
-        switch (p)
+        switch (pos)
         {
             case piecePos.UP:
 
                 for (int i = 0; i <= tex.width; i += 3)
                 {
-                    if (tex.GetPixel(i, (int)Mathf.Round(rt.height - vert.y * 2)).a >= 0.7f && !left)
+                    if (tex.GetPixel(i, (int)Mathf.Round(rt.height - vert.y * 2)).a >= 0.7f && !leftFound)
                     {
                         leftDownPoint = new Vector2(go.transform.position.x + vert.x * go.transform.lossyScale.x + i * go.transform.lossyScale.x, go.transform.position.y - vert.y);
-                        left = true;
+                        leftFound = true;
                     }
                     // A pixel with alpha exactly 0.7 passes both tests, so a run that starts there
                     // also ends on that pixel.
-                    if (tex.GetPixel(i, (int)Mathf.Round(rt.height - vert.y * 2)).a <= 0.7f && left)
+                    if (tex.GetPixel(i, (int)Mathf.Round(rt.height - vert.y * 2)).a <= 0.7f && leftFound)
                     {
                         rightDownPoint = new Vector2(go.transform.position.x + vert.x * go.transform.lossyScale.x + i * go.transform.lossyScale.x, go.transform.position.y - vert.y);
-                        left = false;
+                        leftFound = false;
                         break;
                     }
                 }
@@ -237,32 +237,32 @@ public class RN_PHOTOROBOT_ReplacePieces : FsmStateAction
 
                 for (int i = 0; i <= tex.width; i += 3)
                 {
-                    if (tex.GetPixel(i, (int)Mathf.Round(rt.height / 2 + vert.y)).a >= 0.7f && !left)
+                    if (tex.GetPixel(i, (int)Mathf.Round(rt.height / 2 + vert.y)).a >= 0.7f && !leftFound)
                     {
                         // Centre points add the pixel index without lossyScale, unlike the UP and
                         // DOWN scans.
                         leftUpPoint = new Vector2(go.transform.position.x + vert.x + i, go.transform.position.y + vert.y);
-                        left = true;
+                        leftFound = true;
                     }
-                    if (tex.GetPixel(i, (int)Mathf.Round(rt.height / 2 + vert.y)).a <= 0.7f && left)
+                    if (tex.GetPixel(i, (int)Mathf.Round(rt.height / 2 + vert.y)).a <= 0.7f && leftFound)
                     {
                         rightUpPoint = new Vector2(go.transform.position.x + vert.x + i, go.transform.position.y + vert.y);
-                        left = false;
+                        leftFound = false;
                         break;
                     }
                 }
 
                 for (int i = 0; i <= tex.width; i += 3)
                 {
-                    if (tex.GetPixel(i, (int)Mathf.Round(rt.height / 2 - vert.y)).a >= 0.7f && !left)
+                    if (tex.GetPixel(i, (int)Mathf.Round(rt.height / 2 - vert.y)).a >= 0.7f && !leftFound)
                     {
                         leftDownPoint = new Vector2(go.transform.position.x + vert.x + i, go.transform.position.y - vert.y);
-                        left = true;
+                        leftFound = true;
                     }
-                    if (tex.GetPixel(i, (int)Mathf.Round(rt.height / 2 - vert.y)).a <= 0.7f && left)
+                    if (tex.GetPixel(i, (int)Mathf.Round(rt.height / 2 - vert.y)).a <= 0.7f && leftFound)
                     {
                         rightDownPoint = new Vector2(go.transform.position.x + vert.x + i, go.transform.position.y - vert.y);
-                        left = false;
+                        leftFound = false;
                         break;
                     }
                 }
@@ -270,15 +270,15 @@ public class RN_PHOTOROBOT_ReplacePieces : FsmStateAction
             case piecePos.DOWN:
                 for (int i = 0; i <= tex.width; i += 3)
                 {
-                    if (tex.GetPixel(i, (int)Mathf.Round(vert.y * 2)).a >= 0.7f && !left)
+                    if (tex.GetPixel(i, (int)Mathf.Round(vert.y * 2)).a >= 0.7f && !leftFound)
                     {
                         leftUpPoint = new Vector2(go.transform.position.x + vert.x * go.transform.lossyScale.x + i * go.transform.lossyScale.x, go.transform.position.y + vert.y);
-                        left = true;
+                        leftFound = true;
                     }
-                    if (tex.GetPixel(i, (int)Mathf.Round(vert.y * 2)).a <= 0.7f && left)
+                    if (tex.GetPixel(i, (int)Mathf.Round(vert.y * 2)).a <= 0.7f && leftFound)
                     {
                         rightUpPoint = new Vector2(go.transform.position.x + vert.x * go.transform.lossyScale.x + i * go.transform.lossyScale.x, go.transform.position.y + vert.y);
-                        left = false;
+                        leftFound = false;
                         break;
                     }
                 }
