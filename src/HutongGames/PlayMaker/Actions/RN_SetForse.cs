@@ -16,14 +16,14 @@ public class RN_SetForse : FsmStateAction
     // code that runs on entering the state.
     public override void OnEnter()
     {
-        GameObject g = Fsm.GetOwnerDefaultTarget(go).gameObject;
+        GameObject target = Fsm.GetOwnerDefaultTarget(go).gameObject;
 
-        ConstantForce2D f;
+        ConstantForce2D constantForce;
         // Does nothing without a ConstantForce2D. An axis set to None keeps its current force.
-        if((f=g.GetComponent<ConstantForce2D>())!=null)
+        if((constantForce=target.GetComponent<ConstantForce2D>())!=null)
         {
-            if (!x.IsNone) f.force = new Vector2(x.Value, f.force.y);
-            if (!y.IsNone) f.force = new Vector2(f.force.x, y.Value);
+            if (!x.IsNone) constantForce.force = new Vector2(x.Value, constantForce.force.y);
+            if (!y.IsNone) constantForce.force = new Vector2(constantForce.force.x, y.Value);
         }
     }
 }
