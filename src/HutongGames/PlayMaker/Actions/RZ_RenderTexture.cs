@@ -10,8 +10,8 @@ namespace HutongGames.PlayMaker.Actions
             public FsmOwnerDefault gameObject;
             public FsmGameObject TexParent;
             public FsmMaterial mat;
-            GameObject go;
-            GameObject GO;
+            GameObject camGO;
+            GameObject target;
             Bounds b;
 
         /// <summary>
@@ -19,7 +19,7 @@ namespace HutongGames.PlayMaker.Actions
         /// </summary>
         private void GetBounds(GameObject obj)
         {
-            if ((bool)obj.GetComponent<Renderer>())
+            if (obj.GetComponent<Renderer>())
             {
                 var boundsTemp = obj.GetComponent<Renderer>().bounds;
                 if(b.max.x < boundsTemp.max.x)
@@ -42,31 +42,31 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            GO = Fsm.GetOwnerDefaultTarget(gameObject);
+            target = Fsm.GetOwnerDefaultTarget(gameObject);
 
             //находим строки максимальных и минимальных х и у среди всех детей
             b = new Bounds();            
             // Bounds start as a point at the target's position, so that point always lies inside
             // them even with no renderers.
-            b.min = GO.transform.position;
-            b.max = GO.transform.position;
+            b.min = target.transform.position;
+            b.max = target.transform.position;
 
-            RecursiveGetBounds(GO.transform.gameObject);
+            RecursiveGetBounds(target.transform.gameObject);
             
-            go = new GameObject();
+            camGO = new GameObject();
             // The random suffix only makes clashing names less likely; it does not prevent them.
-            go.name = "rendCamFor" + GO.transform.name + Random.Range(-9000, 9000).ToString();
-            go.AddComponent<Camera>();
+            camGO.name = "rendCamFor" + target.transform.name + Random.Range(-9000, 9000).ToString();
+            camGO.AddComponent<Camera>();
             // Layer 10 matches the culling mask 1024 (1 << 10), so only objects on layer 10 are
             // captured.
-            go.layer = 10;
+            camGO.layer = 10;
             // The camera sits 500 units in front, and the near plane at 300 leaves objects within
             // 200 units of the center in view.
-            go.transform.position = b.center + new Vector3(0, 0, -500.0f);
+            camGO.transform.position = b.center + new Vector3(0, 0, -500.0f);
             float width = (b.max - b.min).x;
             float height = (b.max - b.min).y;
             
-            Camera cam = go.GetComponent<Camera>();
+            Camera cam = camGO.GetComponent<Camera>();
             cam.orthographic = true;
 
             // Orthographic size is half the height, so one world unit equals one texture pixel:
@@ -82,13 +82,12 @@ namespace HutongGames.PlayMaker.Actions
             cam.nearClipPlane = 300f;
             cam.farClipPlane = 100000f;
 
-            RenderTexture NEWTex = new RenderTexture((int)width, (int)height, 16, RenderTextureFormat.ARGB32);
-            NEWTex.name = "NewRenTex" + GO.transform.name + Random.Range(-9000, 9000).ToString(); 
-            cam.targetTexture = NEWTex;
+            RenderTexture renderTex = new RenderTexture((int)width, (int)height, 16, RenderTextureFormat.ARGB32);
+            renderTex.name = "NewRenTex" + target.transform.name + Random.Range(-9000, 9000).ToString(); 
+            cam.targetTexture = renderTex;
             cam.Render();
-            NEWTex.Create();
+            renderTex.Create();
 
-            Texture t = NEWTex;
 
             //создаем плоскость
             GameObject goPlane = new GameObject();
@@ -96,23 +95,23 @@ namespace HutongGames.PlayMaker.Actions
             goPlane.AddComponent<MeshRenderer>();
             // Setting the parent first and then the local offset places the quad 50 units in front
             // of the target before it moves under TexParent, keeping its world position.
-            goPlane.transform.parent = GO.transform;
+            goPlane.transform.parent = target.transform;
             goPlane.transform.localPosition = new Vector3(0, 0, -50f);
             goPlane.transform.parent = TexParent.Value.transform;
-            goPlane.name = GO.transform.name + "_REND";
+            goPlane.name = target.transform.name + "_REND";
             goPlane.SetActive(true);
             MeshRenderer mr = goPlane.GetComponent<MeshRenderer>();
 
             mr.material = new Material(mat.Value);
-            mr.material.mainTexture = t;
+            mr.material.mainTexture = renderTex;
 
 
             MeshFilter mf = goPlane.GetComponent<MeshFilter>();
             Mesh mesh = new Mesh();
-            mesh.name = t.name + "_Mesh";
+            mesh.name = renderTex.name + "_Mesh";
             Vector3[] vertices;
             Vector2[] uv;
-            Vector2 verticesv2 = new Vector2(width, height);
+            Vector2 size = new Vector2(width, height);
             uv = new Vector2[4] {
                 new Vector2(0, 0),
                 new Vector2(0, 1),
@@ -122,15 +121,15 @@ namespace HutongGames.PlayMaker.Actions
             // A quad of the bounds' size centered on the origin, corners wound to match the uv
             // order.
             vertices = new Vector3[4] {
-                -verticesv2 / 2.0f,
-                new Vector2(-verticesv2.x / 2.0f, verticesv2.y / 2.0f),
-                verticesv2 / 2.0f,
-                new Vector2(verticesv2.x / 2.0f, -verticesv2.y / 2.0f)
+                -size / 2.0f,
+                new Vector2(-size.x / 2.0f, size.y / 2.0f),
+                size / 2.0f,
+                new Vector2(size.x / 2.0f, -size.y / 2.0f)
             };
             // Moves the quad so its center lines up with the bounds center instead of the target's
             // pivot.
             for (int i = 0; i < 4; i++)
-                vertices[i] += b.center - GO.transform.position;
+                vertices[i] += b.center - target.transform.position;
             int[] triangles = new int[6] { 0, 1, 2, 0, 2, 3 };
             mesh.vertices = vertices;
             mesh.uv = uv;
@@ -138,9 +137,9 @@ namespace HutongGames.PlayMaker.Actions
             mf.mesh = mesh;
             // The camera is disabled after its single manual render and kept under the main camera
             // rather than destroyed.
-            go.SetActive(false);
+            camGO.SetActive(false);
 
-            go.transform.parent = Camera.main.transform;
+            camGO.transform.parent = Camera.main.transform;
             
             Finish();
         }
