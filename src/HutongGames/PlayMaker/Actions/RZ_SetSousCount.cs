@@ -37,10 +37,10 @@ namespace HutongGames.PlayMaker.Actions
         }
 
 
-        void CutSous(Mesh go, Mesh blick, Vector2 bounds, int[] tr, int[] index, GameObject piece)
+        void CutSous(Mesh mesh, Mesh blick, Vector2 bounds, int[] triangles, int[] pieceVerts, GameObject piece)
         {
-            Vector3 center = new Vector3();
-            go.vertices = new Vector3[] { new Vector2(-bounds.x, bounds.y  ),
+            Vector3 vertexSum = new Vector3();
+            mesh.vertices = new Vector3[] { new Vector2(-bounds.x, bounds.y  ),
                                                  new Vector2( bounds.x, bounds.y ),
                                                  new Vector2( bounds.x, -bounds.y  ),
                                                  new Vector2(-bounds.x, -bounds.y ),
@@ -49,13 +49,13 @@ namespace HutongGames.PlayMaker.Actions
                                                  new Vector2(-bounds.x, 0),
                                                  new Vector2(0, 0)};
 
-            for (int u = 0; u < index.Length; u++)
+            for (int u = 0; u < pieceVerts.Length; u++)
             {
-                center += go.vertices[index[u]];
+                vertexSum += mesh.vertices[pieceVerts[u]];
             }
-            Vector3 vectorSpeed = new Vector3(center.x / index.Length, center.y / index.Length, 0);
-            go.triangles = tr;
-            go.uv = new Vector2[] { new Vector2(0, 1f),
+            Vector3 center = new Vector3(vertexSum.x / pieceVerts.Length, vertexSum.y / pieceVerts.Length, 0);
+            mesh.triangles = triangles;
+            mesh.uv = new Vector2[] { new Vector2(0, 1f),
                                       new Vector2(1f, 1f),
                                       new Vector2(1f, 0),
                                       new Vector2(0, 0),
@@ -64,16 +64,16 @@ namespace HutongGames.PlayMaker.Actions
                                             new Vector2(0, 0.5f),
                                               new Vector2(0.5f, 0.5f)};
 
-            go.vertices = new Vector3[] { new Vector2(-bounds.x- vectorSpeed.x, bounds.y- vectorSpeed.y),
-                                                 new Vector2( bounds.x- vectorSpeed.x, bounds.y - vectorSpeed.y),
-                                                 new Vector2( bounds.x- vectorSpeed.x, -bounds.y  - vectorSpeed.y),
-                                                 new Vector2(-bounds.x- vectorSpeed.x, -bounds.y - vectorSpeed.y),
-                                                 new Vector2(bounds.x * 0.7f- vectorSpeed.x, bounds.y  - vectorSpeed.y),
-                                                 new Vector2(bounds.x * 0.7f- vectorSpeed.x, -bounds.y  - vectorSpeed.y) ,
-                                                 new Vector2(-bounds.x- vectorSpeed.x, 0- vectorSpeed.y),
-                                                 new Vector2(0- vectorSpeed.x, 0- vectorSpeed.y)};
-            piece.transform.position += new Vector3(vectorSpeed.x / piece.transform.lossyScale.x, vectorSpeed.y / piece.transform.lossyScale.y, 0);
-            center = new Vector3();
+            mesh.vertices = new Vector3[] { new Vector2(-bounds.x- center.x, bounds.y- center.y),
+                                                 new Vector2( bounds.x- center.x, bounds.y - center.y),
+                                                 new Vector2( bounds.x- center.x, -bounds.y  - center.y),
+                                                 new Vector2(-bounds.x- center.x, -bounds.y - center.y),
+                                                 new Vector2(bounds.x * 0.7f- center.x, bounds.y  - center.y),
+                                                 new Vector2(bounds.x * 0.7f- center.x, -bounds.y  - center.y) ,
+                                                 new Vector2(-bounds.x- center.x, 0- center.y),
+                                                 new Vector2(0- center.x, 0- center.y)};
+            piece.transform.position += new Vector3(center.x / piece.transform.lossyScale.x, center.y / piece.transform.lossyScale.y, 0);
+            vertexSum = new Vector3();
             blick.vertices = new Vector3[] { new Vector2(-bounds.x, bounds.y ),
                                                  new Vector2( bounds.x,bounds.y  ),
                                                  new Vector2( bounds.x, -bounds.y  ),
@@ -83,11 +83,11 @@ namespace HutongGames.PlayMaker.Actions
                                                  new Vector2(-bounds.x, 0),
                                                  new Vector2(0, 0)};
 
-            for (int u = 0; u < index.Length; u++)
+            for (int u = 0; u < pieceVerts.Length; u++)
             {
-                center += blick.vertices[index[u]];
+                vertexSum += blick.vertices[pieceVerts[u]];
             }
-            vectorSpeed = new Vector3(center.x / index.Length, center.y / index.Length, 0);
+            center = new Vector3(vertexSum.x / pieceVerts.Length, vertexSum.y / pieceVerts.Length, 0);
             blick.vertices = new Vector3[] { new Vector2(-bounds.x, bounds.y ),
                                                  new Vector2( bounds.x, bounds.y ),
                                                  new Vector2( bounds.x, -bounds.y),
@@ -96,7 +96,7 @@ namespace HutongGames.PlayMaker.Actions
                                                  new Vector2(bounds.x * 0.7f,- bounds.y  ) ,
                                                  new Vector2(-bounds.x, 0 ),
                                                  new Vector2(0, 0)};
-            blick.triangles = tr;
+            blick.triangles = triangles;
             blick.uv = new Vector2[] { new Vector2(0,  1f),
                                       new Vector2(1f, 1f),
                                       new Vector2(1f, 0 ),
@@ -106,15 +106,15 @@ namespace HutongGames.PlayMaker.Actions
                                             new Vector2(0, 0.5f),
                                               new Vector2(0.5f, 0.5f)};
 
-            blick.vertices = new Vector3[] { new Vector2(-bounds.x- vectorSpeed.x, bounds.y- vectorSpeed.y),
-                                                 new Vector2( bounds.x- vectorSpeed.x, bounds.y - vectorSpeed.y ),
-                                                 new Vector2( bounds.x- vectorSpeed.x, -bounds.y - vectorSpeed.y ),
-                                                 new Vector2(-bounds.x- vectorSpeed.x, -bounds.y - vectorSpeed.y),
-                                                 new Vector2(bounds.x * 0.7f- vectorSpeed.x, bounds.y - vectorSpeed.y ),
-                                                 new Vector2(bounds.x * 0.7f- vectorSpeed.x, -bounds.y - vectorSpeed.y) ,
-                                                 new Vector2(-bounds.x- vectorSpeed.x, 0- vectorSpeed.y),
-                                                 new Vector2(0- vectorSpeed.x, 0 - vectorSpeed.y)};
-            piece.transform.GetChild(0).transform.position += new Vector3(vectorSpeed.x / piece.transform.GetChild(0).transform.lossyScale.x, vectorSpeed.y / piece.transform.GetChild(0).transform.lossyScale.y, 0);
+            blick.vertices = new Vector3[] { new Vector2(-bounds.x- center.x, bounds.y- center.y),
+                                                 new Vector2( bounds.x- center.x, bounds.y - center.y ),
+                                                 new Vector2( bounds.x- center.x, -bounds.y - center.y ),
+                                                 new Vector2(-bounds.x- center.x, -bounds.y - center.y),
+                                                 new Vector2(bounds.x * 0.7f- center.x, bounds.y - center.y ),
+                                                 new Vector2(bounds.x * 0.7f- center.x, -bounds.y - center.y) ,
+                                                 new Vector2(-bounds.x- center.x, 0- center.y),
+                                                 new Vector2(0- center.x, 0 - center.y)};
+            piece.transform.GetChild(0).transform.position += new Vector3(center.x / piece.transform.GetChild(0).transform.lossyScale.x, center.y / piece.transform.GetChild(0).transform.lossyScale.y, 0);
         }
     }
 }
