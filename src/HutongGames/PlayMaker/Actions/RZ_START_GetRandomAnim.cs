@@ -13,20 +13,20 @@ namespace HutongGames.PlayMaker.Actions
         public FsmString name;
         public FsmFloat speed;
         Animation anim;
-        /// <summary>
-        /// The pick history lives on the action instance, so it persists between state entries.
-        /// </summary>
-        int index = 0;
+        int clipCount = 0;
         int randIndex;
         /// <summary>
         /// Holds the picked child's clip names; grows for a child with more clips.
         /// </summary>
-        string[] l = new string[3];
+        string[] clipNames = new string[3];
+        /// <summary>
+        /// The pick history lives on the action instance, so it persists between state entries.
+        /// </summary>
         List<int> randIndexes = new List<int>();
         
         public override void OnEnter()
         { 
-            index = 0;  
+            clipCount = 0;  
             // Only as many recent picks are avoided as leave a child to pick.
             switch (Mathf.Min(randIndexes.Count, Owner.transform.childCount - 1)) 
                 {
@@ -55,12 +55,12 @@ namespace HutongGames.PlayMaker.Actions
                 {
                     foreach (AnimationState state in anim)
                         { 
-                            if (index == l.Length) System.Array.Resize(ref l, index + 1);
-                            l[index] = state.name;
-                            index++;
+                            if (clipCount == clipNames.Length) System.Array.Resize(ref clipNames, clipCount + 1);
+                            clipNames[clipCount] = state.name;
+                            clipCount++;
                         }    
 
-                    name.Value = l[Random.Range(0, index)].ToString();
+                    name.Value = clipNames[Random.Range(0, clipCount)];
                         
                     // Clip names not listed keep the previous speed value.
                     switch(name.Value)
