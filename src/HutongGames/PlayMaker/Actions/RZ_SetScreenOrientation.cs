@@ -14,11 +14,10 @@ namespace HutongGames.PlayMaker.Actions
         {
             if (fixOrientation)
             {
-                bool boolRest = false;
-                Screen.autorotateToPortraitUpsideDown = boolRest;
-                Screen.autorotateToPortrait = boolRest;
-                Screen.autorotateToLandscapeRight = boolRest;
-                Screen.autorotateToLandscapeLeft = boolRest;
+                Screen.autorotateToPortraitUpsideDown = false;
+                Screen.autorotateToPortrait = false;
+                Screen.autorotateToLandscapeRight = false;
+                Screen.autorotateToLandscapeLeft = false;
             }
             else
             {
@@ -26,15 +25,13 @@ namespace HutongGames.PlayMaker.Actions
                 {
                     if (autorotateToLandscape)
                     {
-                        bool boolReset = true;
-                        Screen.autorotateToLandscapeRight = boolReset;
-                        Screen.autorotateToLandscapeLeft = boolReset;
+                        Screen.autorotateToLandscapeRight = true;
+                        Screen.autorotateToLandscapeLeft = true;
                     }
                     if (autorotateToPortrait)
                     {
-                        bool boolReset = true;
-                        Screen.autorotateToPortraitUpsideDown = boolReset;
-                        Screen.autorotateToPortrait = boolReset;
+                        Screen.autorotateToPortraitUpsideDown = true;
+                        Screen.autorotateToPortrait = true;
                     }
                 }
                 else
