@@ -11,7 +11,7 @@ namespace HutongGames.PlayMaker.Actions
         public FsmEvent sendEvent;
         public FsmInt[] childLevel;
         public FsmBool recursive;
-        GameObject GO; GameObject childGO;
+        GameObject GO;
         PlayMakerFSM pm;
 
         public override void OnEnter()

@@ -11,7 +11,7 @@ namespace HutongGames.PlayMaker.Actions
         public FsmEvent sendEvent;
         public FsmInt parentLevel;
         public FsmBool recursive;
-        GameObject GO; GameObject parentGO;
+        GameObject GO;
         
         public override void OnEnter()
         {
@@ -25,8 +25,7 @@ namespace HutongGames.PlayMaker.Actions
                     // At the root the walk stops, so the root receives the event once.
                     if(GO.transform.parent)
                     {
-                        parentGO = GO.transform.parent.gameObject;
-                        GO = parentGO;
+                        GO = GO.transform.parent.gameObject;
                     }
                     else
                     {
