@@ -13,8 +13,7 @@ namespace HutongGames.PlayMaker.Actions
             // resets the owner itself.
             for(int c = 0; c < gameObject.Length; c++)
 			{
-        	    GameObject g = Fsm.GetOwnerDefaultTarget(gameObject[c]);                  
-                ResetAnimation(g);     
+                ResetAnimation(Fsm.GetOwnerDefaultTarget(gameObject[c]));     
             }              
             Finish();
         }
@@ -33,13 +32,13 @@ namespace HutongGames.PlayMaker.Actions
 
                 foreach (AnimationState state in anim)
                 {
-                    string tempString = state.name;
-                    if (anim.IsPlaying(tempString))
+                    string clipName = state.name;
+                    if (anim.IsPlaying(clipName))
                     {
-                        anim[tempString].time = 0; // Устанавливаем старт проигрывания анимации с самого основания
-                        anim[tempString].enabled = true;
+                        anim[clipName].time = 0; // Устанавливаем старт проигрывания анимации с самого основания
+                        anim[clipName].enabled = true;
                         anim.Sample(); //Устанавливаем предварительный просмотр (сэмпл таймингов конкретно в этом кадре)
-                        anim[tempString].enabled = false; // выключает, блокирует веса анимации при применении к данной маске кости, https://docs.unity3d.com/ScriptReference/AnimationState-enabled.html
+                        anim[clipName].enabled = false; // выключает, блокирует веса анимации при применении к данной маске кости, https://docs.unity3d.com/ScriptReference/AnimationState-enabled.html
                     }
                 }
             }
