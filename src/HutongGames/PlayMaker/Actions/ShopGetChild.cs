@@ -62,8 +62,7 @@ namespace HutongGames.PlayMaker.Actions
 				{
 					if (scale != 0f)
 					{
-						Vector3 asds = child.lossyScale;
-						if (Mathf.Approximately(asds.x, scale))
+						if (Mathf.Approximately(child.lossyScale.x, scale))
 						{
 							if (!string.IsNullOrEmpty(tag))
 							{

@@ -22,8 +22,7 @@ using UnityEngine.Analytics;
             public override void OnEnter()
             {
 
-                string _eventName = eventName.Value;
-                Analytics.CustomEvent(_eventName, new Dictionary<string, object>
+                Analytics.CustomEvent(eventName.Value, new Dictionary<string, object>
                 {
                     { System.Enum.GetName(typeof(UAnalParameters), parametr), parametrValue.Value }
 
