@@ -14,7 +14,7 @@ namespace HutongGames.PlayMaker.Actions
 		public FsmFloat speed = 1f;
 		public FsmBool dontDestroy;
 		
-		GameObject s;
+		GameObject audioGO;
 		
 		float length;
 		
@@ -34,9 +34,9 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				// This assigns inside the condition. The found audio object is moved under
 				// FF2/MigrationObjects to keep it across scenes.
-				if (s = Camera.main.gameObject.GetChildByName("Audio:" + clip.name))
+				if (audioGO = Camera.main.gameObject.GetChildByName("Audio:" + clip.name))
 				{
-					s.transform.parent = FsmVariables.GlobalVariables.GetFsmGameObject("FF2/MigrationObjects").Value.transform;
+					audioGO.transform.parent = FsmVariables.GlobalVariables.GetFsmGameObject("FF2/MigrationObjects").Value.transform;
 				}
 			}
 			

@@ -20,7 +20,6 @@ namespace HutongGames.PlayMaker.Actions
         public FsmFloat speed;
         public FsmString Language;
         public FsmEvent finishEvent;
-        GameObject NameGO;
         string Name;
         string FullName;
         float length;
@@ -33,8 +32,8 @@ namespace HutongGames.PlayMaker.Actions
         /// </summary>
         public RZ_PlayFoodName() : base()
         {
-            this.volume = (FsmFloat)1;
-            this.speed = (FsmFloat)1;
+            this.volume = 1f;
+            this.speed = 1f;
 
         }
         //--------------------------------------------------------------------
@@ -312,9 +311,9 @@ namespace HutongGames.PlayMaker.Actions
 
             // Clips are expected at Resources/Sounds/<Language>/<Name>.
             FullName = Language.Value + "/" + Name;
-            AudioClip Aud = Resources.Load("Sounds/" + FullName) as AudioClip;
+            AudioClip clip = Resources.Load("Sounds/" + FullName) as AudioClip;
             // A missing clip sends the finish event and finishes at once.
-            if (Aud == null)
+            if (clip == null)
             {
                 if (finishEvent != null)
                 {
@@ -324,10 +323,10 @@ namespace HutongGames.PlayMaker.Actions
             }
             else
             {
-                length = Aud.length / Mathf.Max(Mathf.Abs(speed.Value), 0.01f);
+                length = clip.length / Mathf.Max(Mathf.Abs(speed.Value), 0.01f);
                 time = 0;
 
-                Audio.PlaySound(Aud, volume.Value, speed.Value);
+                Audio.PlaySound(clip, volume.Value, speed.Value);
             }
 
             // Without a finish event the action ends right after starting playback, without
