@@ -29,16 +29,16 @@ namespace HutongGames.PlayMaker.Actions
             // Delays under 1 ms count as immediate.
             if (this.delay.Value < 0.001f)
             {
-                foreach(FsmEventTarget eventTarget in this.eventTarget)
-                base.Fsm.Event(eventTarget, this.sendEvent);
+                foreach(FsmEventTarget target in this.eventTarget)
+                base.Fsm.Event(target, this.sendEvent);
                 base.Finish();
             }
             else
             {
                 // Only the last delayed event is kept, so finishing waits on the last target
                 // alone.
-                foreach(FsmEventTarget eventTarget in this.eventTarget)
-                    this.delayedEvent = base.Fsm.DelayedEvent(eventTarget, this.sendEvent, this.delay.Value);
+                foreach(FsmEventTarget target in this.eventTarget)
+                    this.delayedEvent = base.Fsm.DelayedEvent(target, this.sendEvent, this.delay.Value);
             }
         }
 
