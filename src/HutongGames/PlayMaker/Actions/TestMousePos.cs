@@ -15,7 +15,7 @@ namespace HutongGames.PlayMaker.Actions
 		
 
 
-		float gusakRad, deltaYLittle, deltaYBig,StartY,X,rad,resY;
+		float gusakRad;
 		Vector3 center;
 				
 		/// <summary>
@@ -31,15 +31,15 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnUpdate()
 		{
 			Vector3 mousePos=new Vector3(MouseX.Value,MouseY.Value,50);
-			Vector2 vecCur=new Vector2(-mousePos.x+center.x,-mousePos.y+center.y);
+			Vector2 toCenter=new Vector2(-mousePos.x+center.x,-mousePos.y+center.y);
 
 			// koef >= 1 means the mouse is inside the circle, e.g. radius 5 and distance 4 gives
 			// 1.25.
-			float koef=gusakRad/vecCur.magnitude;
+			float koef=gusakRad/toCenter.magnitude;
 			// Inside the circle the point is pushed out to the rim; outside, the raw mouse
 			// position is kept, always at z 50.
 			if (koef>=1)
-				ResPos.Value=new Vector3(-vecCur.x*koef+center.x,-vecCur.y*koef+center.y,50);
+				ResPos.Value=new Vector3(-toCenter.x*koef+center.x,-toCenter.y*koef+center.y,50);
 			else 
 				ResPos.Value=new Vector3(MouseX.Value,MouseY.Value,50);
 
